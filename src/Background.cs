@@ -154,7 +154,7 @@ public class Background : MonoBehaviour {
 			mc.checkDistance(connectionDistance+0.5f+mc.marker1.connectionAddition+mc.marker2.connectionAddition);
 			
 			//remove separated one
-			if (mc.getStatus() == MarkerConnection.ConnectionStatus.DISCONNECTED) {
+			if (mc.getStatus() == ConnectionState.NONE) {
 				connections.RemoveAt(i);
 				// Keeps the index on the element that moved into the removed slot.
 				i--;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using uSequencer;
 
 /// <summary>
 /// Plays a legacy Animation clip over part of its length, scrubbing it by hand each tick so the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using uSequencer;
 
 //EXP Marker Connect
 [USequencerEvent("EXPngin/Marker Connect")]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using uSequencer;
 
 [USequencerEvent("EXPngin/Move Animator")]
 [USequencerFriendlyName("EXP Move Animator")]

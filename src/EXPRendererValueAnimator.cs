@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-using uSequencer;
 [USequencerFriendlyName("EXP Renderer Animator")]
 [USequencerEvent("EXPngin/Renderer Animator")]
 public class EXPRendererValueAnimator : USEventBase

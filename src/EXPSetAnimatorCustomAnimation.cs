@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using uSequencer;
 
 [USequencerEvent("EXPngin/Custom Animation"), USequencerFriendlyName("EXP Custom Animation")]
 public class EXPSetAnimatorCustomAnimation : USEventBase 

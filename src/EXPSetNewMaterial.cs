@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using uSequencer;
 
 //Change material
 [USequencerEvent("EXPngin/Set new material")]

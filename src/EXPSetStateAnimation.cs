@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using uSequencer;
 
 [USequencerFriendlyName("EXP Set State Animation")]
 [USequencerEvent("EXPngin/Set State Animation")]

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using uSequencer;
 
 /// <summary>
 /// Sequencer event that toggles renderers when fired; it never restores them, since UndoEvent is

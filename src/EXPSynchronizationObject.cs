@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using uSequencer;
 
 /// <summary>
 /// A marker event whose fire time follows another event plus checkPointTime; firing it does nothing

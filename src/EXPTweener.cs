@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using uSequencer;
 
 /// <summary>
 /// Plays the NGUI tweens of one group on an object and sizes the event to cover the longest of

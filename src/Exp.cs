@@ -1,5 +1,4 @@
 using UnityEngine;
-using uSequencer;
 
 /// <summary>
 /// Scripted lesson: step one waits for the cards, then one Step is added per qualifying entry in

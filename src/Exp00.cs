@@ -854,7 +854,7 @@ public class Exp00 : Experiment {
                                                 // shrink sound, so that moving the card back and
                                                 // forth quickly does not stack the two sounds.
                                                 textManager.sfxAudioSource[9].Stop();
-                                                textManager.playSfx("lekcje_rosnie_1");
+                                                textManager.playSfx("lekcje_rosnie_1", 1f);
                                                 if (part == leftFluidScale)
                                                 {
                                                         leftAnim.Stop();
@@ -878,7 +878,7 @@ public class Exp00 : Experiment {
                                         {
                                                 direction[i] = false;
                                                 textManager.sfxAudioSource[9].Stop();
-                                                textManager.playSfx("lekcje_maleje_1");
+                                                textManager.playSfx("lekcje_maleje_1", 1f);
                                                 if (part == leftFluidScale)
                                                 {
                                                         leftAnim.Stop();

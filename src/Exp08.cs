@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using AssemblyCSharp;
 
 /// <summary>
 /// Experiment 8: each card is introduced one at a time with a tracker, then pairs are joined to

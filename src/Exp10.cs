@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using AssemblyCSharp;
 
 /// <summary>
 /// Experiment 10: solution A takes the professor's marker, the stirrer is the hub for the later

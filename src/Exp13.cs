@@ -1,4 +1,3 @@
-using Launchie;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChemistryPlus.Level4.U03.Experiment01;
 
 /// <summary>
 /// Script for experiment 22. Each step method is called repeatedly until it calls NextStep, either

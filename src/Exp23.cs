@@ -1,5 +1,4 @@
 using UnityEngine;
-using ChemistryPlus.Level4.U03.Experiment01;
 
 /// <summary>
 /// Script for experiment 23. A bottle-to-cylinder refill separates the four burn rounds: magnesium,

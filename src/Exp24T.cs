@@ -369,15 +369,15 @@ public class Exp24T : Experiment
 		}
 		// While waiting for the answer, other cards can still be burned, but only once each until
 		// their flag resets.
-		if (!coal && isConnected(markerMatch, markerCoal, logs: false))
+		if (!coal && isConnected(markerMatch, markerCoal, canWrong: false))
 		{
 			volcanoAstart();
 		}
-		else if (!iron && isConnected(markerMatch, markerIron, logs: false))
+		else if (!iron && isConnected(markerMatch, markerIron, canWrong: false))
 		{
 			volcanoBstart();
 		}
-		else if (!sulfur && isConnected(markerMatch, markerSulfur, logs: false))
+		else if (!sulfur && isConnected(markerMatch, markerSulfur, canWrong: false))
 		{
 			volcanoDstart();
 		}
@@ -434,15 +434,15 @@ public class Exp24T : Experiment
 			volcanoDstart();
 			return;
 		}
-		if (!coal && isConnected(markerMatch, markerCoal, logs: false))
+		if (!coal && isConnected(markerMatch, markerCoal, canWrong: false))
 		{
 			volcanoAstart();
 		}
-		else if (!iron && isConnected(markerMatch, markerIron, logs: false))
+		else if (!iron && isConnected(markerMatch, markerIron, canWrong: false))
 		{
 			volcanoBstart();
 		}
-		else if (!phosphorus && isConnected(markerMatch, markerPhosphorus, logs: false))
+		else if (!phosphorus && isConnected(markerMatch, markerPhosphorus, canWrong: false))
 		{
 			volcanoCstart();
 		}
@@ -498,16 +498,16 @@ public class Exp24T : Experiment
 			volcanoBstart();
 			return;
 		}
-		if (!coal && isConnected(markerMatch, markerCoal, logs: false))
+		if (!coal && isConnected(markerMatch, markerCoal, canWrong: false))
 		{
 			volcanoAstart();
 			return;
 		}
-		if (!phosphorus && isConnected(markerMatch, markerPhosphorus, logs: false))
+		if (!phosphorus && isConnected(markerMatch, markerPhosphorus, canWrong: false))
 		{
 			volcanoCstart();
 		}
-		if (!sulfur && isConnected(markerMatch, markerSulfur, logs: false))
+		if (!sulfur && isConnected(markerMatch, markerSulfur, canWrong: false))
 		{
 			volcanoDstart();
 		}
@@ -582,19 +582,19 @@ public class Exp24T : Experiment
 	/// </summary>
 	private void checkAndBurn()
 	{
-		if (!coal && isConnected(markerMatch, markerCoal, logs: false))
+		if (!coal && isConnected(markerMatch, markerCoal, canWrong: false))
 		{
 			volcanoAstart();
 		}
-		else if (!iron && isConnected(markerMatch, markerIron, logs: false))
+		else if (!iron && isConnected(markerMatch, markerIron, canWrong: false))
 		{
 			volcanoBstart();
 		}
-		else if (!phosphorus && isConnected(markerMatch, markerPhosphorus, logs: false))
+		else if (!phosphorus && isConnected(markerMatch, markerPhosphorus, canWrong: false))
 		{
 			volcanoCstart();
 		}
-		else if (!sulfur && isConnected(markerMatch, markerSulfur, logs: false))
+		else if (!sulfur && isConnected(markerMatch, markerSulfur, canWrong: false))
 		{
 			volcanoDstart();
 		}

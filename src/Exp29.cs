@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lannefen.SolreTor.Launchie.Client;
 using System.Timers;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LaunchieExt;
 
 //Krystalizator
 public class Exp41 : Experiment {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityS.Sequencer;
 
 public class Exp43 : Experiment
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityS.Sequencer;
 
 public class Exp44 : Experiment {
 	public USSequencer sequence1aNailsTubes;

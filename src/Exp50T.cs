@@ -1,6 +1,5 @@
 	using UnityEngine;
 using System.Collections.Generic;
-using MyJsonParser;
 
 /// <summary>
 /// Lesson flow for the silver-mirror tests. Each step method is called repeatedly until it

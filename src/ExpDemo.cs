@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyJsonParser;
 
 // Demo
 public class ExpDemo : Experiment {

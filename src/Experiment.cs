@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Launchie;
 using Object = UnityEngine.Object;
 
 public class Experiment : MonoBehaviour

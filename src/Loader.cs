@@ -2,7 +2,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Launchie;
 
 /// <summary>
 /// XML element holding a file name, with an index attribute.

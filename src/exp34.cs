@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// One lesson: water and oil go into beaker 1, then the mixture is poured through the separating

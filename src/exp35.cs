@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// One lesson: the student picks a tool for lemonade, seeds in a Petri dish and milk. A wrong tool
