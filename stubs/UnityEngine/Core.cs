@@ -211,6 +211,10 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { throw null; }
         public static Vector3 mousePosition { get { throw null; } }
         public static bool anyKeyDown { get { throw null; } }
+        public static void PressKey(KeyCode key) { }
+        public static void ReleaseKey(KeyCode key) { }
+        public static void SetMouseButton(int button, bool down) { }
+        public static void SetMousePosition(Vector3 position) { }
     }
     public struct Resolution
     {

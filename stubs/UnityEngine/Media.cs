@@ -176,6 +176,9 @@ namespace UnityEngine
         public static Camera[] allCameras { get { throw null; } }
         public float orthographicSize { get; set; }
         public float aspect { get { throw null; } }
+        public static Camera main { get { throw null; } }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { throw null; }
+        public Vector3 WorldToScreenPoint(Vector3 position) { throw null; }
     }
     public class Collider : Component
     {
