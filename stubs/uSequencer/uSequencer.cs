@@ -1,9 +1,7 @@
-// Owner: uSequencer 1.x (WellFired), global-namespace API — only what the game uses.
+// Stand-in for uSequencer 1.x (cut-scene timelines): a sequence plays the events found in its children in game time.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-
-
 
 [AttributeUsage(AttributeTargets.Class)]
 public class USequencerEventAttribute : Attribute
@@ -19,14 +17,84 @@ public class USequencerFriendlyNameAttribute : Attribute
 
 public class USSequencer : MonoBehaviour
 {
-    public float Duration { get; set; }
-    public float RunningTime { get; set; }
-    public bool IsPlaying { get { throw null; } }
-    public void Play() { }
-    public void Pause() { }
-    public void Stop() { }
-    public void SetPlaybackTime(float time) { }
-    public void SkipTimelineTo(float time) { }
+    float duration, runningTime;
+    bool playing;
+    List<USEventBase> fired = new List<USEventBase>(), ended = new List<USEventBase>();
+
+    // Unset (0): the end of the last event.
+    public float Duration
+    {
+        get
+        {
+            if (duration > 0) return duration;
+            float end = 0;
+            foreach (USEventBase e in GetComponentsInChildren<USEventBase>()) end = Math.Max(end, e.Firetime + Math.Max(e.Duration, 0));
+            return end;
+        }
+        set { duration = value; }
+    }
+    public float RunningTime { get { return runningTime; } set { SetPlaybackTime(value); } }
+    public bool IsPlaying { get { return playing; } }
+
+    public void Play()
+    {
+        if (playing) return;
+        playing = true;
+        Engine.Show("sequence " + name);
+    }
+
+    public void Pause() { playing = false; }
+
+    public void Stop()
+    {
+        foreach (USEventBase e in fired.ToArray()) e.StopEvent();
+        fired.Clear();
+        ended.Clear();
+        runningTime = 0;
+        playing = false;
+    }
+
+    // Moves time without firing: events before it count as fired, fired events after it are undone.
+    public void SetPlaybackTime(float time)
+    {
+        runningTime = Mathf.Clamp(time, 0, Duration);
+        foreach (USEventBase e in GetComponentsInChildren<USEventBase>())
+        {
+            if (e.Firetime < runningTime) { if (!fired.Contains(e)) fired.Add(e); }
+            else if (fired.Remove(e)) e.UndoEvent();
+            if (e.Duration > 0 && e.Firetime + e.Duration <= runningTime) { if (!ended.Contains(e)) ended.Add(e); }
+            else ended.Remove(e);
+        }
+    }
+
+    // Moves time firing and ending every event on the way.
+    public void SkipTimelineTo(float time) { Advance(Mathf.Clamp(time, 0, Duration)); }
+
+    void Advance(float t)
+    {
+        runningTime = t;
+        foreach (USEventBase e in GetComponentsInChildren<USEventBase>())
+        {
+            if (e.Firetime > t) continue;
+            if (!fired.Contains(e))
+            {
+                fired.Add(e);
+                e.FireEvent();
+                if (runningTime != t) return;
+            }
+            if (e.Duration <= 0 || ended.Contains(e)) continue;
+            if (t >= e.Firetime + e.Duration) { ended.Add(e); e.EndEvent(); }
+            else e.ProcessEvent(t - e.Firetime);
+        }
+    }
+
+    void Update()
+    {
+        if (!playing) return;
+        float end = Duration;
+        Advance(Math.Min(runningTime + Time.deltaTime, end));
+        if (playing && runningTime >= end) playing = false;
+    }
 }
 
 public class USTimelineContainer : MonoBehaviour
@@ -37,19 +105,46 @@ public class USTimelineContainer : MonoBehaviour
 public abstract class USEventBase : MonoBehaviour
 {
     public float Firetime { get; set; }
-    public float Duration { get; set; }
-    public GameObject AffectedObject { get { throw null; } }
-    public USSequencer Sequence { get { throw null; } }
+    // Below 0: an instant event (fired only).
+    public float Duration { get; set; } = -1;
+    // The object of the timeline container above the event; none: the event's own object.
+    public GameObject AffectedObject
+    {
+        get
+        {
+            USTimelineContainer c = Up(typeof(USTimelineContainer)) as USTimelineContainer;
+            return c != null && c.AffectedObject != null ? c.AffectedObject.gameObject : gameObject;
+        }
+    }
+    public USSequencer Sequence { get { return Up(typeof(USSequencer)) as USSequencer; } }
     public abstract void FireEvent();
     public abstract void ProcessEvent(float runningTime);
     public virtual void StopEvent() { }
     public virtual void EndEvent() { }
     public virtual void UndoEvent() { }
+
+    Component Up(Type type)
+    {
+        for (Transform t = transform; t != null; t = t.parent)
+        {
+            Component c = t.GetComponent(type);
+            if (c != null) return c;
+        }
+        return null;
+    }
 }
 
+// Sends action (with parameter if set) to receiver when fired.
 public class USSendMessageEvent : USEventBase
 {
+    public GameObject receiver;
     public string action;
-    public override void FireEvent() { }
+    public string parameter;
+    public override void FireEvent()
+    {
+        if (receiver == null) return;
+        if (string.IsNullOrEmpty(parameter)) receiver.transform.SendMessage(action);
+        else receiver.transform.SendMessage(action, parameter);
+    }
     public override void ProcessEvent(float runningTime) { }
 }
