@@ -1,113 +1,14 @@
-// Stand-in for the Unity engine (UnityEngine): objects, components, the frame loop and the engine services.
+// Stand-in for the Unity engine (UnityEngine): the engine services (time, input, log, application, screen, prefs, resources).
 using System;
-using System.Collections;
 using System.Collections.Generic;
-
-namespace UnityEngine
-{
-    public class Object
-    {
-        public string name { get; set; }
-        public static void Destroy(Object obj) { }
-        public static void DestroyImmediate(Object obj) { }
-        public static void DontDestroyOnLoad(Object target) { }
-        public static Object FindObjectOfType(Type type) { throw null; }
-        public static T FindObjectOfType<T>() where T : Object { throw null; }
-        public static Object[] FindObjectsOfType(Type type) { throw null; }
-        public static T[] FindObjectsOfType<T>() where T : Object { throw null; }
-        public static Object Instantiate(Object original) { throw null; }
-        public static T Instantiate<T>(T original) where T : Object { throw null; }
-        public static implicit operator bool(Object exists) { throw null; }
-        public static bool operator ==(Object x, Object y) { throw null; }
-        public static bool operator !=(Object x, Object y) { throw null; }
-        public override bool Equals(object other) { throw null; }
-        public override int GetHashCode() { throw null; }
-    }
-    public class Component : Object
-    {
-        public GameObject gameObject { get { throw null; } }
-        public Transform transform { get { throw null; } }
-        public string tag { get { throw null; } }
-        public Renderer renderer { get { throw null; } }
-        public Camera camera { get { throw null; } }
-        public Animation animation { get { throw null; } }
-        public Collider collider { get { throw null; } }
-        public T GetComponent<T>() { throw null; }
-        public Component GetComponent(Type type) { throw null; }
-        public Component GetComponent(string type) { throw null; }
-        public T GetComponentInChildren<T>() { throw null; }
-        public Component GetComponentInChildren(Type t) { throw null; }
-        public T[] GetComponentsInChildren<T>() { throw null; }
-        public Component[] GetComponentsInChildren(Type t) { throw null; }
-        public T[] GetComponents<T>() { throw null; }
-        public void SendMessage(string methodName) { }
-        public void SendMessage(string methodName, object value) { }
-    }
-    public class Behaviour : Component
-    {
-        public bool enabled { get; set; }
-    }
-    public class Coroutine { }
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        public WaitForSeconds(float seconds) { }
-    }
-    public class MonoBehaviour : Behaviour
-    {
-        public Coroutine StartCoroutine(IEnumerator routine) { throw null; }
-        public Coroutine StartCoroutine(string methodName) { throw null; }
-        public void StopCoroutine(string methodName) { }
-        public void StopAllCoroutines() { }
-        public static void print(object message) { }
-    }
-    public sealed class GameObject : Object
-    {
-        public GameObject() { }
-        public Transform transform { get { throw null; } }
-        public GameObject gameObject { get { throw null; } }
-        public bool activeSelf { get { throw null; } }
-        public bool activeInHierarchy { get { throw null; } }
-        public Renderer renderer { get { throw null; } }
-        public Animation animation { get { throw null; } }
-        public void SetActive(bool value) { }
-        public T GetComponent<T>() { throw null; }
-        public Component GetComponent(Type type) { throw null; }
-        public Component GetComponent(string type) { throw null; }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { throw null; }
-        public Component[] GetComponentsInChildren(Type type) { throw null; }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { throw null; }
-        public Component[] GetComponents(Type type) { throw null; }
-        public Component AddComponent(Type componentType) { throw null; }
-        public T AddComponent<T>() where T : Component { throw null; }
-        public static GameObject Find(string name) { throw null; }
-        public static GameObject FindGameObjectWithTag(string tag) { throw null; }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { throw null; }
-    }
-    public class Transform : Component
-    {
-        public Vector3 position { get; set; }
-        public Vector3 localPosition { get; set; }
-        public Quaternion rotation { get; set; }
-        public Quaternion localRotation { get; set; }
-        public Vector3 eulerAngles { get; set; }
-        public Vector3 localEulerAngles { get; set; }
-        public Vector3 localScale { get; set; }
-        public Vector3 lossyScale { get { throw null; } }
-        public Transform parent { get; set; }
-        public Transform root { get { throw null; } }
-        public int childCount { get { throw null; } }
-        public Transform FindChild(string name) { throw null; }
-        public Transform GetChild(int index) { throw null; }
-        public void LookAt(Transform target) { }
-    }
-}
+using System.Globalization;
+using System.IO;
 
 namespace UnityEngine
 {
     public sealed class TextAsset : Object
     {
-        public string text { get { throw null; } }
+        public string text { get; internal set; }
     }
 
     // Attributes
@@ -116,7 +17,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public RequireComponent(Type requiredComponent) { }
+        internal readonly Type type;
+        public RequireComponent(Type requiredComponent) { type = requiredComponent; }
     }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
@@ -136,37 +38,89 @@ namespace UnityEngine
     }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-    public enum LogType
-    {
-    }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
     public sealed class Debug
     {
-        public static void Log(object message) { }
-        public static void LogError(object message) { }
-        public static void LogWarning(object message) { }
-        public static void LogWarning(object message, Object context) { }
+        static void Write(string text, string stack, LogType type)
+        {
+            Engine.Show("log: " + text);
+            if (Application.handler != null) Application.handler(text, stack, type);
+        }
+        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+        public static void Log(object message) { Write(Text(message), "", LogType.Log); }
+        public static void LogError(object message) { Write(Text(message), "", LogType.Error); }
+        public static void LogWarning(object message) { Write(Text(message), "", LogType.Warning); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogException(Exception exception)
+        {
+            Engine.Show("log: exception " + exception);
+            if (Application.handler != null)
+                Application.handler(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
+        }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
-    public sealed class AsyncOperation : YieldInstruction { }
+
+    public sealed class AsyncOperation : YieldInstruction, IYieldWait
+    {
+        internal bool done;
+        public bool isDone { get { return done; } }
+        bool IYieldWait.keepWaiting { get { return !done; } }
+    }
     public sealed class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static string loadedLevelName { get { throw null; } }
-        public static bool isEditor { get { throw null; } }
-        public static bool isPlaying { get { throw null; } }
-        public static string persistentDataPath { get { throw null; } }
-        public static AsyncOperation LoadLevelAsync(string levelName) { throw null; }
-        public static void Quit() { }
-        public static void OpenURL(string url) { }
-        public static void RegisterLogCallback(LogCallback handler) { }
+        internal static string level, madeDir;
+        internal static LogCallback handler;
+        internal static void Reset() { level = null; handler = null; }
+
+        public static string loadedLevelName { get { return level; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static string persistentDataPath
+        {
+            get
+            {
+                string p = Environment.GetEnvironmentVariable("LAB_DATA");
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".lab");
+                if (p != madeDir) { Directory.CreateDirectory(p); madeDir = p; }
+                return p;
+            }
+        }
+        public static void LoadLevel(string levelName) { LoadLevelAsync(levelName); }
+        public static AsyncOperation LoadLevelAsync(string levelName)
+        {
+            Engine.pendingLoad = levelName;
+            if (Engine.pendingOp == null) Engine.pendingOp = new AsyncOperation();
+            return Engine.pendingOp;
+        }
+        public static void Quit() { Engine.quit = true; Engine.Show("quit"); }
+        public static void OpenURL(string url) { Engine.Show("url " + url); }
+        public static void RegisterLogCallback(LogCallback handler) { Application.handler = handler; }
     }
+
     public sealed class Time
     {
-        public static float time { get { throw null; } }
-        public static float deltaTime { get { throw null; } }
-        public static float timeScale { get; set; }
-        public static float realtimeSinceStartup { get { throw null; } }
+        internal static double now, real;
+        internal static float delta, scale = 1;
+        internal static int frames;
+        internal static void Advance()
+        {
+            delta = scale / 30f;
+            now += delta;
+            real += 1 / 30.0;
+            frames++;
+        }
+        internal static void Reset() { now = real = 0; delta = 0; scale = 1; frames = 0; }
+
+        public static float time { get { return (float)now; } }
+        public static float deltaTime { get { return delta; } }
+        public static float timeScale { get { return scale; } set { scale = value; } }
+        public static float realtimeSinceStartup { get { return (float)real; } }
+        public static float unscaledTime { get { return (float)real; } }
+        public static int frameCount { get { return frames; } }
     }
+
     public enum KeyCode
     {
         Return = 13,
@@ -174,16 +128,16 @@ namespace UnityEngine
         Space = 32,
         Backslash = 92,
         A = 97,
-        C,
+        C = 99,
         D,
         E,
-        G,
-        I,
-        M,
+        G = 103,
+        I = 105,
+        M = 109,
         N,
         O,
-        Q,
-        S,
+        Q = 113,
+        S = 115,
         T,
         U,
         V,
@@ -205,54 +159,122 @@ namespace UnityEngine
     }
     public sealed class Input
     {
-        public static bool GetKey(KeyCode key) { throw null; }
-        public static bool GetKeyDown(KeyCode key) { throw null; }
-        public static bool GetMouseButton(int button) { throw null; }
-        public static bool GetMouseButtonDown(int button) { throw null; }
-        public static Vector3 mousePosition { get { throw null; } }
-        public static bool anyKeyDown { get { throw null; } }
-        public static void PressKey(KeyCode key) { }
-        public static void ReleaseKey(KeyCode key) { }
-        public static void SetMouseButton(int button, bool down) { }
-        public static void SetMousePosition(Vector3 position) { }
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+        static readonly HashSet<int> buttons = new HashSet<int>(), clicked = new HashSet<int>();
+        static Vector3 mouse;
+        internal static void EndFrame() { down.Clear(); clicked.Clear(); }
+        internal static void Reset() { EndFrame(); held.Clear(); buttons.Clear(); mouse = new Vector3(); }
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetMouseButton(int button) { return buttons.Contains(button); }
+        public static bool GetMouseButtonDown(int button) { return clicked.Contains(button); }
+        public static Vector3 mousePosition { get { return mouse; } }
+        public static bool anyKeyDown { get { return down.Count > 0 || clicked.Count > 0; } }
+        public static void PressKey(KeyCode key) { held.Add(key); down.Add(key); }
+        public static void ReleaseKey(KeyCode key) { held.Remove(key); }
+        public static void SetMouseButton(int button, bool down)
+        {
+            if (!down) buttons.Remove(button);
+            else if (buttons.Add(button)) clicked.Add(button);
+        }
+        public static void SetMousePosition(Vector3 position) { mouse = position; }
     }
+
     public struct Resolution
     {
-        public int width { get { throw null; } }
-        public int height { get { throw null; } }
+        int w, h;
+        internal Resolution(int width, int height) { w = width; h = height; }
+        public int width { get { return w; } }
+        public int height { get { return h; } }
     }
     public sealed class Screen
     {
-        public static int width { get { throw null; } }
-        public static int height { get { throw null; } }
-        public static bool fullScreen { get { throw null; } }
-        public static Resolution[] resolutions { get { throw null; } }
-        public static void SetResolution(int width, int height, bool fullscreen) { }
+        static int w = 1280, h = 720;
+        static bool full;
+        internal static void Reset() { w = 1280; h = 720; full = false; }
+        public static int width { get { return w; } }
+        public static int height { get { return h; } }
+        public static bool fullScreen { get { return full; } }
+        public static Resolution currentResolution { get { return new Resolution(w, h); } }
+        public static Resolution[] resolutions
+        {
+            get { return new[] { new Resolution(1024, 768), new Resolution(1280, 720), new Resolution(1366, 768), new Resolution(1600, 900), new Resolution(1920, 1080) }; }
+        }
+        public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; full = fullscreen; }
     }
+
     public sealed class PlayerPrefs
     {
-        public static int GetInt(string key) { throw null; }
-        public static void SetInt(string key, int value) { }
-        public static string GetString(string key) { throw null; }
-        public static string GetString(string key, string defaultValue) { throw null; }
-        public static void SetString(string key, string value) { }
-        public static bool HasKey(string key) { throw null; }
+        static Dictionary<string, object> prefs;
+        static string file;
+        internal static void Reset() { prefs = null; }
+        static Dictionary<string, object> All()
+        {
+            string f = Path.Combine(Application.persistentDataPath, "prefs.txt");
+            if (prefs != null && f == file) return prefs;
+            prefs = new Dictionary<string, object>();
+            file = f;
+            if (File.Exists(f))
+                foreach (var line in File.ReadAllLines(f))
+                {
+                    var p = line.Split(' ');
+                    if (p.Length != 3) continue;
+                    string k = Uri.UnescapeDataString(p[1]), v = Uri.UnescapeDataString(p[2]);
+                    prefs[k] = p[0] == "int" ? int.Parse(v, CultureInfo.InvariantCulture)
+                        : p[0] == "float" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                }
+            return prefs;
+        }
+        static T Get<T>(string key, T defaultValue) { return All().TryGetValue(key, out var v) && v is T t ? t : defaultValue; }
+        static void Put(string key, object value) { All()[key] = value; Save(); }
+
+        public static int GetInt(string key) { return Get(key, 0); }
+        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
+        public static void SetInt(string key, int value) { Put(key, value); }
+        public static float GetFloat(string key) { return Get(key, 0f); }
+        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
+        public static void SetFloat(string key, float value) { Put(key, value); }
+        public static string GetString(string key) { return Get(key, ""); }
+        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
+        public static void SetString(string key, string value) { Put(key, value ?? ""); }
+        public static bool HasKey(string key) { return All().ContainsKey(key); }
+        public static void DeleteKey(string key) { All().Remove(key); Save(); }
+        public static void DeleteAll() { All().Clear(); Save(); }
+        public static void Save()
+        {
+            var lines = new List<string>();
+            foreach (var p in All())
+                lines.Add((p.Value is int ? "int " : p.Value is float ? "float " : "string ") + Uri.EscapeDataString(p.Key) + " "
+                    + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+            File.WriteAllLines(file, lines);
+        }
     }
+
     public sealed class Resources
     {
-        public static Object Load(string path) { throw null; }
+        public static Object Load(string path)
+        {
+            string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+            if (!File.Exists(f)) return null;
+            var t = new TextAsset();
+            t.name = Path.GetFileName(path);
+            t.text = File.ReadAllText(f);
+            return t;
+        }
     }
+
     public enum ScaleMode
     {
         ScaleToFit = 2
     }
     public sealed class Event
     {
-        public static Event KeyboardEvent(string key) { throw null; }
+        public static Event KeyboardEvent(string key) { return new Event(); }
     }
     public class GUI
     {
-        public static bool Button(Rect position, string text) { throw null; }
+        public static bool Button(Rect position, string text) { return false; }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
     }
 }
