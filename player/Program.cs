@@ -1,10 +1,109 @@
-// The host program: builds the first scene and runs frames until Application.Quit.
+// The host program: builds the first scene through the scene table and runs frames in real time until Application.Quit.
+// Typed lines are the keyboard and mouse: "key Escape", "click Start", "drag HClMarker standMarker", "wait 2".
 using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using UnityEngine;
 
 public static class Program
 {
-    public static int Main(string[] args)
-    {
-        return 0;
-    }
+	public static int Main(string[] args)
+	{
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		new Thread(() => {
+			string line;
+			while ((line = Console.ReadLine()) != null) lines.Add(line);
+			lines.CompleteAdding();
+		}) { IsBackground = true }.Start();
+
+		Host.Start("intro");
+		float waitUntil = 0f;
+		while (!Engine.quit) {
+			string line;
+			if (Time.realtimeSinceStartup >= waitUntil && lines.TryTake(out line)) {
+				float seconds = Host.Command(line);
+				waitUntil = Time.realtimeSinceStartup + seconds;
+				continue;
+			}
+			if (lines.IsCompleted && Time.realtimeSinceStartup >= waitUntil) break;
+			Engine.Frame();
+			Thread.Sleep(33);
+		}
+		return 0;
+	}
+}
+
+// What the player does for a user; tests use the same calls.
+public static class Host
+{
+	public static void Start(string scene)
+	{
+		Engine.SceneBuilder = Scenes.Build;
+		Engine.LoadScene(scene);
+	}
+
+	// Runs one typed line; returns the seconds to wait before the next one.
+	public static float Command(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return 0f;
+		try {
+			switch (w[0]) {
+			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return 0f;
+			case "click": Click(w[1]); return 0f;
+			case "drag": Drag(w[1], w[2]); return 0f;
+			case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
+			}
+		} catch (Exception e) {
+			Engine.Show("? " + line + ": " + e.Message);
+			return 0f;
+		}
+		Engine.Show("? " + line + ": key NAME | click NAME | drag NAME NAME | wait SECONDS");
+		return 0f;
+	}
+
+	public static void Key(KeyCode key)
+	{
+		Input.PressKey(key);
+		Engine.Frame();
+		Input.ReleaseKey(key);
+	}
+
+	static GameObject Find(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) throw new ArgumentException("no object " + name);
+		return go;
+	}
+
+	// An NGUI click: press, click, release on the object.
+	public static void Click(string name)
+	{
+		GameObject go = Find(name);
+		go.SendMessage("OnPress", true);
+		go.SendMessage("OnClick");
+		go.SendMessage("OnPress", false);
+		Engine.Frame();
+	}
+
+	static Vector3 OnScreen(Vector3 world)
+	{
+		Camera cam = Camera.main;
+		return cam != null ? cam.WorldToScreenPoint(world) : world;
+	}
+
+	// Press on one object, move the mouse onto the other for a few frames, release.
+	public static void Drag(string what, string onto)
+	{
+		GameObject a = Find(what), b = Find(onto);
+		Input.SetMousePosition(OnScreen(a.transform.position));
+		Input.SetMouseButton(0, true);
+		a.SendMessage("OnPress", true);
+		Engine.Frame();
+		Input.SetMousePosition(OnScreen(b.transform.position));
+		for (int i = 0; i < 5; i++) Engine.Frame();
+		Input.SetMouseButton(0, false);
+		a.SendMessage("OnPress", false);
+		Engine.Frame();
+	}
 }
