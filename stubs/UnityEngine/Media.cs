@@ -2,103 +2,209 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+    internal sealed class GameClock
+    {
+        public float pos, stamp, rate = 1f;
+        public bool running;
+        public float now { get { return running ? pos + (Time.time - stamp) * rate : pos; } }
+        public void Set(float t) { pos = t; stamp = Time.time; }
+        public void Run(bool on) { Set(now); running = on; }
+        public void Rate(float r) { Set(now); rate = r; }
+        public void Rewind() { running = false; Set(0); }
+    }
     public class Renderer : Component
     {
-        public bool enabled { get; set; }
-        public Material material { get; set; }
-        public Material sharedMaterial { get { throw null; } }
-        public Material[] materials { get; set; }
+        Material[] mats;
+        public bool enabled { get; set; } = true;
+        public Material material { get { return materials[0]; } set { if (mats == null || mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
+        public Material sharedMaterial { get { return material; } }
+        public Material[] materials
+        {
+            get
+            {
+                if (mats == null || mats.Length == 0) mats = new Material[1];
+                for (int i = 0; i < mats.Length; i++) if (ReferenceEquals(mats[i], null)) mats[i] = new Material();
+                return mats;
+            }
+            set { mats = value; }
+        }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
     public class MeshFilter : Component
     {
-        public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { throw null; } }
+        Mesh m;
+        public Mesh mesh { get { return m ?? (m = new Mesh()); } set { m = value; } }
+        public Mesh sharedMesh { get { return m; } }
     }
     public sealed class Mesh : Object
     {
-        public Mesh() { }
+        public Mesh() { Clear(); }
         public Vector3[] vertices { get; set; }
         public Vector2[] uv { get; set; }
         public int[] triangles { get; set; }
-        public void Clear() { }
+        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
         public void RecalculateNormals() { }
         public void RecalculateBounds() { }
         public void Optimize() { }
     }
     public class Material : Object
     {
-        public Material(Material source) { }
+        Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        Dictionary<string, float> floats = new Dictionary<string, float>();
+        public Material() { }
+        public Material(Material source)
+        {
+            name = source.name;
+            shader = source.shader;
+            mainTexture = source.mainTexture;
+            renderQueue = source.renderQueue;
+            colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
+        }
         public Shader shader { get; set; }
-        public Color color { get; set; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get; set; }
         public int renderQueue { get; set; }
-        public void SetColor(string propertyName, Color color) { }
-        public Color GetColor(string propertyName) { throw null; }
-        public void SetFloat(string propertyName, float value) { }
-        public float GetFloat(string propertyName) { throw null; }
+        public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
+        public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
+        public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
+        public float GetFloat(string propertyName) { float f; return floats.TryGetValue(propertyName, out f) ? f : 0; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { }
-        public bool HasProperty(string propertyName) { throw null; }
+        public bool HasProperty(string propertyName) { return true; }
     }
     public sealed class Shader : Object
     {
-        public static Shader Find(string name) { throw null; }
+        public static Shader Find(string name) { return new Shader { name = name }; }
     }
     public class Texture : Object
     {
-        public int width { get { throw null; } }
-        public int height { get { throw null; } }
+        internal int w, h;
+        public int width { get { return w; } }
+        public int height { get { return h; } }
     }
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { }
-        public void SetPixel(int x, int y, Color color) { }
+        Color[] px;
+        public Texture2D(int width, int height) { Resize(width, height); }
+        void Resize(int width, int height) { w = width; h = height; px = new Color[w * h]; }
+        public void SetPixel(int x, int y, Color color) { px[y * w + x] = color; }
+        public Color[] GetPixels() { return (Color[])px.Clone(); }
+        public void SetPixels(Color[] colors) { Array.Copy(colors, px, Math.Min(colors.Length, px.Length)); }
         public void Apply() { }
-        public bool LoadImage(byte[] data) { throw null; }
-        public byte[] EncodeToPNG() { throw null; }
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+            Resize(BE(data, 16), BE(data, 20));
+            return true;
+        }
+        static int BE(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
+        static void PutBE(byte[] b, int i, uint v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
+        public byte[] EncodeToPNG()
+        {
+            MemoryStream raw = new MemoryStream(), z = new MemoryStream(), png = new MemoryStream();
+            for (int y = h - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < w; x++) { Color32 c = px[y * w + x]; raw.Write(new byte[] { c.r, c.g, c.b, c.a }, 0, 4); }
+            }
+            using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            byte[] ihdr = new byte[13];
+            PutBE(ihdr, 0, (uint)w); PutBE(ihdr, 4, (uint)h); ihdr[8] = 8; ihdr[9] = 6;
+            Chunk(png, "IHDR", ihdr);
+            Chunk(png, "IDAT", z.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+        static void Chunk(MemoryStream s, string type, byte[] data)
+        {
+            byte[] b = new byte[data.Length + 12];
+            PutBE(b, 0, (uint)data.Length);
+            Encoding.ASCII.GetBytes(type, 0, 4, b, 4);
+            data.CopyTo(b, 8);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < b.Length - 4; i++)
+            {
+                crc ^= b[i];
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            PutBE(b, b.Length - 4, ~crc);
+            s.Write(b, 0, b.Length);
+        }
     }
     public class RenderTexture : Texture { }
     public sealed class MovieTexture : Texture
     {
-        public void Play() { }
-        public bool isPlaying { get { throw null; } }
+        GameClock c = new GameClock();
+        public float duration { get; set; } = 2f;
+        public AudioClip audioClip { get; set; }
         public bool loop { get; set; }
+        public bool isPlaying { get { if (c.running && !loop && c.now >= duration) c.Rewind(); return c.running; } }
+        public void Play() { if (!isPlaying) c.Run(true); }
+        public void Pause() { c.Run(false); }
+        public void Stop() { c.Rewind(); }
     }
     public sealed class WebCamTexture : Texture
     {
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { }
-        public bool didUpdateThisFrame { get { throw null; } }
-        public Color32[] GetPixels32(Color32[] colors) { throw null; }
-        public static WebCamDevice[] devices { get { throw null; } }
-        public bool isPlaying { get { throw null; } }
-        public void Play() { }
-        public void Stop() { }
+        bool on;
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { w = 640; h = 480; }
+        public bool didUpdateThisFrame { get { return false; } }
+        public Color32[] GetPixels32(Color32[] colors) { return colors ?? new Color32[w * h]; }
+        public static WebCamDevice[] devices { get; set; } = new WebCamDevice[0];
+        public bool isPlaying { get { return on; } }
+        public void Play() { on = true; }
+        public void Stop() { on = false; }
     }
     public struct WebCamDevice
     {
-        public string name { get { throw null; } }
+        public string name { get; set; }
     }
     public sealed class AudioClip : Object
     {
-        public float length { get { throw null; } }
+        public float length { get; private set; }
+        public static AudioClip Create(string name, float length) { return new AudioClip { name = name, length = length }; }
     }
     public sealed class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public float volume { get; set; }
-        public float pitch { get; set; }
-        public float time { get; set; }
+        GameClock c = new GameClock();
+        AudioClip cl;
+        bool on;
+        public AudioClip clip { get { return cl; } set { if (!ReferenceEquals(value, cl)) Stop(); cl = value; } }
+        public float volume { get; set; } = 1f;
+        public float pitch { get { return c.rate; } set { Check(); c.Rate(value); } }
+        public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool isPlaying { get { throw null; } }
-        public void Play() { }
+        void Check() { if (c.running && !loop && c.now >= cl.length) { on = false; c.Rewind(); } }
+        public float time
+        {
+            get { Check(); float t = Math.Max(0, c.now); return loop && cl != null && cl.length > 0 ? t % cl.length : t; }
+            set { c.Set(value); }
+        }
+        public bool isPlaying { get { Check(); return c.running; } }
+        public void Play()
+        {
+            if (ReferenceEquals(cl, null)) return;
+            if (on && !c.running) { c.Run(true); return; }
+            on = true;
+            c.Set(0);
+            c.running = true;
+            Engine.Show("audio " + gameObject.name + ": " + cl.name);
+        }
+        public void PlayDelayed(float delay) { Play(); if (on) c.Set(-delay); }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Stop() { }
-        public void Pause() { }
+        public void Stop() { on = false; c.Rewind(); }
+        public void Pause() { Check(); if (c.running) c.Run(false); }
     }
     public enum WrapMode
     {
@@ -108,57 +214,112 @@ namespace UnityEngine
     }
     public sealed class Animation : Behaviour
     {
-        public AnimationClip clip { get; set; }
+        List<AnimationState> states = new List<AnimationState>();
+        AnimationClip def;
+        public AnimationClip clip { get { return def; } set { def = value; if (!ReferenceEquals(value, null) && Find(value.name) == null) AddClip(value, value.name); } }
         public WrapMode wrapMode { get; set; }
-        public bool isPlaying { get { throw null; } }
-        public AnimationState this[string name] { get { throw null; } }
-        public bool Play() { throw null; }
-        public bool Play(string animation) { throw null; }
-        public void CrossFade(string animation, float fadeLength) { }
-        public void Stop() { }
+        public bool isPlaying { get { bool any = false; foreach (AnimationState s in states) any |= s.Tick(); return any; } }
+        public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.Tick(); }
+        AnimationState Find(string name) { foreach (AnimationState s in states) if (s.name == name) return s; return null; }
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState s = Find(name);
+                if (s == null) states.Add(s = new AnimationState(this, name, null, 1f));
+                return s;
+            }
+        }
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            AnimationState s = Find(newName);
+            if (s != null) states.Remove(s);
+            states.Add(new AnimationState(this, newName, clip, clip.length));
+        }
+        public bool Play() { return !ReferenceEquals(def, null) && Play(def.name); }
+        public bool Play(string animation)
+        {
+            AnimationState s = this[animation];
+            foreach (AnimationState o in states) if (o != s) o.c.Rewind();
+            if (!s.Tick()) s.c.Run(true);
+            return true;
+        }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void Stop() { foreach (AnimationState s in states) s.c.Rewind(); }
         public void Sample() { }
-        public AnimationClip GetClip(string name) { throw null; }
-        public int GetClipCount() { throw null; }
-        public IEnumerator GetEnumerator() { throw null; }
+        public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s == null ? null : s.clip; }
+        public int GetClipCount() { return states.Count; }
+        public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
     }
     public class TrackedReference
     {
-        public static implicit operator bool(TrackedReference exists) { throw null; }
-        public static bool operator ==(TrackedReference x, TrackedReference y) { throw null; }
-        public static bool operator !=(TrackedReference x, TrackedReference y) { throw null; }
-        public override bool Equals(object o) { throw null; }
-        public override int GetHashCode() { throw null; }
+        public static implicit operator bool(TrackedReference exists) { return !ReferenceEquals(exists, null); }
+        public static bool operator ==(TrackedReference x, TrackedReference y) { return ReferenceEquals(x, y); }
+        public static bool operator !=(TrackedReference x, TrackedReference y) { return !ReferenceEquals(x, y); }
+        public override bool Equals(object o) { return ReferenceEquals(this, o); }
+        public override int GetHashCode() { return base.GetHashCode(); }
     }
     public sealed class AnimationState : TrackedReference
     {
-        public float time { get; set; }
-        public float normalizedTime { get; set; }
-        public float speed { get; set; }
-        public float length { get { throw null; } }
-        public string name { get { throw null; } }
+        internal GameClock c = new GameClock();
+        Animation anim;
+        internal AnimationState(Animation anim, string name, AnimationClip clip, float length) { this.anim = anim; this.name = name; this.clip = clip; this.length = length; }
+        internal bool Tick()
+        {
+            WrapMode m = wrapMode != WrapMode.Default ? wrapMode : anim.wrapMode;
+            float t = c.now;
+            if (c.running && m != WrapMode.Loop && m != WrapMode.PingPong && (c.rate > 0 && t >= length || c.rate < 0 && t <= 0)) c.Rewind();
+            return c.running;
+        }
+        public AnimationClip clip { get; private set; }
+        public bool enabled { get { return Tick(); } set { if (value != Tick()) c.Run(value); } }
+        public WrapMode wrapMode { get; set; }
+        public float time { get { Tick(); return c.now; } set { c.Set(value); } }
+        public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
+        public float speed { get { return c.rate; } set { Tick(); c.Rate(value); } }
+        public float length { get; private set; }
+        public string name { get; private set; }
     }
     public sealed class AnimationClip : Object
     {
-        public float length { get { throw null; } }
-        public float frameRate { get { throw null; } }
+        public float length { get; set; } = 1f;
+        public float frameRate { get { return 30f; } }
     }
     public struct AnimatorStateInfo
     {
-        public float normalizedTime { get { throw null; } }
-        public bool IsTag(string tag) { throw null; }
+        string state;
+        float t;
+        internal AnimatorStateInfo(string state, float t) { this.state = state; this.t = t; }
+        public float normalizedTime { get { return t; } }
+        public float length { get { return 1f; } }
+        public bool IsName(string name) { return name == state; }
+        public bool IsTag(string tag) { return tag == state; }
     }
     public sealed class Animator : Behaviour
     {
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { throw null; }
-        public void SetFloat(string name, float value) { }
-        public float GetFloat(string name) { throw null; }
-        public void SetInteger(string name, int value) { }
-        public int GetInteger(string name) { throw null; }
+        Dictionary<string, float> floats = new Dictionary<string, float>();
+        Dictionary<string, int> ints = new Dictionary<string, int>();
+        Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        GameClock c = new GameClock { running = true, stamp = Time.time };
+        string state = "";
+        public float speed { get { return c.rate; } set { c.Rate(value); } }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, c.now); }
+        public void Play(string stateName) { state = stateName; c.Set(0); }
+        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0; }
+        public void SetInteger(string name, int value) { ints[name] = value; }
+        public int GetInteger(string name) { int i; return ints.TryGetValue(name, out i) ? i : 0; }
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
+        public void SetTrigger(string name) { bools[name] = true; }
         public void SetLayerWeight(int layerIndex, float weight) { }
     }
     public sealed class ParticleSystem : Component
     {
-        public void Stop() { }
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
         public float startSize { get; set; }
         public float startSpeed { get; set; }
         public float startLifetime { get; set; }
@@ -173,30 +334,50 @@ namespace UnityEngine
     }
     public sealed class Camera : Behaviour
     {
-        public static Camera[] allCameras { get { throw null; } }
-        public float orthographicSize { get; set; }
-        public float aspect { get { throw null; } }
-        public static Camera main { get { throw null; } }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { throw null; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { throw null; }
+        public static Camera[] allCameras
+        {
+            get
+            {
+                List<Camera> l = new List<Camera>();
+                foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.enabled) l.Add(c);
+                return l.ToArray();
+            }
+        }
+        public float orthographicSize { get; set; } = 5f;
+        public float aspect { get { return 16f / 9f; } }
+        public static Camera main
+        {
+            get
+            {
+                Camera[] all = allCameras;
+                foreach (Camera c in all) if (c.tag == "MainCamera") return c;
+                return all.Length > 0 ? all[0] : null;
+            }
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
     public class Collider : Component
     {
-        public bool enabled { get; set; }
+        public bool enabled { get; set; } = true;
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
-        public Vector3 size { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.position + Vector3.Scale(center, s), Vector3.Scale(size, s)); } }
     }
     public class MeshCollider : Collider { }
     public class Collision
     {
-        public Collider collider { get { throw null; } }
+        public Collision(Collider collider) { this.collider = collider; }
+        public Collider collider { get; private set; }
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
     }
     public sealed class Rigidbody : Component
     {
-        public bool useGravity { get; set; }
+        public bool useGravity { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
     }
     public enum RigidbodyConstraints
@@ -204,16 +385,42 @@ namespace UnityEngine
         FreezeAll = 126
     }
     public sealed class TextMesh : Component { }
-    public sealed class WWW
+    public sealed class WWW : IYieldWait
     {
-        public WWW(string url) { }
-        public WWW(string url, WWWForm form) { }
-        public string error { get { throw null; } }
-        public string text { get { throw null; } }
+        static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
+        volatile bool done;
+        string err;
+        byte[] data;
+        public WWW(string url) : this(url, null) { }
+        public WWW(string url, WWWForm form) { Task.Run(() => Fetch(url, form)); }
+        void Fetch(string url, WWWForm form)
+        {
+            try
+            {
+                if (url.StartsWith("file://")) data = File.ReadAllBytes(new Uri(url).LocalPath);
+                else
+                {
+                    HttpResponseMessage r = form == null ? http.GetAsync(url).Result : http.PostAsync(url, new FormUrlEncodedContent(form.fields)).Result;
+                    data = r.Content.ReadAsByteArrayAsync().Result;
+                    if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
+                }
+            }
+            catch (Exception e) { err = e.GetBaseException().Message; }
+            done = true;
+        }
+        public bool isDone { get { return done; } }
+        bool IYieldWait.keepWaiting { get { return !done; } }
+        public string error { get { return done ? err : null; } }
+        public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
+        public string text { get { return Encoding.UTF8.GetString(bytes); } }
+        public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
     }
     public sealed class WWWForm
     {
+        internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public WWWForm() { }
-        public void AddField(string fieldName, string value) { }
+        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+        public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
     }
 }
