@@ -1,0 +1,9 @@
+/// <summary>
+/// On-screen card symbol shown by TextManager.
+/// </summary>
+public enum SymbolType
+{
+	SymbolIntro,
+	SymbolPour,
+	SymbolWrong,
+};
