@@ -145,7 +145,7 @@ public class GameStaticTests
 
 	static ActivationStatus Activate(string code)
 	{
-		Host host = new GameObject().AddComponent<Host>();
+		Host host = new GameObject("host").AddComponent<Host>();
 		GameStatic.activationStatus = ActivationStatus.NONE;
 		host.StartCoroutine(GameStatic.activateGame(code));
 		Stopwatch sw = Stopwatch.StartNew();
