@@ -91,7 +91,7 @@ public class StartEndScreenController : MonoBehaviour
 			experimentTitleLabel.text = symbol;
 		}
 		
-		// Init runs once per controller; later screens reuse the labels already built.
+		// Init runs once per controller, and again at an end screen with no elements built yet.
 		firstRun = false;
 		container = scrollViewElements.gameObject;
 		
@@ -234,7 +234,7 @@ public class StartEndScreenController : MonoBehaviour
 			tmp3.SetActive(false);
 		
 			
-		if(firstRun)
+		if(firstRun || inventory.size == 0)
 			Init();
 		
 		TweenAlpha.Begin(gameObject, 0.1f, 1f);
