@@ -723,6 +723,7 @@ public class Menu : MonoBehaviour
         str += "tm=" + teacher.value.ToString() + ";";
 
         GameStatic.automaticStartScreen = (boardsStart.value == 1);
+        GameStatic.showModeOnStartup = (showModeSwitch.value == 1);
         str += "scr=" + boardsStart.value.ToString() + ";";
 
         // skipIntroProfessor is the inverse of teacher mode and is set from the same slider.
