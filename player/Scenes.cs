@@ -97,7 +97,8 @@ public static partial class Scenes
 
 	static void Intro()
 	{
-		GameObject go = Obj("Intro", typeof(SteamManager), typeof(SteamStatsAndAchievements), typeof(IntroController));
+		Obj("SteamManager", typeof(SteamManager));
+		GameObject go = Obj("Intro", typeof(SteamStatsAndAchievements), typeof(IntroController));
 		IntroController intro = go.GetComponent<IntroController>();
 		intro.audioPL = Audio("audioPL", 6f);
 		intro.audioPL_ch2 = Audio("audioPL_ch2", 6f);
