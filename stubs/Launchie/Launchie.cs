@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
+using System.Threading;
 using UnityEngine;
 
 namespace Launchie
@@ -11,7 +12,7 @@ namespace Launchie
     public delegate void OnDone();
     public delegate void OnProgress(double progress);
 
-    // Blocking calls (the caller runs them on a worker thread); progress is in percent.
+    // Check, notes and extraction block (the caller runs them on a worker thread); Download runs on its own thread. Progress in percent.
     public class Launchie
     {
         static HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
@@ -67,7 +68,9 @@ namespace Launchie
             return size;
         }
 
-        public void Download()
+        public void Download() { new Thread(Fetch) { IsBackground = true }.Start(); }
+
+        void Fetch()
         {
             try
             {
