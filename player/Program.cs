@@ -1,5 +1,5 @@
 // The host program: builds the first scene through the scene table and runs frames in real time until Application.Quit.
-// Typed lines are the keyboard and mouse: "key Escape", "click Start", "drag HClMarker standMarker", "wait 2".
+// Typed lines are the keyboard and mouse: "key Escape", "type ABC12", "click Start", "drag HClMarker standMarker", "wait 2".
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -50,6 +50,7 @@ public static class Host
 		try {
 			switch (w[0]) {
 			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return 0f;
+			case "type": Type(w[1]); return 0f;
 			case "click": Click(w[1]); return 0f;
 			case "drag": Drag(w[1], w[2]); return 0f;
 			case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
@@ -58,7 +59,7 @@ public static class Host
 			Engine.Show("? " + line + ": " + e.Message);
 			return 0f;
 		}
-		Engine.Show("? " + line + ": key NAME | click NAME | drag NAME NAME | wait SECONDS");
+		Engine.Show("? " + line + ": key NAME | type TEXT | click NAME | drag NAME NAME | wait SECONDS");
 		return 0f;
 	}
 
@@ -67,6 +68,13 @@ public static class Host
 		Input.PressKey(key);
 		Engine.Frame();
 		Input.ReleaseKey(key);
+	}
+
+	// Text typed into the selected input field.
+	public static void Type(string text)
+	{
+		Input.Type(text);
+		Engine.Frame();
 	}
 
 	static GameObject Find(string name)

@@ -162,7 +162,8 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly HashSet<int> buttons = new HashSet<int>(), clicked = new HashSet<int>();
         static Vector3 mouse;
-        internal static void EndFrame() { down.Clear(); clicked.Clear(); }
+        static string typed = "";
+        internal static void EndFrame() { down.Clear(); clicked.Clear(); typed = ""; }
         internal static void Reset() { EndFrame(); held.Clear(); buttons.Clear(); mouse = new Vector3(); }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -171,7 +172,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return clicked.Contains(button); }
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool anyKeyDown { get { return down.Count > 0 || clicked.Count > 0; } }
+        public static string inputString { get { return typed; } }
         public static void PressKey(KeyCode key) { held.Add(key); down.Add(key); }
+        public static void Type(string text) { typed += text; }
         public static void ReleaseKey(KeyCode key) { held.Remove(key); }
         public static void SetMouseButton(int button, bool down)
         {
