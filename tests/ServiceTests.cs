@@ -68,12 +68,129 @@ public class ServiceTests
 		return dir;
 	}
 
-	// Runs frames until the condition holds, at most 10 s of real time.
-	static bool Until(Func<bool> done)
+	// Runs frames until the condition holds, at most ms of real time.
+	static bool Until(Func<bool> done, int ms = 10000)
 	{
 		Stopwatch sw = Stopwatch.StartNew();
-		while (!done() && sw.ElapsedMilliseconds < 10000) { Engine.Frame(); Thread.Sleep(1); }
+		while (!done() && sw.ElapsedMilliseconds < ms) { Engine.Frame(); Thread.Sleep(1); }
 		return done();
+	}
+
+	// The first menu of a run, as the player starts it, after Fresh(); the mouse mode is chosen; the screen goes to shown.
+	static Menu OpenMenu(bool full, List<string> shown)
+	{
+		GameStatic.fullGame = full;
+		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		Menu.updateClick = false;
+		Engine.Output = shown.Add;
+		Host.Start("menu");
+		Engine.Run(0.5f);
+		Host.Click("MouseMode");
+		Engine.Run(1f);
+		return UnityEngine.Object.FindObjectOfType<Menu>();
+	}
+
+	static float Alpha(string panel) { return GameObject.Find(panel).GetComponent<UIPanel>().alpha; }
+
+	// J23: the code is typed, formatted and sent; the loopback server refuses it.
+	[Fact]
+	public void ARefusedCodeShowsTheRefusalAndUnblocksTheButton()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		using (Server s = new Server())
+		try {
+			GameStatic.activationURL = s.url + "/activate";
+			GameStatic.logURL = s.url + "/log";
+			s.Text("/activate", "INVALID");
+			Menu menu = OpenMenu(false, shown);
+			Assert.Equal(1f, Alpha("Activation"));
+			Host.Click("ActivationCode");
+			Host.Type("abcde12345xy");
+			Assert.Equal("ABCDE-12345-XY", menu.activationCodeLabel.text);
+			Host.Click("SendActivation");
+			Assert.True(menu.isActivationBlock());
+			Assert.Contains("label activationDescriptionLabel: " + menu.texts["Activation_Processing"], shown);
+			Assert.True(Until(() => !menu.isActivationBlock()));
+			Assert.Equal(menu.texts["Activation_Wrong_Serial"], menu.activationErrorLabel.text);
+			Assert.Contains("POST /activate code=ABCDE-12345-XY", s.requests);
+
+			s.Text("/activate", "BLOCKED");
+			Host.Key(KeyCode.Return);
+			Assert.True(Until(() => !menu.isActivationBlock()));
+			Assert.Equal(menu.texts["Activation_Block_Serial"], menu.activationErrorLabel.text);
+			Assert.False(GameStatic.fullGame);
+			Assert.Equal("menu", Application.loadedLevelName);
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
+	[Fact]
+	public void NoActivationServerGivesTheConnectionError()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		try {
+			GameStatic.activationURL = "http://127.0.0.1:" + FreePort() + "/activate";
+			Menu menu = OpenMenu(false, shown);
+			Host.Click("ActivationCode");
+			Host.Type("ABCDE12345XY");
+			Host.Key(KeyCode.Return);
+			Assert.True(Until(() => !menu.isActivationBlock()));
+			Assert.Contains("label activationErrorLabel: " + menu.texts["Activation_Connection_Error"], shown);
+			Assert.Contains("label activationDescriptionLabel: " + menu.texts["Activation_Connection_Error_Desc"], shown);
+			Assert.False(GameStatic.fullGame);
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
+	// J24: the automatic check of an activated copy shows the update text; yes opens the download link and quits.
+	[Fact]
+	public void AnUpdateTextFromTheServerShowsInThePopup()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		using (Server s = new Server())
+		try {
+			GameStatic.checkURL = s.url + "/check";
+			GameStatic.updateURL = s.url + "/update";
+			GameStatic.downloadLink = s.url + "/download";
+			GameStatic.logURL = s.url + "/log";
+			s.Text("/check", "ok");
+			s.Text("/update", "Version 1.1\nTwo new experiments.");
+			Menu menu = OpenMenu(true, shown);
+			Assert.True(Until(() => Alpha("Update") == 1f));
+			Assert.Contains("label updateDescLabel: Version 1.1 | Two new experiments.", shown);
+			Host.Click("UpdateNo");
+			Assert.Contains("|update|cancel|" + GameStatic.productVersion, File.ReadAllText(Path.Combine(Application.persistentDataPath, "log.txt")));
+			Host.Click("UpdateYes");
+			Assert.Contains("url " + s.url + "/download", shown);
+			Assert.True(Engine.quit);
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
+	// The errors and "up to date" are shown only for a check the user asked for (the extra list row).
+	[Fact]
+	public void NoUpdateServerShowsTheErrorOnlyWhenAsked()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		try {
+			GameStatic.checkURL = "http://127.0.0.1:" + FreePort() + "/check";
+			GameStatic.logURL = "http://127.0.0.1:" + FreePort() + "/log";
+			Menu menu = OpenMenu(true, shown);
+			Until(() => false, 500);
+			Assert.Equal(0f, Alpha("Info"));
+			Host.Click("Fake_Button");
+			Assert.True(Until(() => Alpha("Info") == 1f));
+			Assert.Equal(menu.texts["Update_Error_Desc"], menu.infoDescLabel.text);
+			using (Server s = new Server()) {
+				GameStatic.checkURL = s.url + "/check";
+				GameStatic.updateURL = s.url + "/update";
+				s.Text("/check", "ok");
+				Host.Click("Fake_Button");
+				Assert.True(Until(() => menu.infoDescLabel.text == menu.texts["Update_Uptodate_Desc"]));
+				Assert.False(Menu.updateClick);
+			}
+		} finally { Engine.Output = Console.WriteLine; }
 	}
 
 	static T Field<T>(object o, string name)
