@@ -6,5 +6,14 @@ public static partial class Scenes
 	static void RegisterPartC()
 	{
 		table["experiment-24"] = () => Lab<Exp24>();
+		table["experiment-24T"] = () => Lab<Exp24T>().la = Objs("la", 8);
+	}
+
+	// n plain objects named name0, name1 …
+	static GameObject[] Objs(string name, int n)
+	{
+		GameObject[] a = new GameObject[n];
+		for (int i = 0; i < n; i++) a[i] = Obj(name + i);
+		return a;
 	}
 }

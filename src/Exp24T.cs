@@ -281,8 +281,8 @@ public class Exp24T : Experiment
 	}
 
 	/// <summary>
-	/// Any card touched by the match burns once while no voice is playing. After all four flags are
-	/// set, the quiz moves on after 3 s.
+	/// Any card touched by the match burns once while no voice is playing. After all four cards have
+	/// burned (their flags may have reset since), the quiz moves on after 3 s.
 	/// </summary>
 	private void step04a()
 	{
@@ -322,7 +322,7 @@ public class Exp24T : Experiment
 			blockConnection[3] = true;
 			volcanoDstart();
 		}
-		else if (coal && iron && phosphorus && sulfur)
+		else if (blockConnection[0] && blockConnection[1] && blockConnection[2] && blockConnection[3])
 		{
 			StartCoroutine(NextStepSec(3f));
 		}
@@ -601,9 +601,8 @@ public class Exp24T : Experiment
 	}
 
 	/// <summary>
-	/// Shows the next pair of objects in la. index advances by 2 with every burn, so la needs two
-	/// entries for each burn that can happen. With four burns that is eight entries, indices 0 to
-	/// 7.
+	/// Shows the next pair of objects in la. index advances by 2 with every burn and wraps at the
+	/// end of la, so re-burns reuse the pairs.
 	/// </summary>
 	private void volcanoAstart()
 	{
@@ -619,7 +618,7 @@ public class Exp24T : Experiment
 		sequence1MatchCoal.SetPlaybackTime(0f);
 		sequence1MatchCoal.Play();
 		coal = true;
-		index += 2;
+		index = (index + 2) % la.Length;
 		StartCoroutine(waitForEndSequenceAndAudio(sequence1MatchCoal));
 	}
 
@@ -635,7 +634,7 @@ public class Exp24T : Experiment
 		sequence2MatchIron.SetPlaybackTime(0f);
 		sequence2MatchIron.Play();
 		iron = true;
-		index += 2;
+		index = (index + 2) % la.Length;
 		StartCoroutine(waitForEndSequenceAndAudio(sequence2MatchIron));
 	}
 
@@ -651,7 +650,7 @@ public class Exp24T : Experiment
 		sequence3MatchPhosphorus.SetPlaybackTime(0f);
 		sequence3MatchPhosphorus.Play();
 		phosphorus = true;
-		index += 2;
+		index = (index + 2) % la.Length;
 		StartCoroutine(waitForEndSequenceAndAudio(sequence3MatchPhosphorus));
 	}
 
@@ -667,7 +666,7 @@ public class Exp24T : Experiment
 		sequence4MatchSulfur.SetPlaybackTime(0f);
 		sequence4MatchSulfur.Play();
 		sulfur = true;
-		index += 2;
+		index = (index + 2) % la.Length;
 		StartCoroutine(waitForEndSequenceAndAudio(sequence4MatchSulfur));
 	}
 

@@ -51,4 +51,26 @@ public class PartCTests
 		Assert.Equal("Nitrogen 78%", Kit.Find<UILabel>("tracker_v1.0").text);
 		End("experiment-24", 10);
 	}
+
+	[Fact]
+	public void Exp24T()
+	{
+		Open("experiment-24T");
+		foreach (string s in new[] { "markerCoal", "markerIron", "markerPhosphorus", "markerSulfur" }) {
+			Join("step04a", "markerMatch", s);
+			Engine.Run(3.5f);
+			if (s == "markerCoal") Kit.Callback("endFire_1"); // the coal's flame goes out (the flame's own end calls this)
+		}
+		Kit.Callback("endFire_3"); // and the phosphorus flame: it must burn again before the answer
+		Join("step06", "markerMatch", "markerPhosphorus");
+		Engine.Run(3.5f);
+		Join("step06", "Professor", "markerSulfur");
+		Assert.True(Kit.Until(() => Kit.Wrong == 1, 2));
+		Engine.Run(3.5f);
+		Kit.Join("Professor", "markerPhosphorus");
+		Join("step08", "Professor", "markerSulfur");
+		Join("step10", "Professor", "markerIron");
+		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v1.0").text == "Coal", 20));
+		End("experiment-24T", 9);
+	}
 }
