@@ -7,6 +7,7 @@ public static partial class Scenes
 	{
 		table["experiment-24"] = () => Lab<Exp24>();
 		table["experiment-24T"] = () => Lab<Exp24T>().la = Objs("la", 8);
+		table["experiment-25"] = () => Lab<Exp25>();
 	}
 
 	// n plain objects named name0, name1 …

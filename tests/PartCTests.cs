@@ -73,4 +73,16 @@ public class PartCTests
 		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v1.0").text == "Coal", 20));
 		End("experiment-24T", 9);
 	}
+
+	[Fact]
+	public void Exp25()
+	{
+		Open("experiment-25");
+		Join("step03", "markerNa2CO3", "markerFlask");
+		Join("step04", "markerAcid", "markerPipette");
+		Join("step04a", "markerPipette", "markerFlask");
+		Join("step05", "markerFlask", "markerAquarium");
+		Assert.Equal("Flask with CO2", Kit.Find<UILabel>("tracker_v1.0").text);
+		End("experiment-25", 10);
+	}
 }
