@@ -8,6 +8,7 @@ public static partial class Scenes
 		table["experiment-24"] = () => Lab<Exp24>();
 		table["experiment-24T"] = () => Lab<Exp24T>().la = Objs("la", 8);
 		table["experiment-25"] = () => Lab<Exp25>();
+		table["experiment-26"] = () => Lab<Exp26>();
 	}
 
 	// n plain objects named name0, name1 …

@@ -85,4 +85,18 @@ public class PartCTests
 		Assert.Equal("Flask with CO2", Kit.Find<UILabel>("tracker_v1.0").text);
 		End("experiment-25", 10);
 	}
+
+	[Fact]
+	public void Exp26()
+	{
+		Open("experiment-26");
+		Join("step04", "markerMagnesium", "markerFlaskA");
+		Join("step05", "markerBubbles", "markerFlaskB");
+		Join("step06", "markerFlaskB", "markerFlaskA");
+		Join("step07", "markerC2H4O2", "markerFlaskA");
+		Join("step08a", "markerMatch", "markerFlaskA");
+		Assert.True(Kit.To("step09"));
+		Assert.Equal("Hydrogen H2", Kit.Find<UILabel>("tracker_v1.0").text);
+		End("experiment-26", 10);
+	}
 }
