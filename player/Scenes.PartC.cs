@@ -9,6 +9,7 @@ public static partial class Scenes
 		table["experiment-24T"] = () => Lab<Exp24T>().la = Objs("la", 8);
 		table["experiment-25"] = () => Lab<Exp25>();
 		table["experiment-26"] = () => Lab<Exp26>();
+		table["experiment-27"] = () => Lab<Exp27>();
 	}
 
 	// n plain objects named name0, name1 …

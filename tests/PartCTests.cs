@@ -31,6 +31,7 @@ public class PartCTests
 		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 60));
 		Assert.Equal(1, PlayerPrefs.GetInt(scene));
 		Kit.Key(KeyCode.Return);
+		Assert.True(Kit.Until(() => !sc.isVisible && !Kit.Text.GetBlockPause(), 3));
 		Kit.Click("winButton");
 		Engine.Run(2);
 		Assert.Equal(points, GameStatic.score[scene]);
@@ -98,5 +99,19 @@ public class PartCTests
 		Assert.True(Kit.To("step09"));
 		Assert.Equal("Hydrogen H2", Kit.Find<UILabel>("tracker_v1.0").text);
 		End("experiment-26", 10);
+	}
+
+	[Fact]
+	public void Exp27()
+	{
+		Open("experiment-27");
+		Join("step04", "markerRate", "markerCylinder");
+		Join("step05", "markerSolution", "markerCylinder");
+		Join("step12", "markerPliers", "markerIce");
+		Join("step06", "markerPliers", "markerCylinder");
+		Join("step09", "markerBalloon", "markerCylinder");
+		Join("step10", "markerCandle", "markerCylinder");
+		Assert.Equal("Dry ice turns into gas", Kit.Find<UILabel>("tracker_v1.0").text);
+		End("experiment-27", 10);
 	}
 }
