@@ -10,6 +10,7 @@ public static partial class Scenes
 		table["experiment-25"] = () => Lab<Exp25>();
 		table["experiment-26"] = () => Lab<Exp26>();
 		table["experiment-27"] = () => Lab<Exp27>();
+		table["experiment-28"] = () => Lab<Exp28>();
 	}
 
 	// n plain objects named name0, name1 …

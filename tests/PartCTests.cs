@@ -114,4 +114,17 @@ public class PartCTests
 		Assert.Equal("Dry ice turns into gas", Kit.Find<UILabel>("tracker_v1.0").text);
 		End("experiment-27", 10);
 	}
+
+	[Fact]
+	public void Exp28()
+	{
+		Open("experiment-28");
+		Join("step03", "markerOrange", "markerSulphate");
+		Join("step03a", "markerLimewater", "markerSulphate");
+		Join("step03b", "markerCandle", "markerSulphate");
+		Join("step03c", "markerCloche", "markerSulphate");
+		Join("step04", "markerMatches", "markerSulphate");
+		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v4.0").text == "No flame", 30));
+		End("experiment-28", 10);
+	}
 }
