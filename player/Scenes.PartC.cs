@@ -11,6 +11,15 @@ public static partial class Scenes
 		table["experiment-26"] = () => Lab<Exp26>();
 		table["experiment-27"] = () => Lab<Exp27>();
 		table["experiment-28"] = () => Lab<Exp28>();
+		table["experiment-28T"] = () => {
+			Exp28T e = Lab<Exp28T>();
+			e.hcl = Objs("hcl", 2);
+			e.na2CO3 = Objs("na2CO3", 2);
+			e.na2SiO3 = Objs("na2SiO3", 2);
+			e.niNO32 = Objs("niNO32", 2);
+			e.erroraudio = Objs("erroraudio", 1);
+			e.flaskLevel = new[] { Add<EXPLegacyAnimator>("flaskLevel") };
+		};
 	}
 
 	// n plain objects named name0, name1 …

@@ -127,4 +127,22 @@ public class PartCTests
 		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v4.0").text == "No flame", 30));
 		End("experiment-28", 10);
 	}
+
+	[Fact]
+	public void Exp28T()
+	{
+		Open("experiment-28T");
+		USSequencer pour = Kit.Find<USSequencer>("sequence1Substance");
+		foreach (string second in new[] { "markerNa2SiO3", "markerNa2CO3" }) {
+			Join("step04a", "markerHCl", "markerScaffolding");
+			Join("step05a", second, "markerScaffolding");
+			Assert.True(Kit.To("step05b"));
+			Assert.True(Kit.Until(() => !pour.IsPlaying, 10));
+			Kit.Callback("next"); // sent by the timelinesNextStep timeline when the second pour ends
+			Assert.True(Kit.Until(() => Kit.StepName == "step07", 2));
+		}
+		Assert.Equal(1, Kit.Wrong);
+		Assert.Equal("Hydrochloric acid + Sodium carbonate", Kit.Find<UILabel>("tracker_v1.0").text);
+		End("experiment-28T", 9);
+	}
 }
