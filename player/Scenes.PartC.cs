@@ -20,6 +20,7 @@ public static partial class Scenes
 			e.erroraudio = Objs("erroraudio", 1);
 			e.flaskLevel = new[] { Add<EXPLegacyAnimator>("flaskLevel") };
 		};
+		table["experiment-29"] = () => Lab<Exp29>();
 	}
 
 	// n plain objects named name0, name1 …

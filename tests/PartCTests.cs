@@ -145,4 +145,20 @@ public class PartCTests
 		Assert.Equal("Hydrochloric acid + Sodium carbonate", Kit.Find<UILabel>("tracker_v1.0").text);
 		End("experiment-28T", 9);
 	}
+
+	[Fact]
+	public void Exp29()
+	{
+		Open("experiment-29");
+		foreach (string m in new[] { "Copper", "Zinc", "Aluminum", "Iron", "Wood", "Polymer", "Ceramics" }) {
+			Join("step02_l", "marker" + m, "markerKit");
+			Assert.True(Kit.Until(() => Kit.Lines("sequence sequence").Exists(l => l.EndsWith("Kit" + m)), 2));
+			Kit.Callback("tracker" + m); // the material's sequence shows its result and pauses there
+			Assert.True(Kit.Until(() => Kit.StepName != "step02_l", 2));
+		}
+		Assert.True(Kit.To("step16"));
+		Assert.Equal("Copper: conducts", Kit.Find<UILabel>("tracker_v3.0").text);
+		Assert.Equal("Ceramics: insulates", Kit.Find<UILabel>("tracker_v2.0").text);
+		End("experiment-29", 10);
+	}
 }
