@@ -21,6 +21,7 @@ public static partial class Scenes
 			e.flaskLevel = new[] { Add<EXPLegacyAnimator>("flaskLevel") };
 		};
 		table["experiment-29"] = () => Lab<Exp29>();
+		table["experiment-30"] = () => Lab<Exp30>();
 	}
 
 	// n plain objects named name0, name1 …

@@ -88,9 +88,6 @@ public class Exp30 : Experiment {
         addStep(step14a);
         addStep(step17);
         addStep(step17a);
-        // step14a is added a second time here, so the chloride sequence plays again after the
-        // magnesium steps and before step15.
-        addStep(step14a);
         addStep(step15);
         addStep(step15a);
         addStep(step16);

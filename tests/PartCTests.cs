@@ -161,4 +161,23 @@ public class PartCTests
 		Assert.Equal("Ceramics: insulates", Kit.Find<UILabel>("tracker_v2.0").text);
 		End("experiment-29", 10);
 	}
+
+	[Fact]
+	public void Exp30()
+	{
+		Open("experiment-30");
+		string[] steps = { "step02a", "step04", "step06a", "step10a", "step11", "step13a", "step17a" };
+		string[] reagents = { "Distilled", "Tap", "Sodium", "Hydrochloric", "Sulfur", "Chloride", "Magnesium" };
+		for (int i = 0; i < 7; i++) {
+			Join(steps[i], "marker" + reagents[i], "markerKit");
+			USSequencer seq = Kit.Find<USSequencer>("sequence" + (i + 1) + "Kit" + reagents[i]);
+			Assert.True(Kit.Until(() => seq.IsPlaying, 2));
+			// the reagent's sequence shows its result (pausing there) and moves the lesson on
+			Kit.Callback("tracker" + reagents[i]);
+			Kit.Callback("next");
+		}
+		Assert.True(Kit.To("step16"));
+		Assert.Equal(2, Kit.Lines("sequence sequence6KitChloride").Count); // played on its join, resumed once, not again for magnesium
+		End("experiment-30", 10);
+	}
 }
