@@ -268,9 +268,7 @@ public class Exp31 : Experiment {
     }
 
     void step07() {
-        // The log text names step08, and no voice plays here; the step only waits for the current
-        // audio to end.
-        if (IsFirst() && GlDeb.step) Debug.Log("Play SEQUENCE: step08");
+        if (IsFirst()) { if (GlDeb.step) Debug.Log("Play SEQUENCE: step07"); textManager.playVoice("experiment-31_step-07"); }
 
         StartCoroutine(NextStepOnEndAudio());
     }

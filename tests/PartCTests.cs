@@ -180,4 +180,17 @@ public class PartCTests
 		Assert.Equal(2, Kit.Lines("sequence sequence6KitChloride").Count); // played on its join, resumed once, not again for magnesium
 		End("experiment-30", 10);
 	}
+
+	[Fact]
+	public void Exp31()
+	{
+		Open("experiment-31");
+		Join("step03", "markerIodine", "markerBeaker");
+		Join("step04", "markerBurner", "markerTripod");
+		Join("step05", "markerBeaker", "markerTripod");
+		Join("step06", "markerIce", "markerTripod");
+		Assert.True(Kit.To("step08"));
+		Assert.Single(Kit.Lines("audio Voice: experiment-31_step-07"));
+		End("experiment-31", 10);
+	}
 }
