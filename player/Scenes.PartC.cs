@@ -23,6 +23,7 @@ public static partial class Scenes
 		table["experiment-29"] = () => Lab<Exp29>();
 		table["experiment-30"] = () => Lab<Exp30>();
 		table["experiment-31"] = () => Lab<Exp31>();
+		table["experiment-31T"] = () => Lab<Exp31T>();
 	}
 
 	// n plain objects named name0, name1 …

@@ -16,10 +16,11 @@ public class PartCTests
 		Kit.Callback("next");
 	}
 
-	// At that step, once its voice has ended, the user drags a onto b.
+	// At that step, once it has run and its voice has ended, the user drags a onto b.
 	static void Join(string step, string a, string b)
 	{
 		Assert.True(Kit.To(step, 60));
+		Engine.Frame();
 		Assert.True(Kit.Until(() => !Kit.Voice, 30));
 		Kit.Join(a, b);
 	}
@@ -192,5 +193,25 @@ public class PartCTests
 		Assert.True(Kit.To("step08"));
 		Assert.Single(Kit.Lines("audio Voice: experiment-31_step-07"));
 		End("experiment-31", 10);
+	}
+
+	[Fact]
+	public void Exp31T()
+	{
+		Open("experiment-31T");
+		Join("step03", "markerNails", "markerLemon");
+		Join("step05", "markerFan", "markerLemon");
+		foreach (string m in new[] { "Plastic", "Gold", "Graphite", "Scissors", "Titanium" }) {
+			Join("step07", "marker" + m, "markerLemon");
+			Assert.True(Kit.Until(() => Kit.Lines("sequence sequence").Exists(l => l.EndsWith("Lemon" + m)), 2));
+			// the material's sequence shows the result, has the professor say it, and frees the lemon for the next card
+			Kit.Callback("tracker" + m);
+			Kit.Callback(m == "Plastic" ? "connectDielectricVoice" : "connect" + m + "Voice");
+			Kit.Callback("stopSeqFalse");
+		}
+		Assert.True(Kit.To("step14"));
+		Assert.Equal(1, Kit.Wrong);
+		Assert.Equal("Plastic: insulates", Kit.Find<UILabel>("tracker_v5.0").text);
+		End("experiment-31T", 9);
 	}
 }
