@@ -24,6 +24,7 @@ public static partial class Scenes
 		table["experiment-30"] = () => Lab<Exp30>();
 		table["experiment-31"] = () => Lab<Exp31>();
 		table["experiment-31T"] = () => Lab<Exp31T>();
+		table["experiment-32"] = () => Lab<Exp32>().changeMaterial = Obj("changeMaterial", typeof(MeshRenderer));
 	}
 
 	// n plain objects named name0, name1 …

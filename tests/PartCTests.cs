@@ -214,4 +214,17 @@ public class PartCTests
 		Assert.Equal("Plastic: insulates", Kit.Find<UILabel>("tracker_v5.0").text);
 		End("experiment-31T", 9);
 	}
+
+	[Fact]
+	public void Exp32()
+	{
+		Open("experiment-32");
+		Renderer dish = GameObject.Find("changeMaterial").GetComponent<Renderer>();
+		Join("step02", "markerPowderedSulphur", "markerPetriDish");
+		Join("step03", "markerIronChips", "markerPetriDish");
+		Join("step04", "markerMagnet", "markerPetriDish");
+		Assert.Equal("newMaterial2", dish.material.name);
+		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v2.0").text == "Iron on the magnet", 5));
+		End("experiment-32", 10);
+	}
 }
