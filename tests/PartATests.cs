@@ -1,0 +1,48 @@
+// Part A lessons (experiments 02 to 12) played in mouse mode from the scene load to the end screen.
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class PartATests
+{
+	readonly ITestOutputHelper output;
+	public PartATests(ITestOutputHelper output) { this.output = output; }
+
+	// Opens the scene, hides the start screen and lets the professor in (his animator sends "next" when his entry ends);
+	// then each act "step a b" joins card a to b once that step has come and its voice has ended, "step !m" sends the
+	// callback m that the scene would send there. At the end: completion flag, end screen, points (10 less the wrong joins).
+	void Play(string scene, int wrong, params string[] acts)
+	{
+		Kit.Open(scene, false, output.WriteLine);
+		StartEndScreenController sc = Object.FindObjectOfType<StartEndScreenController>();
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.To("stop"));
+		Kit.Callback("next");
+		foreach (string act in acts) {
+			string[] a = act.Split(' ');
+			Assert.True(Kit.To(a[0]), "no step " + a[0]);
+			Assert.True(Kit.Until(() => !Kit.Voice, 15));
+			if (a[1][0] == '!') Kit.Callback(a[1].Substring(1));
+			else Kit.Join(a[1], a[2]);
+		}
+		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 60), "stuck at " + Kit.StepName);
+		Assert.Equal(1, PlayerPrefs.GetInt(scene));
+		Kit.Key(KeyCode.Return);
+		Kit.Click("winButton");
+		Engine.Run(2);
+		Assert.Equal(10 - wrong, GameStatic.score[scene]);
+		Assert.Equal(wrong, Kit.Wrong);
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	static string Label(string name) { return Kit.Find<UILabel>(name).text; }
+
+	[Fact]
+	public void Exp02()
+	{
+		Play("experiment-02", 0, "step07 markerFeno markerStand", "step08 markerHCl markerStand", "step09 markerH2O markerStand",
+			"step10 markerNaOH markerStand");
+		Assert.Equal("Base: pink", Label("tracker.2"));
+		Assert.Equal("\nPhenolphthalein", Label("markerFeno.tracker"));
+	}
+}
