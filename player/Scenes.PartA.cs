@@ -6,5 +6,6 @@ public static partial class Scenes
 	static void RegisterPartA()
 	{
 		table["experiment-02"] = () => Lab<Exp02>();
+		table["experiment-02b"] = () => Lab<Exp02b>();
 	}
 }

@@ -45,4 +45,13 @@ public class PartATests
 		Assert.Equal("Base: pink", Label("tracker.2"));
 		Assert.Equal("\nPhenolphthalein", Label("markerFeno.tracker"));
 	}
+
+	[Fact]
+	public void Exp02b()
+	{
+		Play("experiment-02b", 0, "step07 MarkerBlekitBromotymolowy MarkerStatywA", "step08 MarkerLakmus MarkerStatywB",
+			"step09 MarkerYamada MarkerStatywC");
+		Assert.Equal("Water: green", Label("trackerA.1"));
+		Assert.Equal("Base: violet", Label("trackerC.2"));
+	}
 }
