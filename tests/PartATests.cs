@@ -9,8 +9,9 @@ public class PartATests
 	public PartATests(ITestOutputHelper output) { this.output = output; }
 
 	// Opens the scene, hides the start screen and lets the professor in (his animator sends "next" when his entry ends);
-	// then each act "step a b" joins card a to b once that step has come and its voice has ended, "step !m" sends the
-	// callback m that the scene would send there. At the end: completion flag, end screen, points (10 less the wrong joins).
+	// then each act "step a b" joins card a to b once that step has come and its voice and sequences have ended, and waits
+	// for the lesson to take it; "step !m" sends the callback m that the scene would send there.
+	// At the end: completion flag, end screen, points (10 less the wrong joins).
 	void Play(string scene, int wrong, params string[] acts)
 	{
 		Kit.Open(scene, false, output.WriteLine);
@@ -18,12 +19,15 @@ public class PartATests
 		Assert.True(Kit.Begin());
 		Assert.True(Kit.To("stop"));
 		Kit.Callback("next");
+		System.Func<bool> busy = () => Kit.Voice || System.Array.Exists(Object.FindObjectsOfType<USSequencer>(), q => q.IsPlaying);
 		foreach (string act in acts) {
 			string[] a = act.Split(' ');
 			Assert.True(Kit.To(a[0]), "no step " + a[0]);
-			Assert.True(Kit.Until(() => !Kit.Voice, 15));
-			if (a[1][0] == '!') Kit.Callback(a[1].Substring(1));
-			else Kit.Join(a[1], a[2]);
+			Assert.True(Kit.Until(() => !busy(), 15));
+			if (a[1][0] == '!') { Kit.Callback(a[1].Substring(1)); continue; }
+			int step = Kit.Step, w = Kit.Wrong;
+			Kit.Join(a[1], a[2]);
+			Assert.True(Kit.Until(() => Kit.Step != step || Kit.Wrong != w || busy(), 3), act);
 		}
 		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 60), "stuck at " + Kit.StepName);
 		Assert.Equal(1, PlayerPrefs.GetInt(scene));
@@ -53,5 +57,17 @@ public class PartATests
 			"step09 MarkerYamada MarkerStatywC");
 		Assert.Equal("Water: green", Label("trackerA.1"));
 		Assert.Equal("Base: violet", Label("trackerC.2"));
+	}
+
+	[Fact]
+	public void Exp03()
+	{
+		// Each paper sequence calls back the lesson to label its result.
+		Play("experiment-03", 0, "step07 markerHClCrystallizer markerHClFlask", "step08 markerH2OCrystallizer markerH2OFlask",
+			"step09 markerNaOHCrystallizer markerNaOHFlask", "step10a markerPaper markerNaOHCrystallizer", "step10a !trackerPaperNaOH",
+			"step10a markerPaper markerH2OCrystallizer", "step10a !trackerPaperH2O", "step10a markerPaper markerHClCrystallizer",
+			"step10a !trackerPaperHCl");
+		Assert.Equal("Neutral: yellow", Label("tracker_v1.0"));
+		Assert.Equal("Alkaline: blue", Label("tracker_v3.0"));
 	}
 }
