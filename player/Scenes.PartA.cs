@@ -8,5 +8,6 @@ public static partial class Scenes
 		table["experiment-02"] = () => Lab<Exp02>();
 		table["experiment-02b"] = () => Lab<Exp02b>();
 		table["experiment-03"] = () => Lab<Exp03>();
+		table["experiment-04"] = () => Lab<Exp04>();
 	}
 }

@@ -433,12 +433,12 @@ public class Exp04 : Experiment
                 Debug.Log("Play SEQUENCE: step09");
             }
 
-            step09Connections.Add(new Marker[] { markerProfessor, marker1Acid });
+            step09Connections.Add(new Marker[] { markerProfessor, marker2Alkaline });
             step09Connections.Add(new Marker[] { markerProfessor, marker8NaOH });
             textManager.playVoice("experiment-04_step-09");
         }
 
-        // Either the acid card (index 0) or the NaOH card (index 1) is accepted. principle records
+        // Either the alkaline card (index 0) or the NaOH card (index 1) is accepted. principle records
         // whether NaOH was chosen, so step09a can ask for the other one.
         bool[] results = areConnected(step09Connections, true);
 
@@ -483,7 +483,7 @@ public class Exp04 : Experiment
         // Asks for whichever alkaline-related card step09 did not receive.
         if (principle)
         {
-            if (isConnected(markerProfessor, marker1Acid))
+            if (isConnected(markerProfessor, marker2Alkaline))
             {
                 textManager.playSfx(SFXType.Marker2D);
                 tracker_v3.showTracker(0, textManager.texts["alkalineTracker1"].text);

@@ -9,8 +9,8 @@ public class PartATests
 	public PartATests(ITestOutputHelper output) { this.output = output; }
 
 	// Opens the scene, hides the start screen and lets the professor in (his animator sends "next" when his entry ends);
-	// then each act "step a b" joins card a to b once that step has come and its voice and sequences have ended, and waits
-	// for the lesson to take it; "step !m" sends the callback m that the scene would send there.
+	// then each act "step a b" joins card a to b once that step has come, its voice and sequences have ended and the cards
+	// have slid back, and waits for the lesson to take the join; "step !m" sends the callback m that the scene would send.
 	// At the end: completion flag, end screen, points (10 less the wrong joins).
 	void Play(string scene, int wrong, params string[] acts)
 	{
@@ -19,7 +19,8 @@ public class PartATests
 		Assert.True(Kit.Begin());
 		Assert.True(Kit.To("stop"));
 		Kit.Callback("next");
-		System.Func<bool> busy = () => Kit.Voice || System.Array.Exists(Object.FindObjectsOfType<USSequencer>(), q => q.IsPlaying);
+		System.Func<bool> busy = () => Kit.Voice || System.Array.Exists(Object.FindObjectsOfType<USSequencer>(), q => q.IsPlaying)
+			|| System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.getIsReturning());
 		foreach (string act in acts) {
 			string[] a = act.Split(' ');
 			Assert.True(Kit.To(a[0]), "no step " + a[0]);
@@ -69,5 +70,17 @@ public class PartATests
 			"step10a !trackerPaperHCl");
 		Assert.Equal("Neutral: yellow", Label("tracker_v1.0"));
 		Assert.Equal("Alkaline: blue", Label("tracker_v3.0"));
+	}
+
+	[Fact]
+	public void Exp04()
+	{
+		// The answers are given with the professor's card: the acid is not the neutral one (a point lost), the water is.
+		Play("experiment-04", 1, "step05 marker0Fhenolphthalein marker1Acid", "step05 marker0Fhenolphthalein marker2Alkaline",
+			"step06c marker5MethylOrange marker6HCl", "step06c marker5MethylOrange marker7H2O", "step06c marker5MethylOrange marker8NaOH",
+			"step07 Professor marker6HCl", "step07 Professor marker7H2O", "step09 Professor marker2Alkaline", "step09a Professor marker8NaOH");
+		Assert.Equal("Neutral", Label("tracker_v2.0"));
+		Assert.Equal("Alkaline", Label("tracker_v3.0"));
+		Assert.Equal("Alkaline", Label("tracker_v4.0"));
 	}
 }
