@@ -83,4 +83,14 @@ public class PartATests
 		Assert.Equal("Alkaline", Label("tracker_v3.0"));
 		Assert.Equal("Alkaline", Label("tracker_v4.0"));
 	}
+
+	[Fact]
+	public void Exp05()
+	{
+		Play("experiment-05", 0, "step06 manganianMarker crystallizerMarker", "step07 pipetteMarker glicerineMarker",
+			"step08 pipetteMarker crystallizerMarker");
+		Assert.Equal("Permanganate and glycerine: smoke, then fire", Label("tracker_v1.0"));
+		Assert.Equal("\nGlycerine", Label("glicerineMarker.tracker"));
+		Assert.True(Kit.InOrder("sequence pipetteCrystallizer", "sequence smokeStart", "sequence fireOff"));
+	}
 }
