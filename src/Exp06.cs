@@ -284,9 +284,9 @@ public class Exp06 : Experiment
             StartCoroutine(NextStepOnEndSequence(NaClCrystallizer));
         }
 
-        if (val[1])
+        else if (val[1])
         {
-            blockConnection[0] = true;
+            blockConnection[1] = true;
             CuNOCrystallizer.Play();
             StartCoroutine(NextStepOnEndSequence(CuNOCrystallizer));
         }

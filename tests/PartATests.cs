@@ -93,4 +93,16 @@ public class PartATests
 		Assert.Equal("\nGlycerine", Label("glicerineMarker.tracker"));
 		Assert.True(Kit.InOrder("sequence pipetteCrystallizer", "sequence smokeStart", "sequence fireOff"));
 	}
+
+	[Fact]
+	public void Exp06()
+	{
+		// The copper salt is chosen: its lighter sequence plays and the labels name it.
+		Play("experiment-06", 0, "step04 cylinderMarker crystallizerMarker", "step06 CuNOMarker crystallizerMarker",
+			"step07 spatulaMarker crystallizerMarker", "step03a bottleMarker crystallizerMarker", "step08 lighterMarker crystallizerMarker");
+		Assert.Equal("Water + Copper nitrate + Alcohol", Label("tracker_v1.0"));
+		Assert.True(Kit.InOrder("sequence CuNOCrystallizer", "sequence spatulaCrystallizer", "sequence bottleCrystallizer",
+			"sequence handCrystallizer", "sequence lighterCrystallizerCuNO"));
+		Assert.Empty(Kit.Lines("sequence NaClCrystallizer"));
+	}
 }
