@@ -105,4 +105,15 @@ public class PartATests
 			"sequence handCrystallizer", "sequence lighterCrystallizerCuNO"));
 		Assert.Empty(Kit.Lines("sequence NaClCrystallizer"));
 	}
+
+	[Fact]
+	public void Exp07()
+	{
+		Play("experiment-07", 0, "step03 markerFlaskReduktor markerPlaszcz", "step04 markerPlaszcz markerMieszadloMagnetyczne",
+			"step04b markerMieszadelko markerMieszadloMagnetyczne", "step05 markerMetanol markerMieszadloMagnetyczne",
+			"step06 markerKwasBorowy markerMieszadloMagnetyczne", "step07 markerKwasSiarkowy markerMieszadloMagnetyczne",
+			"step09 markerLighter markerMieszadloMagnetyczne");
+		Assert.Equal("Methanol + boric acid + sulfuric acid", Label("tracker1.0"));
+		Assert.True(Kit.InOrder("sequence sequence7MieszadloON", "sequence sequence8LighterMieszadlo", "label textLabel: The green flame"));
+	}
 }
