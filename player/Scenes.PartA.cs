@@ -12,5 +12,6 @@ public static partial class Scenes
 		table["experiment-05"] = () => Lab<Exp05>(Chem(Chemicals.KMnO4, "manganate", 0.5f, 0f, 0.5f), Chem(Chemicals.Gliceryna, "glycerine", 1f, 1f, 1f));
 		table["experiment-06"] = () => Lab<Exp06>();
 		table["experiment-07"] = () => Lab<Exp07>();
+		table["experiment-08"] = () => Lab<Exp08>();
 	}
 }

@@ -116,4 +116,13 @@ public class PartATests
 		Assert.Equal("Methanol + boric acid + sulfuric acid", Label("tracker1.0"));
 		Assert.True(Kit.InOrder("sequence sequence7MieszadloON", "sequence sequence8LighterMieszadlo", "label textLabel: The green flame"));
 	}
+
+	[Fact]
+	public void Exp08()
+	{
+		Play("experiment-08", 0, "step04 markerPerhydrol markerCylinder", "step05b markerLejek markerFlask", "step06 markerCylinder markerFlask",
+			"step07 markerLyzeczka markerManganianPot", "step08 markerLyzeczka markerFlask");
+		Assert.Equal("2 H2O2 -> 2 H2O + O2", Label("tracker_v1.0"));
+		Assert.True(Kit.InOrder("sequence Sequence6SzpatulkaFlask", "label tracker_v1.0: Perhydrol + permanganate", "label textLabel: Look how"));
+	}
 }
