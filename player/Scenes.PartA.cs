@@ -13,5 +13,6 @@ public static partial class Scenes
 		table["experiment-06"] = () => Lab<Exp06>();
 		table["experiment-07"] = () => Lab<Exp07>();
 		table["experiment-08"] = () => Lab<Exp08>();
+		table["experiment-09"] = () => Lab<Exp09>();
 	}
 }

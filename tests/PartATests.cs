@@ -125,4 +125,13 @@ public class PartATests
 		Assert.Equal("2 H2O2 -> 2 H2O + O2", Label("tracker_v1.0"));
 		Assert.True(Kit.InOrder("sequence Sequence6SzpatulkaFlask", "label tracker_v1.0: Perhydrol + permanganate", "label textLabel: Look how"));
 	}
+
+	[Fact]
+	public void Exp09()
+	{
+		Play("experiment-09", 0, "step05 markerDichromian markerTygiel", "step05b markerTluczek markerTygiel", "step06 markerPipette markerAceton",
+			"step07 markerPipette markerTygiel", "step08 markerLighter markerTygiel");
+		Assert.Equal("Chromium oxide, nitrogen and water", Label("tracker_v1.0"));
+		Assert.True(Kit.InOrder("label tracker_v1.0: Ammonium dichromate", "sequence sequence6LighterTygiel", "label textLabel: The volcano"));
+	}
 }
