@@ -14,5 +14,6 @@ public static partial class Scenes
 		table["experiment-07"] = () => Lab<Exp07>();
 		table["experiment-08"] = () => Lab<Exp08>();
 		table["experiment-09"] = () => Lab<Exp09>();
+		table["experiment-10"] = () => Lab<Exp10>();
 	}
 }

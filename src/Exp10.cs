@@ -363,6 +363,7 @@ public class Exp10 : Experiment
     if (isConnected(MarkerSolutionB, MarkerStirrer))
     {
       sequence4SolutionBFlask.Play();
+      StartCoroutine(NextStepOnEndSequence(sequence4SolutionBFlask));
     }
 
   }

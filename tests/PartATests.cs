@@ -134,4 +134,13 @@ public class PartATests
 		Assert.Equal("Chromium oxide, nitrogen and water", Label("tracker_v1.0"));
 		Assert.True(Kit.InOrder("label tracker_v1.0: Ammonium dichromate", "sequence sequence6LighterTygiel", "label textLabel: The volcano"));
 	}
+
+	[Fact]
+	public void Exp10()
+	{
+		Play("experiment-10", 0, "step03 MarkerFlask MarkerStirrer", "step04 MarkerSuppository MarkerStirrer", "step05 MarkerSolutionA MarkerStirrer",
+			"step06 MarkerSolutionB MarkerStirrer");
+		Assert.Equal("A + B: the colour changes", Label("tracker1.0"));
+		Assert.Single(Kit.Lines("sequence sequence4SolutionBFlask"));
+	}
 }
