@@ -15,5 +15,10 @@ public static partial class Scenes
 		table["experiment-08"] = () => Lab<Exp08>();
 		table["experiment-09"] = () => Lab<Exp09>();
 		table["experiment-10"] = () => Lab<Exp10>();
+		table["experiment-11"] = () => {
+			Exp11 e = Lab<Exp11>();
+			e.levelBeakerEtOH = Add<EXPLegacyAnimator>("levelBeakerEtOH", e.sequence1BeakerEtOH.transform);
+			e.levelBeakerH2O = Add<EXPLegacyAnimator>("levelBeakerH2O", e.sequence2BeakerH2O.transform);
+		};
 	}
 }

@@ -143,4 +143,16 @@ public class PartATests
 		Assert.Equal("A + B: the colour changes", Label("tracker1.0"));
 		Assert.Single(Kit.Lines("sequence sequence4SolutionBFlask"));
 	}
+
+	[Fact]
+	public void Exp11()
+	{
+		// The first pour's sequence lets the beaker take the second liquid (stopSeqFalse).
+		Play("experiment-11", 0, "step03a markerH2O markerBeaker", "step03a !stopSeqFalse", "step03a markerEtOH markerBeaker",
+			"step04 markerNaCl markerBeaker", "step05 markerBaguette markerBeaker", "step06 markerPliers markerBanknote",
+			"step07 markerPliers markerBeaker", "step08 markerPliers markerMatches");
+		Assert.Equal(0.45f, Kit.Find<EXPLegacyAnimator>("levelBeakerEtOH").animationStart);
+		Assert.True(Kit.InOrder("sequence sequence2BeakerH2O", "label tracker_v1.0: Water: now add the ethanol", "sequence sequence1BeakerEtOH",
+			"label tracker_v1.0: Ethanol + water", "sequence sequence3BeakerNaCl", "label tracker_v1.0: Ethanol + water + salt"));
+	}
 }
