@@ -20,5 +20,6 @@ public static partial class Scenes
 			e.levelBeakerEtOH = Add<EXPLegacyAnimator>("levelBeakerEtOH", e.sequence1BeakerEtOH.transform);
 			e.levelBeakerH2O = Add<EXPLegacyAnimator>("levelBeakerH2O", e.sequence2BeakerH2O.transform);
 		};
+		table["experiment-12"] = () => Lab<Exp12>();
 	}
 }

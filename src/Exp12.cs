@@ -357,13 +357,14 @@ public class Exp12 : Experiment {
 	}
 
 	/// <summary>
-	/// Final step: plays the closing narration and never advances, so the lesson stays here.
+	/// Final step: plays the closing narration; the lesson ends when it ends.
 	/// </summary>
 	void step11()
     {
 		if (IsFirst()) {
             if (GlDeb.step) { Debug.Log("Play SEQUENCE: step10"); }
             textManager.playVoice("experiment-12_step-11");
+            StartCoroutine(NextStepOnEndAudio());
         }
     }
 }

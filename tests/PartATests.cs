@@ -155,4 +155,13 @@ public class PartATests
 		Assert.True(Kit.InOrder("sequence sequence2BeakerH2O", "label tracker_v1.0: Water: now add the ethanol", "sequence sequence1BeakerEtOH",
 			"label tracker_v1.0: Ethanol + water", "sequence sequence3BeakerNaCl", "label tracker_v1.0: Ethanol + water + salt"));
 	}
+
+	[Fact]
+	public void Exp12()
+	{
+		Play("experiment-12", 0, "step04 MarkerKwasSiarkowy MarkerBeakerA", "step05 MarkerLejek MarkerCylinder", "step06 MarkerBeakerA MarkerCylinder",
+			"step07 MarkerEtOH MarkerBeakerB", "step08 MarkerBeakerB MarkerCylinder", "step09 MarkerSzpatulka MarkerKMnO4",
+			"step10 MarkerSzpatulka MarkerCylinder");
+		Assert.True(Kit.InOrder("sequence Sequence7SzpatulkaCylinder", "audio Voice: experiment-12_step-11", "sequence winSequence"));
+	}
 }
