@@ -1,5 +1,4 @@
 // The scene table: lessons of part A (experiments 02 to 12). Each lesson's cards, sequences and trackers come from Lab<T>().
-using UnityEngine;
 
 public static partial class Scenes
 {
