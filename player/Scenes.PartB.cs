@@ -1,0 +1,10 @@
+// The scene table: experiment scenes 13 to 23 (with the test 20T). Lab<T>() builds the lesson and its cards, sequences and trackers.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterPartB()
+	{
+		table["experiment-13"] = () => Lab<Exp13>();
+	}
+}

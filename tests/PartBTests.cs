@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// Part B lessons, each played in mouse mode from its scene load to its end screen as a user would.
+public class PartBTests
+{
+	readonly ITestOutputHelper output;
+	public PartBTests(ITestOutputHelper output) { this.output = output; }
+
+	// Opens the scene, shows the cards (start screen key) and, where the lesson has the professor's intro, waits at its stop step:
+	// the professor's animator sends "next" when its entry ends.
+	void Open(string scene)
+	{
+		Kit.Open(scene, false, output.WriteLine);
+		Assert.True(Kit.Begin());
+		if (!Kit.Steps.Contains("stop")) return;
+		Assert.True(Kit.To("stop"));
+		Kit.Callback("next");
+	}
+
+	// At each step given, drags the first card onto the second and waits for the lesson to leave that step.
+	static void Joins(params string[] steps)
+	{
+		for (int i = 0; i < steps.Length; i += 3) {
+			Assert.True(Kit.To(steps[i]), "reach " + steps[i]);
+			Kit.Join(steps[i + 1], steps[i + 2]);
+			Assert.True(Kit.Until(() => Kit.StepName != steps[i], 15), "leave " + steps[i]);
+		}
+	}
+
+	// The end: completion flag, end screen, which a key closes, and the win button that registers the points.
+	static void End(string scene, int points)
+	{
+		StartEndScreenController sc = UnityEngine.Object.FindObjectOfType<StartEndScreenController>();
+		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 60), "end screen at " + Kit.StepName);
+		Assert.Equal(1, PlayerPrefs.GetInt(scene));
+		Kit.Key(KeyCode.Return);
+		Assert.True(Kit.Until(() => !sc.isVisible, 2));
+		Kit.Click("winButton");
+		Engine.Run(2);
+		Assert.Equal(points, GameStatic.score[scene]);
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	[Fact]
+	public void Exp13()
+	{
+		Open("experiment-13");
+		Joins("step03", "sandMarker", "crystallizerMarker", "step04", "sugarMarker", "crystallizerMarker",
+			"step05", "wsMarker", "crystallizerMarker", "step06", "ethanolMarker", "crystallizerMarker",
+			"step07", "matchesMarker", "crystallizerMarker");
+		End("experiment-13", 10);
+		Assert.True(Kit.InOrder("label tracker_v1.0: Sand", "label tracker_v1.0: Sand, sugar, NaHCO3, ethanol", "label tracker_v2.0: Foamy carbon"));
+	}
+}
