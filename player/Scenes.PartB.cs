@@ -6,5 +6,8 @@ public static partial class Scenes
 	static void RegisterPartB()
 	{
 		table["experiment-13"] = () => Lab<Exp13>();
+		table["experiment-14"] = () => Lab<Exp14>();
+		table["experiment-15"] = () => Lab<Exp15>();
+		table["experiment-16"] = () => Lab<Exp16>();
 	}
 }

@@ -54,4 +54,38 @@ public class PartBTests
 		End("experiment-13", 10);
 		Assert.True(Kit.InOrder("label tracker_v1.0: Sand", "label tracker_v1.0: Sand, sugar, NaHCO3, ethanol", "label tracker_v2.0: Foamy carbon"));
 	}
+
+	[Fact]
+	public void Exp14()
+	{
+		Open("experiment-14");
+		Joins("step03", "MarkerChloranPotasu", "MarkerProbowka", "step04", "MarkerProbowka", "MarkerPliers",
+			"step05", "MarkerBurner", "MarkerPliers", "step06", "MarkerStand", "MarkerPliers", "step07", "MarkerJelly", "MarkerPliers",
+			"step07a", "MarkerStand", "MarkerPliers");
+		Kit.Callback("showtracker"); // the last sequence's message event
+		End("experiment-14", 10);
+		Assert.True(Kit.InOrder("label tracker1.0: KClO3", "label MarkerProbowka.tracker: | Test tube with KClO3", "label tracker1.0: KClO3 + sugar"));
+	}
+
+	[Fact]
+	public void Exp15()
+	{
+		Open("experiment-15");
+		Joins("step03", "markerJod", "markerZlewka", "step04", "markerAmoniakalna", "markerZlewka", "step05", "markerZestawSaczek", "markerZlewka",
+			"step06", "markerZestawSaczek", "markerDestylowana", "step08", "markerZestawSaczek", "markerWskaznikPiorko");
+		End("experiment-15", 10);
+		Assert.True(Kit.InOrder("label tracker1.0: Iodine", "label tracker2.0: Filtrate", "label tracker3.0: NI3 drying", "sequence sequence5Suszenie"));
+	}
+
+	[Fact]
+	public void Exp16()
+	{
+		Open("experiment-16");
+		Joins("step04", "markerDiox", "markerTube", "step05", "markerDeter", "markerTube", "step06", "markerKi", "markerSpoon",
+			"step07", "markerSpoon", "markerTube");
+		Kit.Callback("startNewPosition"); // the foam sequence frees the foam from the cylinder card
+		End("experiment-16", 10);
+		Assert.Null(GameObject.Find("foam").transform.parent);
+		Assert.True(Kit.InOrder("label tracker_v1.0: H2O2", "label tracker_v1.0: H2O2 + detergent + KI"));
+	}
 }
