@@ -9,5 +9,7 @@ public static partial class Scenes
 		table["experiment-14"] = () => Lab<Exp14>();
 		table["experiment-15"] = () => Lab<Exp15>();
 		table["experiment-16"] = () => Lab<Exp16>();
+		table["experiment-17"] = () => Lab<Exp17>();
+		table["experiment-18"] = () => Lab<Exp18>();
 	}
 }

@@ -88,4 +88,31 @@ public class PartBTests
 		Assert.Null(GameObject.Find("foam").transform.parent);
 		Assert.True(Kit.InOrder("label tracker_v1.0: H2O2", "label tracker_v1.0: H2O2 + detergent + KI"));
 	}
+
+	[Fact]
+	public void Exp17()
+	{
+		Open("experiment-17");
+		Assert.True(Kit.To("step04"));
+		foreach (string salt in new[] { "LiNO3", "NaNO3", "BaNO32", "CuCl2", "KNO3", "RbNO3" }) {
+			Assert.True(Kit.Until(() => !Kit.Voice && !(bool)Kit.Field(Kit.Lesson, "block"), 10));
+			Kit.Join("markerSpray" + salt, "markerBurner");
+			Assert.True(Kit.Until(() => Kit.Voice, 2));
+			Kit.Callback("trackerSpray" + salt); // the salt's flame sequence labels it
+		}
+		End("experiment-17", 10);
+		Assert.True(Kit.InOrder("audio Voice: experiment-17_step-04", "label tracker_v4.0: Lithium", "audio Voice: experiment-17_step-05",
+			"audio Voice: experiment-17_step-06", "audio Voice: experiment-17_step-07", "audio Voice: experiment-17_step-08",
+			"audio Voice: experiment-17_step-09", "label tracker_v6.0: Rubidium", "audio Voice: experiment-17_step-10"));
+	}
+
+	[Fact]
+	public void Exp18()
+	{
+		Open("experiment-18");
+		Joins("step07", "markerKSCN", "markerCylinderA", "step08", "markerCylinderA", "markerBeaker", "step09", "markerFeCl3", "markerCylinderB",
+			"step10", "markerCylinderB", "markerBeaker", "step12", "markerNaF", "markerBeaker");
+		End("experiment-18", 10);
+		Assert.True(Kit.InOrder("audio Voice: experiment-18_step-04", "label tracker_v1.0: KSCN", "label tracker_v1.0: Fe(SCN)3", "label tracker_v1.0: FeF3"));
+	}
 }
