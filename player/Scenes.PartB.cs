@@ -11,5 +11,14 @@ public static partial class Scenes
 		table["experiment-16"] = () => Lab<Exp16>();
 		table["experiment-17"] = () => Lab<Exp17>();
 		table["experiment-18"] = () => Lab<Exp18>();
+		table["experiment-19"] = () => Rows(Lab<Exp19>().tracker_v1, 6);
+		table["experiment-20"] = () => Lab<Exp20>();
+	}
+
+	// A tracker column with more rows than Lab's four.
+	static void Rows(TrackerVert v, int n)
+	{
+		v.trackers = new Tracker[n];
+		for (int i = 0; i < n; i++) v.trackers[i] = Track(v.name + "." + i, v.transform);
 	}
 }

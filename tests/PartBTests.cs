@@ -115,4 +115,31 @@ public class PartBTests
 		End("experiment-18", 10);
 		Assert.True(Kit.InOrder("audio Voice: experiment-18_step-04", "label tracker_v1.0: KSCN", "label tracker_v1.0: Fe(SCN)3", "label tracker_v1.0: FeF3"));
 	}
+
+	[Fact]
+	public void Exp19()
+	{
+		Open("experiment-19");
+		Assert.True(Kit.To("step06"));
+		foreach (string salt in new[] { "CuCl2", "CoCl2", "NiNO32", "MnCl2", "CuSO4", "AlCl3" }) {
+			Assert.True(Kit.Until(() => !Kit.Voice && !(bool)Kit.Field(Kit.Lesson, "block"), 10));
+			Kit.Join("marker" + salt, "markerAquarium");
+			Assert.True(Kit.Until(() => Kit.Voice, 2));
+		}
+		End("experiment-19", 10);
+		Assert.True(Kit.InOrder("audio Voice: experiment-19_step-06", "audio Voice: experiment-19_step-07", "audio Voice: experiment-19_step-08",
+			"audio Voice: experiment-19_step-09", "audio Voice: experiment-19_step-10", "audio Voice: experiment-19_step-11",
+			"audio Voice: experiment-19_step-13", "label tracker_v1.0: CoCl2", "label tracker_v1.5: AlCl3"));
+	}
+
+	[Fact]
+	public void Exp20()
+	{
+		Open("experiment-20");
+		Joins("step04", "markerIodine", "markerPipette", "step05", "markerPipette", "markerBeaker", "step06", "markerAcid", "markerCylinder",
+			"step07", "markerCylinder", "markerBeaker", "step08", "markerStarch", "markerBeaker", "step09", "markerPeroxide", "markerCylinder",
+			"step10", "markerCylinder", "markerBeaker");
+		End("experiment-20", 10);
+		Assert.True(Kit.InOrder("label tracker_v1.0: KI", "label tracker_v1.0: KI + acid + starch", "label tracker_v1.0: Blue"));
+	}
 }
