@@ -13,6 +13,24 @@ public static partial class Scenes
 		table["experiment-18"] = () => Lab<Exp18>();
 		table["experiment-19"] = () => Rows(Lab<Exp19>().tracker_v1, 6);
 		table["experiment-20"] = () => Lab<Exp20>();
+		table["experiment-20T"] = Exp20T;
+	}
+
+	// The four salts' places, the boats they go to, and the trough's flames, each holding the four colours (off until lit).
+	static void Exp20T()
+	{
+		Exp20T e = Lab<Exp20T>();
+		e.saltPos = new GameObject[4];
+		e.boatPos = new GameObject[4];
+		e.rynnaDummyParticle = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			e.saltPos[i] = Obj("salt" + i);
+			e.boatPos[i] = Obj("boat" + i, e.markerRynna.transform);
+			e.boatPos[i].transform.localPosition = new Vector3(i, 0, 0);
+			e.rynnaDummyParticle[i] = Obj("flame" + i, e.markerRynna.transform);
+			foreach (string c in new[] { "Particle_czerwony", "Particle_zielony", "Particle_niebieski", "Particle_zolty" })
+				Obj(c, e.rynnaDummyParticle[i].transform).SetActive(false);
+		}
 	}
 
 	// A tracker column with more rows than Lab's four.

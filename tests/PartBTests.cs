@@ -142,4 +142,30 @@ public class PartBTests
 		End("experiment-20", 10);
 		Assert.True(Kit.InOrder("label tracker_v1.0: KI", "label tracker_v1.0: KI + acid + starch", "label tracker_v1.0: Blue"));
 	}
+
+	[Fact]
+	public void Exp20T()
+	{
+		Open("experiment-20T");
+		Assert.True(Kit.To("step04a"));
+		foreach (string sol in new[] { "D", "A", "C", "B" }) {
+			Kit.Join("markerSol" + sol, "markerRynna");
+			Assert.True(Kit.Until(() => (bool)Kit.Field(Kit.Lesson, "sol" + sol), 2));
+			Kit.Callback("sequenceSolLodka"); // the salt's sequence sends its boat, then frees the trough
+			Engine.Run(1.5f);
+			Kit.Callback("stopSeqFalse");
+		}
+		Assert.Equal(GameObject.Find("boat3").transform.position, GameObject.Find("salt1").transform.position); // B went fourth
+		Joins("step04b", "markerBagietka", "markerRynna", "step05", "markerZapalniczka", "markerRynna");
+		for (int i = 0; i < 4; i++) Kit.Callback("startFire"); // the lighter's sequence lights the four boats
+		Assert.NotNull(GameObject.Find("flame3/Particle_zielony"));
+		Assert.True(Kit.To("step07"));
+		Assert.True(Kit.Until(() => !Kit.Voice, 5));
+		Kit.Join("markerSolA", "Professor"); // a wrong answer
+		Assert.True(Kit.Until(() => Kit.Wrong == 1, 2));
+		Engine.Run(3);
+		Joins("step07", "markerSolD", "Professor", "step08", "markerSolB", "Professor", "step09", "markerSolC", "Professor");
+		End("experiment-20T", 9);
+		Assert.True(Kit.InOrder("label trackerNa.0: Sodium", "label trackerBa.0: Barium", "label trackerCu.0: Copper", "label trackerSr.0: Strontium"));
+	}
 }
