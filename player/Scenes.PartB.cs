@@ -14,6 +14,8 @@ public static partial class Scenes
 		table["experiment-19"] = () => Rows(Lab<Exp19>().tracker_v1, 6);
 		table["experiment-20"] = () => Lab<Exp20>();
 		table["experiment-20T"] = Exp20T;
+		table["experiment-21"] = () => Lab<Exp21>();
+		table["experiment-22"] = () => Lab<Exp22>();
 	}
 
 	// The four salts' places, the boats they go to, and the trough's flames, each holding the four colours (off until lit).

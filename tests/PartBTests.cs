@@ -168,4 +168,30 @@ public class PartBTests
 		End("experiment-20T", 9);
 		Assert.True(Kit.InOrder("label trackerNa.0: Sodium", "label trackerBa.0: Barium", "label trackerCu.0: Copper", "label trackerSr.0: Strontium"));
 	}
+
+	[Fact]
+	public void Exp21()
+	{
+		Open("experiment-21");
+		foreach (string[] j in new[] { new[] { "step03", "N" }, new[] { "step05", "CO2" }, new[] { "step07", "H" }, new[] { "step09", "He" }, new[] { "step11", "O" } }) {
+			Joins(j[0], "markerTorch", "markerFlask" + j[1]);
+			Kit.Callback("trackerFlask" + j[1]); // the torch sequence labels the flask
+		}
+		End("experiment-21", 10);
+		Assert.True(Kit.InOrder("label tracker_v5.0: N2", "label tracker_v2.0: CO2", "label tracker_v3.0: H2", "label tracker_v4.0: He",
+			"label tracker_v6.0: O2", "audio Voice: experiment-21_step-12"));
+	}
+
+	[Fact]
+	public void Exp22()
+	{
+		Open("experiment-22");
+		Joins("step03", "markerManganate", "markerStand", "step04", "markerAquarium", "markerStand", "step05", "markerTubes", "markerStand",
+			"step06", "markerBurner", "markerStand");
+		Kit.Callback("showtracker"); // the burner sequence shows the bubbles
+		Joins("step08", "markerTorch", "markerStand");
+		End("experiment-22", 10);
+		Assert.True(Kit.InOrder("label trackerKMnO4.0: KMnO4", "label markerStand.tracker: | Gas collecting kit", "label trackerBabel.0: O2 bubbles",
+			"audio Voice: experiment-22_step-07"));
+	}
 }
