@@ -16,6 +16,7 @@ public static partial class Scenes
 		table["experiment-20T"] = Exp20T;
 		table["experiment-21"] = () => Lab<Exp21>();
 		table["experiment-22"] = () => Lab<Exp22>();
+		table["experiment-23"] = () => Lab<Exp23>();
 	}
 
 	// The four salts' places, the boats they go to, and the trough's flames, each holding the four colours (off until lit).

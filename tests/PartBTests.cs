@@ -20,11 +20,12 @@ public class PartBTests
 		Kit.Callback("next");
 	}
 
-	// At each step given, drags the first card onto the second and waits for the lesson to leave that step.
+	// At each step given, once its voice has told what to do, drags the first card onto the second and waits for the lesson to leave that step.
 	static void Joins(params string[] steps)
 	{
 		for (int i = 0; i < steps.Length; i += 3) {
 			Assert.True(Kit.To(steps[i]), "reach " + steps[i]);
+			Assert.True(Kit.Until(() => !Kit.Voice, 10));
 			Kit.Join(steps[i + 1], steps[i + 2]);
 			Assert.True(Kit.Until(() => Kit.StepName != steps[i], 15), "leave " + steps[i]);
 		}
@@ -193,5 +194,22 @@ public class PartBTests
 		End("experiment-22", 10);
 		Assert.True(Kit.InOrder("label trackerKMnO4.0: KMnO4", "label markerStand.tracker: | Gas collecting kit", "label trackerBabel.0: O2 bubbles",
 			"audio Voice: experiment-22_step-07"));
+	}
+
+	[Fact]
+	public void Exp23()
+	{
+		Open("experiment-23");
+		Joins("step13", "markerBottle", "markerCylinder");
+		Kit.Callback("trackerFlaskAir"); // the filling sequence labels the cylinder
+		foreach (string[] e in new[] { new[] { "step02", "Magnesium" }, new[] { "step04", "Sulphur" }, new[] { "step08", "Spiral" }, new[] { "step10", "Phosphorus" } }) {
+			Joins(e[0], "marker" + e[1], "markerSpoon", "step15" + e[1], "markerSpoon", "markerCylinder",
+				"step16" + e[1], "markerCylinder", "markerDumpster");
+			if (e[1] != "Phosphorus") Joins("step14", "markerBottle", "markerCylinder");
+		}
+		End("experiment-23", 10);
+		Assert.Equal(4, Kit.Lines("sequence sequence0CylinderBottle").Count);
+		Assert.True(Kit.InOrder("label tracker_v1.0: O2", "sequence sequence3SpoonMagnesiumDumpster", "sequence sequence12SpoonPhosphorusDumpster",
+			"audio Voice: experiment-23_step-12"));
 	}
 }
