@@ -19,9 +19,8 @@ public static partial class Scenes
 		return new ChemicalInfo { chemical = chemical, showName = showName, color = new Color(r, g, b, 1f) };
 	}
 
-	// The common objects of an experiment scene, then the lesson T: each public Marker, USSequencer and TrackerVert field of T
-	// gets an object named after the field. Markers wait below the bench (y -40); the bench positions pos01..pos08 are 20 apart.
-	public static T Lab<T>(params ChemicalInfo[] chemicals) where T : Experiment
+	// The common objects of an experiment or lesson scene. The bench positions pos01..pos08 are 20 apart.
+	public static TextManager Common(params ChemicalInfo[] chemicals)
 	{
 		GameObject cam = Obj("Camera", typeof(Camera), typeof(TextManager), typeof(WCCamera), typeof(SteamStatsAndAchievements), typeof(CaptureAndSave));
 		cam.tag = "MainCamera";
@@ -74,6 +73,14 @@ public static partial class Scenes
 		UITweener parts = Add<TweenAlpha>("partsTween");
 		parts.enabled = false;
 		Add<PopupController>("Popup").partsTweenA = parts;
+		return tm;
+	}
+
+	// The common objects of an experiment scene, then the lesson T: each public Marker, USSequencer and TrackerVert field of T
+	// gets an object named after the field. Markers wait below the bench (y -40).
+	public static T Lab<T>(params ChemicalInfo[] chemicals) where T : Experiment
+	{
+		TextManager tm = Common(chemicals);
 
 		SequenceProfessor sp = Add<SequenceProfessor>("ProfessorSequences");
 		sp.sequenceEnter = Seq("sequenceEnter");

@@ -153,7 +153,7 @@ public class Lessons : MonoBehaviour
 
 
         // Starts only when every marker is in view. Markers are then registered: PROFESOR with 2
-        // and others with 5, or with a free id in camera mode.
+        // and others with a free id, or with a free id in camera mode.
         if (bg.getMarkerNumberInView() >= bg.markers.Count)
         {
             textManager.hideSymbol(SymbolType.SymbolIntro);
@@ -161,7 +161,7 @@ public class Lessons : MonoBehaviour
             {
                 if (!GameStatic.cameraMode)
                     if (marker.type == InstrumentType.PROFESOR) bg.registerMarker(marker, 2);
-                    else bg.registerMarker(marker, 5);
+                    else bg.registerMarkerOnFreeId(marker);
                 else 
                     bg.registerFreeMarkerOnFreeId(marker.type);
 
@@ -175,12 +175,32 @@ public class Lessons : MonoBehaviour
         }
     }
 
+    // Sent by the sequence at each check point: fast-forward ends on the one it runs to.
     public void stopRewinding()
     {
+        if (Time.timeScale > 1f && pickSequence.RunningTime >= checkPoints[stopOnIndex])
+        {
+            textManager.voiceAudioSource.pitch = 1f;
+            Time.timeScale = 1f;
+
+            if (rewindBlur != null)
+                rewindBlur.enabled = false;
+        }
     }
 
+    // Runs the lesson 4 times faster, the voice with it, up to check point index (Update and
+    // stopRewinding bring it back to normal speed there).
     public void fastForward(int index)
     {
+        if (index >= checkPoints.Count)
+            return;
+
+        stopOnIndex = index;
+        Time.timeScale = 4f;
+        textManager.voiceAudioSource.pitch = 4f;
+
+        if (rewindBlur != null)
+            rewindBlur.enabled = true;
     }
 
     public void showQuestion(string tag)

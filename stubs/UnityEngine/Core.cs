@@ -258,7 +258,9 @@ namespace UnityEngine
     {
         public static Object Load(string path)
         {
-            string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+            string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt"), w = Path.ChangeExtension(f, ".wav");
+            // A WAV file gives a (silent) clip as long as its data: data bytes / byte rate.
+            if (File.Exists(w)) { byte[] b = File.ReadAllBytes(w); return AudioClip.Create(Path.GetFileName(path), (b.Length - 44) / (float)BitConverter.ToInt32(b, 28)); }
             if (!File.Exists(f)) return null;
             var t = new TextAsset();
             t.name = Path.GetFileName(path);
