@@ -153,7 +153,7 @@ public class Lessons : MonoBehaviour
 
 
         // Starts only when every marker is in view. Markers are then registered: PROFESOR with 2
-        // and others with a free id, or with a free id in camera mode.
+        // and others with a free id, or each with a free id in camera mode.
         if (bg.getMarkerNumberInView() >= bg.markers.Count)
         {
             textManager.hideSymbol(SymbolType.SymbolIntro);
