@@ -315,7 +315,7 @@ public class Background : MonoBehaviour {
 		StartCoroutine(cameraWatchDog());
 
 		//CTAAR
-		CTAAR.init(640, 360);
+		try { CTAAR.init(640, 360); } catch (System.DllNotFoundException) { GameStatic.dllWarning = true; GameStatic.changeScene(GameStatic.SceneMenu); return; }
 		
 		StartCoroutine(lateCameraInit());
 		
