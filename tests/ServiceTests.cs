@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+
+// Activation, update check, patcher, statistics: the servers are played by a loopback listener.
+public class ServiceTests
+{
+	// Serves fixed bodies by path on 127.0.0.1 (404 for others) and records "METHOD path body".
+	class Server : IDisposable
+	{
+		HttpListener listener = new HttpListener();
+		public string url;
+		public ConcurrentDictionary<string, byte[]> files = new ConcurrentDictionary<string, byte[]>();
+		public ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
+
+		public Server()
+		{
+			url = "http://127.0.0.1:" + FreePort();
+			listener.Prefixes.Add(url + "/");
+			listener.Start();
+			Task.Run(() => {
+				while (true) {
+					HttpListenerContext c;
+					try { c = listener.GetContext(); } catch { return; }
+					string path = c.Request.Url.AbsolutePath;
+					requests.Enqueue(c.Request.HttpMethod + " " + path + " " + WebUtility.UrlDecode(new StreamReader(c.Request.InputStream).ReadToEnd()));
+					byte[] body;
+					if (!files.TryGetValue(path, out body)) { c.Response.StatusCode = 404; body = new byte[0]; }
+					c.Response.ContentLength64 = body.Length;
+					if (c.Request.HttpMethod != "HEAD") c.Response.OutputStream.Write(body, 0, body.Length);
+					c.Response.Close();
+				}
+			});
+		}
+
+		public void Text(string path, string text) { files[path] = Encoding.UTF8.GetBytes(text); }
+		public void Dispose() { listener.Close(); }
+	}
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	static string Fresh()
+	{
+		Engine.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("LAB_DATA", dir);
+		GameStatic.LoadSettingsFromFile();
+		GameStatic.loadGame();
+		GameStatic.fullGame = false;
+		return dir;
+	}
+
+	// Runs frames until the condition holds, at most ms of real time.
+	static bool Until(Func<bool> done, int ms = 10000)
+	{
+		Stopwatch sw = Stopwatch.StartNew();
+		while (!done() && sw.ElapsedMilliseconds < ms) { Engine.Frame(); Thread.Sleep(1); }
+		return done();
+	}
+
+	// The first menu of a run, as the player starts it, after Fresh(); the mouse mode is chosen; the screen goes to shown.
+	static Menu OpenMenu(bool full, List<string> shown)
+	{
+		GameStatic.fullGame = full;
+		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		Menu.updateClick = false;
+		Engine.Output = shown.Add;
+		Host.Start("menu");
+		Engine.Run(0.5f);
+		Host.Click("MouseMode");
+		Engine.Run(1f);
+		return UnityEngine.Object.FindObjectOfType<Menu>();
+	}
+
+	static float Alpha(string panel) { return GameObject.Find(panel).GetComponent<UIPanel>().alpha; }
+
+	// J23: the code is typed, formatted and sent; the loopback server refuses it.
+	[Fact]
+	public void ARefusedCodeShowsTheRefusalAndUnblocksTheButton()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		using (Server s = new Server())
+		try {
+			GameStatic.activationURL = s.url + "/activate";
+			GameStatic.logURL = s.url + "/log";
+			s.Text("/activate", "INVALID");
+			Menu menu = OpenMenu(false, shown);
+			Assert.Equal(1f, Alpha("Activation"));
+			Host.Click("ActivationCode");
+			Host.Type("abcde12345xy");
+			Assert.Equal("ABCDE-12345-XY", menu.activationCodeLabel.text);
+			Host.Click("SendActivation");
+			Assert.True(menu.isActivationBlock());
+			Assert.Contains("label activationDescriptionLabel: " + menu.texts["Activation_Processing"], shown);
+			Assert.True(Until(() => !menu.isActivationBlock()));
+			Assert.Equal(menu.texts["Activation_Wrong_Serial"], menu.activationErrorLabel.text);
+			Assert.Contains("POST /activate code=ABCDE-12345-XY", s.requests);
+
+			s.Text("/activate", "BLOCKED");
+			Host.Key(KeyCode.Return);
+			Assert.True(Until(() => !menu.isActivationBlock()));
+			Assert.Equal(menu.texts["Activation_Block_Serial"], menu.activationErrorLabel.text);
+			Assert.False(GameStatic.fullGame);
+			Assert.Equal("menu", Application.loadedLevelName);
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
+	[Fact]
+	public void NoActivationServerGivesTheConnectionError()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		try {
+			GameStatic.activationURL = "http://127.0.0.1:" + FreePort() + "/activate";
+			Menu menu = OpenMenu(false, shown);
+			Host.Click("ActivationCode");
+			Host.Type("ABCDE12345XY");
+			Host.Key(KeyCode.Return);
+			Assert.True(Until(() => !menu.isActivationBlock()));
+			Assert.Contains("label activationErrorLabel: " + menu.texts["Activation_Connection_Error"], shown);
+			Assert.Contains("label activationDescriptionLabel: " + menu.texts["Activation_Connection_Error_Desc"], shown);
+			Assert.False(GameStatic.fullGame);
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
+	// J24: the automatic check of an activated copy shows the update text; yes opens the download link and quits.
+	[Fact]
+	public void AnUpdateTextFromTheServerShowsInThePopup()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		using (Server s = new Server())
+		try {
+			GameStatic.checkURL = s.url + "/check";
+			GameStatic.updateURL = s.url + "/update";
+			GameStatic.downloadLink = s.url + "/download";
+			GameStatic.logURL = s.url + "/log";
+			s.Text("/check", "ok");
+			s.Text("/update", "Version 1.1\nTwo new experiments.");
+			Menu menu = OpenMenu(true, shown);
+			Assert.True(Until(() => Alpha("Update") == 1f));
+			Assert.Contains("label updateDescLabel: Version 1.1 | Two new experiments.", shown);
+			Host.Click("UpdateNo");
+			Assert.Contains("|update|cancel|" + GameStatic.productVersion, File.ReadAllText(Path.Combine(Application.persistentDataPath, "log.txt")));
+			Host.Click("UpdateYes");
+			Assert.Contains("url " + s.url + "/download", shown);
+			Assert.True(Engine.quit);
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
+	// The errors and "up to date" are shown only for a check the user asked for (the extra list row).
+	[Fact]
+	public void NoUpdateServerShowsTheErrorOnlyWhenAsked()
+	{
+		List<string> shown = new List<string>();
+		Fresh();
+		try {
+			GameStatic.checkURL = "http://127.0.0.1:" + FreePort() + "/check";
+			GameStatic.logURL = "http://127.0.0.1:" + FreePort() + "/log";
+			Menu menu = OpenMenu(true, shown);
+			Until(() => false, 500);
+			Assert.Equal(0f, Alpha("Info"));
+			Host.Click("Fake_Button");
+			Assert.True(Until(() => Alpha("Info") == 1f));
+			Assert.Equal(menu.texts["Update_Error_Desc"], menu.infoDescLabel.text);
+			using (Server s = new Server()) {
+				GameStatic.checkURL = s.url + "/check";
+				GameStatic.updateURL = s.url + "/update";
+				s.Text("/check", "ok");
+				Host.Click("Fake_Button");
+				Assert.True(Until(() => menu.infoDescLabel.text == menu.texts["Update_Uptodate_Desc"]));
+				Assert.False(Menu.updateClick);
+			}
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
+	static T Field<T>(object o, string name)
+	{
+		return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+	}
+
+	// J25: the patcher, through the update client.
+	[Fact]
+	public void UpdateLogicFindsAVersionAndInstallsThePatch()
+	{
+		string dir = Fresh();
+		using (Server s = new Server()) {
+			GameStatic.updateURL = s.url + "/update";
+			GameStatic.productVersion = "1.0";
+			s.Text("/update/version.txt", "1.1\n");
+			s.Text("/update/notes.txt", "Fixed the burette.");
+			MemoryStream zip = new MemoryStream();
+			using (ZipArchive a = new ZipArchive(zip, ZipArchiveMode.Create, true))
+			using (StreamWriter w = new StreamWriter(a.CreateEntry("data/readme.txt").Open()))
+				w.Write("patched");
+			s.files["/update/patch.zip"] = zip.ToArray();
+
+			UpdateLogic u = new GameObject("update").AddComponent<UpdateLogic>();
+			u.checkForUpdate();
+			Assert.True(Until(() => Field<bool>(u, "updateInfo") || Field<bool>(u, "errorAppear")));
+			Assert.False(Field<bool>(u, "errorAppear"));
+			Assert.Equal("1.1", Field<string>(u, "updateVersion"));
+			Assert.Equal("Fixed the burette.", Field<string>(u, "updateReleaseNotes"));
+			Assert.Equal(string.Format("{0:0.00}B", (double)zip.Length), Field<string>(u, "updateSize"));
+
+			u.DownloadPatch();
+			Assert.True(Until(() => Field<bool>(u, "updateDone") || Field<bool>(u, "errorAppear")));
+			Assert.False(Field<bool>(u, "errorAppear"));
+			Assert.Equal(100f, Field<float>(u, "updateExtractProgress"));
+			Assert.Equal("patched", File.ReadAllText(Path.Combine(dir, "update", "data", "readme.txt")));
+
+			s.Text("/update/version.txt", "1.0");
+			u = new GameObject("update").AddComponent<UpdateLogic>();
+			u.checkForUpdate();
+			Assert.True(Until(() => Field<bool>(u, "updateUnavailable")));
+		}
+	}
+
+	// J32: actions and errors are posted with the version tag; the log id is kept; sent files are cleared.
+	[Fact]
+	public void LoggedActionsAndErrorsReachTheServer()
+	{
+		string dir = Fresh();
+		using (Server s = new Server()) {
+			GameStatic.logURL = s.url + "/log";
+			GameStatic.errorURL = s.url + "/error";
+			GameStatic.uniqueLogID = string.Empty;
+			s.Text("/log", "id42");
+			string log = Path.Combine(dir, "log.txt"), error = Path.Combine(dir, "error.txt");
+
+			StatisticsManager.SaveAction("gallery", "start", "");
+			Assert.True(File.Exists(log));
+			Assert.True(Until(() => !File.Exists(log)));
+			string post;
+			Assert.True(s.requests.TryDequeue(out post));
+			Assert.StartsWith("POST /log v=LEN1.0&l=", post);
+			Assert.Contains("|gallery|start|", post);
+			Assert.Equal("id42", GameStatic.uniqueLogID);
+			Assert.Equal("id42", PlayerPrefs.GetString("uniqueLogID"));
+
+			s.Text("/error", "");
+			Application.RegisterLogCallback(StatisticsManager.HandleLog);
+			Engine.Output = line => { };
+			UnityEngine.Debug.LogError("burette " + Guid.NewGuid());
+			Engine.Output = Console.WriteLine;
+			Assert.True(File.Exists(error));
+			Assert.True(Until(() => !File.Exists(error)));
+			Assert.True(s.requests.TryDequeue(out post));
+			Assert.StartsWith("POST /error v=LEN1.0&l=", post);
+			Assert.Contains("|Error|burette ", post);
+			Assert.EndsWith("&u=id42", post);
+
+			s.files.TryRemove("/log", out _);
+			StatisticsManager.SaveAction("quit", "", "");
+			Assert.True(Until(() => s.requests.Count > 0));
+			Engine.Run(1f);
+			Assert.True(File.Exists(log));
+		}
+	}
+}
