@@ -160,14 +160,8 @@ namespace UnityEngine
         static readonly List<WebCamTexture> live = new List<WebCamTexture>();
         bool on;
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { w = 640; h = 480; }
-        public static WebCamDevice[] devices
-        {
-            get
-            {
-                string[] names = (Environment.GetEnvironmentVariable("LAB_CAMERAS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-                return Array.ConvertAll(names, n => new WebCamDevice { name = n });
-            }
-        }
+        public static WebCamDevice[] devices { get; set; } = Array.ConvertAll((Environment.GetEnvironmentVariable("LAB_CAMERAS") ?? "").Split(',',
+            StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries), n => new WebCamDevice { name = n });
         public static void ShowCards(params (int id, int x, int y)[] shown) { cards = shown; }
         public static void Unplug() { foreach (var t in live) t.on = false; live.Clear(); }
         public bool isPlaying { get { return on; } }
@@ -177,7 +171,7 @@ namespace UnityEngine
         public Color32[] GetPixels32(Color32[] colors)
         {
             colors = colors ?? new Color32[w * h];
-            for (int i = 0; i < colors.Length; i++) colors[i] = new Color32(40, 40, 40, 255);
+            Array.Fill(colors, new Color32(40, 40, 40, 255));
             foreach (var c in cards)
                 for (int y = Math.Max(0, c.y - 20); y < Math.Min(h, c.y + 20); y++)
                     for (int x = Math.Max(0, c.x - 20); x < Math.Min(w, c.x + 20); x++) colors[y * w + x] = new Color32((byte)c.id, 255, 0, 255);
