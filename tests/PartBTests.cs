@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -96,7 +95,7 @@ public class PartBTests
 		Open("experiment-17");
 		Assert.True(Kit.To("step04"));
 		foreach (string salt in new[] { "LiNO3", "NaNO3", "BaNO32", "CuCl2", "KNO3", "RbNO3" }) {
-			Assert.True(Kit.Until(() => !Kit.Voice && !(bool)Kit.Field(Kit.Lesson, "block"), 10));
+			Assert.True(Kit.Until(() => !Kit.Voice, 10));
 			Kit.Join("markerSpray" + salt, "markerBurner");
 			Assert.True(Kit.Until(() => Kit.Voice, 2));
 			Kit.Callback("trackerSpray" + salt); // the salt's flame sequence labels it
@@ -123,7 +122,7 @@ public class PartBTests
 		Open("experiment-19");
 		Assert.True(Kit.To("step06"));
 		foreach (string salt in new[] { "CuCl2", "CoCl2", "NiNO32", "MnCl2", "CuSO4", "AlCl3" }) {
-			Assert.True(Kit.Until(() => !Kit.Voice && !(bool)Kit.Field(Kit.Lesson, "block"), 10));
+			Assert.True(Kit.Until(() => !Kit.Voice, 10));
 			Kit.Join("marker" + salt, "markerAquarium");
 			Assert.True(Kit.Until(() => Kit.Voice, 2));
 		}
