@@ -1,0 +1,10 @@
+// The scene table: experiments 33-42 (lessons part D).
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterPartD()
+	{
+		table["experiment-33"] = () => Lab<Exp33>();
+	}
+}

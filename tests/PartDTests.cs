@@ -1,0 +1,60 @@
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class PartDTests
+{
+	readonly ITestOutputHelper output;
+	public PartDTests(ITestOutputHelper output) { this.output = output; }
+
+	// From the scene load past the start screen and the professor's entry (his animator sends "next" when it ends).
+	void Intro(string scene)
+	{
+		Kit.Open(scene, false, output.WriteLine);
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.To("stop"));
+		Kit.Callback("next");
+	}
+
+	// A user's drag once the voice is over; a sequence it starts may call back the lesson at its end.
+	static void Join(string a, string b, string callback = null)
+	{
+		Assert.True(Kit.Until(() => !Kit.Voice, 30));
+		Kit.Join(a, b);
+		if (callback == null) return;
+		Engine.Run(1.2f);
+		Kit.Callback(callback);
+	}
+
+	// The end: completion flag, end screen, then the win button registers the points.
+	static void End(string scene, int points)
+	{
+		StartEndScreenController sc = Object.FindObjectOfType<StartEndScreenController>();
+		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 40));
+		Assert.Equal(1, PlayerPrefs.GetInt(scene));
+		Kit.Key(KeyCode.Return);
+		Assert.True(Kit.Until(() => !sc.isVisible, 2));
+		Kit.Click("winButton");
+		Engine.Run(2);
+		Assert.Equal(points, GameStatic.score[scene]);
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	[Fact]
+	public void Exp33()
+	{
+		Intro("experiment-33");
+		Assert.True(Kit.To("step02d"));
+		// Each pour's sequence sends stopSeqFalse at its end.
+		Join("markerFlaskH2O", "markerBeaker1", "stopSeqFalse");
+		Assert.Equal("Water", Kit.Find<UILabel>("tracker1.0").text);
+		Join("markerChalk", "markerBeaker1", "stopSeqFalse");
+		Assert.True(Kit.To("step03d"));
+		Join("markerFunnel", "markerStand", "stopSeqFalse");
+		Join("markerBeaker2", "markerStand", "stopSeqFalse");
+		Assert.True(Kit.To("step04"));
+		Join("markerBeaker1", "markerStand");
+		Assert.True(Kit.To("step05"));
+		End("experiment-33", 10);
+	}
+}
