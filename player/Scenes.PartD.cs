@@ -6,5 +6,6 @@ public static partial class Scenes
 	static void RegisterPartD()
 	{
 		table["experiment-33"] = () => Lab<Exp33>();
+		table["experiment-34"] = () => Lab<Exp34>();
 	}
 }

@@ -57,4 +57,21 @@ public class PartDTests
 		Assert.True(Kit.To("step05"));
 		End("experiment-33", 10);
 	}
+
+	[Fact]
+	public void Exp34()
+	{
+		Intro("experiment-34");
+		Assert.True(Kit.To("step02"));
+		Join("markerH2OFlask", "markerBeaker1");
+		Assert.True(Kit.To("step03a"));
+		Join("markerOilFlask", "markerBeaker1");
+		Assert.True(Kit.To("step03b"));
+		Join("markerBeaker2", "markerStandWithHub");
+		Assert.True(Kit.To("step04"));
+		Join("markerBeaker1", "markerStandWithHub");
+		Assert.True(Kit.To("step05"));
+		End("experiment-34", 10);
+		Assert.Equal("Oil", Kit.Find<UILabel>("tracker2.0").text);
+	}
 }
