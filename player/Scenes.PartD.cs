@@ -7,5 +7,15 @@ public static partial class Scenes
 	{
 		table["experiment-33"] = () => Lab<Exp33>();
 		table["experiment-34"] = () => Lab<Exp34>();
+		table["experiment-35"] = Exp35;
+	}
+
+	// Each tool's timeline objects, switched on for the tool that is tried.
+	static void Exp35()
+	{
+		Exp35 e = Lab<Exp35>();
+		e.separatorTimelines = new[] { Obj("separatorTimeline") };
+		e.filterTimelines = new[] { Obj("filterTimeline") };
+		e.magnetTimelines = new[] { Obj("magnetTimeline") };
 	}
 }

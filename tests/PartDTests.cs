@@ -74,4 +74,26 @@ public class PartDTests
 		End("experiment-34", 10);
 		Assert.Equal("Oil", Kit.Find<UILabel>("tracker2.0").text);
 	}
+
+	[Fact]
+	public void Exp35()
+	{
+		Intro("experiment-35");
+		Assert.True(Kit.To("step02b"));
+		// Each tool's sequence sends stopSeqFalse and next at its end. A wrong tool costs a point and the choice is asked again.
+		Join("markerFilter", "markerLemonade", "stopSeqFalse");
+		Kit.Callback("next");
+		Assert.Equal(1, Kit.Wrong);
+		Assert.True(Kit.To("step02b"));
+		Join("markerSeparator", "markerLemonade", "stopSeqFalse");
+		Kit.Callback("next");
+		Assert.True(Kit.To("step03b"));
+		Join("markerMagnet", "markerPetri", "stopSeqFalse");
+		Kit.Callback("next");
+		Assert.True(Kit.To("step04b"));
+		Join("markerFilter", "markerMilk", "stopSeqFalse");
+		Kit.Callback("next");
+		Assert.True(Kit.To("step05"));
+		End("experiment-35", 9);
+	}
 }
