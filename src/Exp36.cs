@@ -281,10 +281,8 @@ public class Exp36 : Experiment
 	void step03b ()
 	{
 		if (IsFirst ()) {
+			textManager.playVoice ("experiment-36_step-13");
 			if (GlDeb.step) {
-				// This narration plays only when GlDeb.step is true, because the call sits inside
-				// the debug check.
-				textManager.playVoice ("experiment-36_step-13");
 								Debug.Log ("Play SEQUENCE: step03a");
 			}
 		}

@@ -16,10 +16,10 @@ public class PartDTests
 		Kit.Callback("next");
 	}
 
-	// A user's drag once the voice is over; a sequence it starts may call back the lesson at its end.
+	// A user's drag once the voice is over and the cards are back in place; a sequence it starts may call back the lesson at its end.
 	static void Join(string a, string b, string callback = null)
 	{
-		Assert.True(Kit.Until(() => !Kit.Voice, 30));
+		Assert.True(Kit.Until(() => !Kit.Voice && !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.getIsReturning()), 30));
 		Kit.Join(a, b);
 		if (callback == null) return;
 		Engine.Run(1.2f);
@@ -95,5 +95,21 @@ public class PartDTests
 		Kit.Callback("next");
 		Assert.True(Kit.To("step05"));
 		End("experiment-35", 9);
+	}
+
+	[Fact]
+	public void Exp36()
+	{
+		Intro("experiment-36");
+		string[][] joins = { new[] { "step04", "MarkerSulphur", "MarkerScales" }, new[] { "step05", "MarkerBeaker", "MarkerScales" },
+			new[] { "step05b", "MarkerIron", "MarkerScales" }, new[] { "step06", "MarkerBeaker", "MarkerScales" },
+			new[] { "step07", "MarkerBaguette", "MarkerBeaker" }, new[] { "step08", "MarkerBeaker", "MarkerStand" }, new[] { "step09", "MarkerBurner", "MarkerStand" } };
+		foreach (string[] j in joins) {
+			Assert.True(Kit.To(j[0]));
+			Join(j[1], j[2]);
+		}
+		Assert.True(Kit.To("step11"));
+		End("experiment-36", 10);
+		Assert.Single(Kit.Lines("audio Voice: experiment-36_step-13"));
 	}
 }
