@@ -9,6 +9,7 @@ public static partial class Scenes
 		table["experiment-34"] = () => Lab<Exp34>();
 		table["experiment-35"] = Exp35;
 		table["experiment-36"] = () => Lab<Exp36>();
+		table["experiment-37"] = () => Lab<Exp37>();
 	}
 
 	// Each tool's timeline objects, switched on for the tool that is tried.

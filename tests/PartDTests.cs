@@ -112,4 +112,24 @@ public class PartDTests
 		End("experiment-36", 10);
 		Assert.Single(Kit.Lines("audio Voice: experiment-36_step-13"));
 	}
+
+	[Fact]
+	public void Exp37()
+	{
+		Intro("experiment-37");
+		Assert.True(Kit.To("step03"));
+		Join("markerFlaskAmmonia", "markerCrucible1");
+		Assert.True(Kit.To("step04"));
+		Join("markerFlaskHydrochloric", "markerCrucible2");
+		Assert.True(Kit.To("step05"));
+		Join("markerCrucible2", "markerBurner");
+		Join("markerCrucible1", "markerBurner");
+		Assert.True(Kit.To("step06"));
+		Join("markerBlackCard", "markerBurner");
+		Assert.True(Kit.To("step07"));
+		Join("markerBlackCard", "markerBeaker");
+		Assert.True(Kit.To("step08"));
+		End("experiment-37", 10);
+		Assert.Equal("Hydrochloric acid", Kit.Find<UILabel>("tracker_v3.0").text);
+	}
 }
