@@ -1,0 +1,55 @@
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class PartETests
+{
+	readonly ITestOutputHelper output;
+	public PartETests(ITestOutputHelper output) { this.output = output; }
+
+	// Loads the scene in mouse mode (all cards in view), hides the start screen and lets the professor in:
+	// his animator sends "next" when his entry ends.
+	void Start(string scene, int cards)
+	{
+		Kit.Open(scene, false, output.WriteLine);
+		Assert.Equal(cards, Kit.Text.howMuchCards());
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.To("stop"));
+		Kit.Callback("next");
+	}
+
+	// At that step, once the voice has ended, the user joins a with b; the step's sequence plays and the step passes.
+	static void Join(string step, string a, string b)
+	{
+		Assert.True(Kit.To(step, 60));
+		Assert.True(Kit.Until(() => !Kit.Voice, 30));
+		Kit.Join(a, b);
+		Assert.True(Kit.Until(() => Kit.StepName != step, 10));
+	}
+
+	// The lesson's end: completion flag and end screen; the user closes it and the win button registers the points.
+	static void End(string scene, int points)
+	{
+		StartEndScreenController sc = Object.FindObjectOfType<StartEndScreenController>();
+		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 60));
+		Assert.Equal(1, PlayerPrefs.GetInt(scene));
+		Kit.Key(KeyCode.Return);
+		Kit.Click("winButton");
+		Engine.Run(2);
+		Assert.Equal(points, GameStatic.score[scene]);
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	[Fact]
+	public void Exp43()
+	{
+		Start("experiment-43", 7);
+		Join("step03", "markerSulphur", "markerSpoon");
+		Join("step04", "markerFlask", "markerSpoon");
+		Join("step05", "markerFlask", "markerTripod");
+		Join("step06", "markerBurner", "markerTripod");
+		Join("step08", "markerTripod", "markerBootle");
+		Join("step10", "markerTripod", "markerLighter");
+		End("experiment-43", 10);
+	}
+}
