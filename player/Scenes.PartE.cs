@@ -6,5 +6,6 @@ public static partial class Scenes
 	static void RegisterPartE()
 	{
 		table["experiment-43"] = () => Lab<Exp43>();
+		table["experiment-44"] = () => Lab<Exp44>();
 	}
 }

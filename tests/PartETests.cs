@@ -52,4 +52,19 @@ public class PartETests
 		Join("step10", "markerTripod", "markerLighter");
 		End("experiment-43", 10);
 	}
+
+	[Fact]
+	public void Exp44()
+	{
+		Start("experiment-44", 6);
+		Join("step03", "markerNails", "markerPilers");
+		Join("step03a", "markerPilers", "markerTubes");
+		Join("step04", "markerZinc", "markerPilers");
+		Join("step04a", "markerPilers", "markerTubes");
+		Join("step05", "markerMagnesium", "markerPilers");
+		Join("step05a", "markerPilers", "markerTubes");
+		Join("step06", "markerAcid", "markerTubes");
+		End("experiment-44", 10);
+		Assert.Equal("Magnesium: fast", Kit.Find<UILabel>("tracker1.2").text);
+	}
 }
