@@ -7,5 +7,6 @@ public static partial class Scenes
 	{
 		table["experiment-43"] = () => Lab<Exp43>();
 		table["experiment-44"] = () => Lab<Exp44>();
+		table["experiment-44T"] = () => Lab<Exp44T>();
 	}
 }

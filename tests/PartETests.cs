@@ -40,6 +40,15 @@ public class PartETests
 		Assert.Empty(Kit.Lines("log: exception"));
 	}
 
+	// The sequence plays to its end, where its message events call the lesson back.
+	static void AtEnd(string seq, params string[] callbacks)
+	{
+		USSequencer s = Kit.Find<USSequencer>(seq);
+		Assert.True(Kit.Until(() => s.IsPlaying, 3));
+		Assert.True(Kit.Until(() => !s.IsPlaying, 10));
+		foreach (string c in callbacks) Kit.Callback(c);
+	}
+
 	[Fact]
 	public void Exp43()
 	{
@@ -66,5 +75,31 @@ public class PartETests
 		Join("step06", "markerAcid", "markerTubes");
 		End("experiment-44", 10);
 		Assert.Equal("Magnesium: fast", Kit.Find<UILabel>("tracker1.2").text);
+	}
+
+	[Fact]
+	public void Exp44T()
+	{
+		Start("experiment-44T", 7);
+		Assert.True(Kit.To("step02_7", 60));
+		string[] metals = { "Sodium", "Potassium", "Copper", "Silver" };
+		for (int i = 0; i < 4; i++) {
+			Assert.True(Kit.Until(() => !Kit.Voice, 10));
+			Kit.Join("marker" + metals[i], "markerPliers");
+			AtEnd("Sequence" + (i + 1) + "Pliers" + metals[i], "stopSeqFalse");
+			Kit.Join("markerPliers", "markerWater");
+			// the dip's sequence tells what the metal did and frees the step
+			AtEnd("Sequence" + (i + 5) + "Water" + metals[i], "playAudioSteps", "stopSeqFalse");
+		}
+		Assert.True(Kit.To("step02_13", 10));
+		Kit.Join("markerCopper", "Professor");
+		Assert.True(Kit.Until(() => Kit.Wrong == 1, 3));
+		Assert.True(Kit.Until(() => !Kit.Voice, 10));
+		Kit.Join("markerSodium", "Professor");
+		AtEnd("SequenceYeahh", "stopSeqFalse");
+		Kit.Join("markerPotassium", "Professor");
+		AtEnd("SequenceYeahh", "stopSeqFalse");
+		End("experiment-44T", 9);
+		Assert.Equal(1, Kit.Wrong);
 	}
 }
