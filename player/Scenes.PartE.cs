@@ -8,5 +8,18 @@ public static partial class Scenes
 		table["experiment-43"] = () => Lab<Exp43>();
 		table["experiment-44"] = () => Lab<Exp44>();
 		table["experiment-44T"] = () => Lab<Exp44T>();
+		table["experiment-47"] = Exp47;
+	}
+
+	// Each flask's fill pauses halfway, until the professor switches the heating mantle on.
+	static void Exp47()
+	{
+		Lab<Exp47>();
+		foreach (USSequencer s in Object.FindObjectsOfType<USSequencer>()) {
+			if (!s.name.EndsWith("Przelewanie")) continue;
+			USPauseSequenceEvent pause = Add<USPauseSequenceEvent>("pause", s.transform);
+			pause.sequence = s;
+			pause.Firetime = 0.5f;
+		}
 	}
 }

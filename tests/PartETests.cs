@@ -102,4 +102,27 @@ public class PartETests
 		End("experiment-44T", 9);
 		Assert.Equal(1, Kit.Wrong);
 	}
+
+	[Fact]
+	public void Exp47()
+	{
+		Start("experiment-47", 7);
+		Join("step03_1", "markerDistiller", "markerMantle");
+		Kit.Callback("unregisterMarkerDistiller"); // sent by the distiller's sequence
+		Join("step03_2", "markerMantle", "markerCooler");
+		string[][] rounds = { new[] { "step05", "A", "5", "step05_b" }, new[] { "step06", "B", "7", "step07_a" }, new[] { "step07_1", "C", "9", "step07_2" } };
+		foreach (string[] r in rounds) {
+			Assert.True(Kit.To(r[0], 30));
+			Assert.True(Kit.Until(() => !Kit.Voice, 30));
+			Kit.Join("markerFlask" + r[1], "markerMantle");
+			USSequencer fill = Kit.Find<USSequencer>("sequence" + r[2] + "Flask" + r[1] + "Przelewanie");
+			Assert.True(Kit.To(r[3], 5));
+			Assert.True(fill.RunningTime > 0 && !fill.IsPlaying);
+			Kit.Callback("enabletext"); // sent by the fill sequence where it pauses
+			Kit.Join("markerMantle", "Professor");
+			Assert.True(Kit.Until(() => fill.RunningTime >= 1f, 5));
+		}
+		End("experiment-47", 10);
+		Assert.Equal("Level 3", Kit.Find<UILabel>("tracker_v3.0").text);
+	}
 }
