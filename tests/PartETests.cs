@@ -125,4 +125,17 @@ public class PartETests
 		End("experiment-47", 10);
 		Assert.Equal("Level 3", Kit.Find<UILabel>("tracker_v3.0").text);
 	}
+
+	[Fact]
+	public void Exp48()
+	{
+		Start("experiment-48", 6);
+		Join("step04", "markerNaOH", "markerProbowki");
+		Join("step05", "markerProbowki", "markerTripod");
+		Join("step05b", "markerBurner", "markerTripod");
+		Join("step06", "markerPaper", "markerTripod");
+		Join("step07", "markerSiarczan", "markerProbowki");
+		End("experiment-48", 10);
+		Assert.Equal("Wool: violet", Kit.Find<UILabel>("tracker1.3").text);
+	}
 }
