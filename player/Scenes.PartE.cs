@@ -10,6 +10,7 @@ public static partial class Scenes
 		table["experiment-44T"] = () => Lab<Exp44T>();
 		table["experiment-47"] = Exp47;
 		table["experiment-48"] = () => Lab<Exp48>();
+		table["experiment-49"] = () => Lab<Exp49>();
 	}
 
 	// Each flask's fill pauses halfway, until the professor switches the heating mantle on.

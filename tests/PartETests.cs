@@ -138,4 +138,17 @@ public class PartETests
 		End("experiment-48", 10);
 		Assert.Equal("Wool: violet", Kit.Find<UILabel>("tracker1.3").text);
 	}
+
+	[Fact]
+	public void Exp49()
+	{
+		Start("experiment-49", 6);
+		Join("step04", "markerAm", "markerAzSr");
+		Join("step05", "markerGlu", "markerAzSr");
+		Join("step05b", "markerBeakerWater", "markerTripod");
+		Join("step06", "markerAzSr", "markerTripod");
+		Join("step07", "markerBurner", "markerTripod");
+		End("experiment-49", 10);
+		Assert.Equal("A silver mirror", Kit.Find<UILabel>("tracker1.0").text);
+	}
 }
