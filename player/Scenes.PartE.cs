@@ -11,6 +11,7 @@ public static partial class Scenes
 		table["experiment-47"] = Exp47;
 		table["experiment-48"] = () => Lab<Exp48>();
 		table["experiment-49"] = () => Lab<Exp49>();
+		table["experiment-50"] = () => Lab<Exp50>();
 	}
 
 	// Each flask's fill pauses halfway, until the professor switches the heating mantle on.

@@ -151,4 +151,21 @@ public class PartETests
 		End("experiment-49", 10);
 		Assert.Equal("A silver mirror", Kit.Find<UILabel>("tracker1.0").text);
 	}
+
+	[Fact]
+	public void Exp50()
+	{
+		Start("experiment-50", 4);
+		Join("step04", "markerSugar", "markerTripod");
+		Assert.True(Kit.To("step05"));
+		Kit.Join("markerBurner", "markerTripod");
+		AtEnd("sequence2TripodBurner", "karmeltracker");
+		Assert.Equal("Caramel", Kit.Find<UILabel>("tracker1.0").text);
+		Assert.True(Kit.To("step06"));
+		Assert.True(Kit.Until(() => !Kit.Voice, 30));
+		Kit.Join("markerBaguette", "markerTripod");
+		AtEnd("sequence3TripodBaguette", "wegieltracker");
+		End("experiment-50", 10);
+		Assert.Equal("Carbon", Kit.Find<UILabel>("tracker1.0").text);
+	}
 }
