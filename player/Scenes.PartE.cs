@@ -12,6 +12,7 @@ public static partial class Scenes
 		table["experiment-48"] = () => Lab<Exp48>();
 		table["experiment-49"] = () => Lab<Exp49>();
 		table["experiment-50"] = () => Lab<Exp50>();
+		table["experiment-50T"] = () => Lab<Exp50T>();
 	}
 
 	// Each flask's fill pauses halfway, until the professor switches the heating mantle on.

@@ -168,4 +168,34 @@ public class PartETests
 		End("experiment-50", 10);
 		Assert.Equal("Carbon", Kit.Find<UILabel>("tracker1.0").text);
 	}
+
+	[Fact]
+	public void Exp50T()
+	{
+		// the three tubes, in any order: here acetone, fructose, glucose
+		void Tubes(string step, string onto, params string[] seqs)
+		{
+			Assert.True(Kit.To(step, 30));
+			for (int i = 0; i < 3; i++) {
+				Assert.True(Kit.Until(() => !Kit.Voice, 30));
+				Kit.Join("marker" + new[] { "Aceton", "Fruktoza", "Glukoza" }[i], onto);
+				AtEnd(seqs[i]);
+			}
+		}
+		Start("experiment-50T", 8);
+		Join("step040", "markerAmoniak", "markerAzotanSr");
+		Tubes("step04a", "markerAzotanSr", "Sequence0AzSrAceton", "Sequence1AzSrFruktoza", "Sequence2AzSrGluoza");
+		Join("step05", "markerBurner", "markerStand");
+		Tubes("step05aaa", "markerStand", "Sequence8StandAceton", "Sequence5StandFruktoza", "Sequence6StandGlukoza");
+		Assert.True(Kit.To("step06a", 30));
+		Assert.True(Kit.Until(() => !Kit.Voice, 30));
+		Kit.Join("markerAceton", "Professor");
+		Assert.True(Kit.Until(() => Kit.Wrong == 1, 3));
+		Assert.True(Kit.Until(() => !Kit.Voice, 10));
+		Kit.Join("markerFruktoza", "Professor");
+		Join("step08", "markerGlukoza", "Professor");
+		End("experiment-50T", 9);
+		Assert.Equal("Silver mirror", Kit.Find<UILabel>("tracker3.0").text);
+		Assert.Equal("Silver mirror", Kit.Find<UILabel>("tracker2.0").text);
+	}
 }
