@@ -96,9 +96,35 @@ public static partial class Scenes
 		MenuEscManager esc = Obj("EscManager", typeof(MenuEscManager)).GetComponent<MenuEscManager>();
 		UIPanel settings = Popup("SettingsPopup", false), credits = Popup("Credits", true);
 		UIButton exit = null;
+
+		// The photo gallery (its own popup, with the photo folder) and the share panel over it; other fields are filled.
+		UIPanel gallery = Popup("PhotoGallery", true), share = Popup("PhotoShareFB", true);
+		PhotoGalleryManager pgm = gallery.gameObject.AddComponent<PhotoGalleryManager>();
+		built.Add(pgm);
+		gallery.gameObject.AddComponent<CaptureAndSave>();
+		UITexture image = Add<UITexture>("GalleryImage", gallery.transform);
+		image.mainTexture = new Texture2D(4, 4);
+		image.alpha = 0;
+		pgm._imageHolder = image.gameObject;
+		pgm._nextLeft = Button("PrevImage", gallery.transform, pgm.prevImage).GetComponent<UISprite>();
+		pgm._nextRight = Button("NextImage", gallery.transform, pgm.nextImage).GetComponent<UISprite>();
+		pgm._labelCounterNumber = Add<UILabel>("GalleryCounter", gallery.transform);
+		pgm.SharePanel = share;
+		Button("OpenFolder", gallery.transform, pgm.OpenDirectory);
+		Button("ShareFacebook", gallery.transform, pgm.OpenFacebookShareDialog, share.GetComponent<TweenAlpha>().PlayForward);
+		Button("GalleryClose", gallery.transform, pgm.closeGallery);
+		ShareManager sm = share.gameObject.AddComponent<ShareManager>();
+		built.Add(sm);
+		share.gameObject.AddComponent<UFacebook>();
+		sm.messageLabel = Obj("ShareMessage", share.transform, typeof(UILabel), typeof(UIInput), typeof(BoxCollider)).GetComponent<UILabel>();
+		sm.buttonLogout = Button("Logout", share.transform, sm.Logout).gameObject;
+		Button("ShareSend", share.transform, sm.Share);
+		Button("ShareClose", share.transform, sm.Close);
+
 		string[] items = { "Garage", "Tutorial", "Gallery", "Exit", "Settings" };
 		EventDelegate.Callback[][] calls = { new EventDelegate.Callback[] { menu.goToGarage }, new EventDelegate.Callback[] { menu.goToTutorial },
-			new EventDelegate.Callback[0], new EventDelegate.Callback[] { menu.quit }, new EventDelegate.Callback[] { menu.goToSettings, menu.prepareSettings } };
+			new EventDelegate.Callback[] { pgm.prepareGallery, menu.showPopup, gallery.GetComponent<TweenAlpha>().PlayForward },
+			new EventDelegate.Callback[] { menu.quit }, new EventDelegate.Callback[] { menu.goToSettings, menu.prepareSettings } };
 		lb.listButtonMenu = new GameObject[10];
 		for (int i = 0; i < 5; i++) {
 			UIButton b = Button(items[i], null, calls[i]);
@@ -188,7 +214,7 @@ public static partial class Scenes
 		esc.menu = menu;
 		esc.mp = prof;
 		esc.qSoundSource = Add<AudioSource>("EscSound");
-		esc.popupsList = new[] { act, res, reset, quit, settings, mode, info, update, credits };
+		esc.popupsList = new[] { act, res, reset, quit, settings, mode, info, update, credits, share, gallery };
 
 		// Points rings, the vehicle built from unlocked parts, the looping background film.
 		PopupController rings = Add<PopupController>("PointsRings");

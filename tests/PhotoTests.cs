@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+// Photos, the menu's gallery and share panel, and the Steam achievements, through the player's calls.
+public class PhotoTests : IDisposable
+{
+	readonly List<string> shown = new List<string>();
+	readonly string dir = Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N"));
+
+	public PhotoTests()
+	{
+		Environment.SetEnvironmentVariable("LAB_DATA", dir);
+		Engine.Reset();
+		WebCamTexture.devices = new WebCamDevice[0];
+		GameStatic.LoadSettingsFromFile();
+		GameStatic.loadGame();
+		SteamUserStats.achievements.Clear();
+		Engine.Output = shown.Add;
+	}
+
+	public void Dispose()
+	{
+		Engine.Output = Console.WriteLine;
+		File.WriteAllLines("/tmp/photo_shown.txt", shown);
+		Assert.Empty(shown.FindAll(s => s.StartsWith("log: exception")));
+	}
+
+	static string Photos { get { return Path.Combine(Application.persistentDataPath, "Photos"); } }
+	static string Log { get { return File.ReadAllText(Path.Combine(Application.persistentDataPath, "log.txt")); } }
+
+	static void OpenMenu()
+	{
+		Engine.Reset();
+		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Host.Start("menu");
+		Engine.Run(0.5f);
+	}
+
+	// Photos as the lesson's photo takes them: the CaptureAndSave of the scene writes a PNG into the gallery folder.
+	static void TakePhotos(int n)
+	{
+		for (int i = 0; i < n; i++) UnityEngine.Object.FindObjectOfType<CaptureAndSave>().CaptureAndSaveToAlbum("");
+	}
+
+	[Fact]
+	public void TheGalleryPagesThroughThePhotosAndOpensTheirFolder()
+	{
+		OpenMenu();
+		Host.Click("Gallery");
+		Assert.Contains("label GalleryCounter: 0/0", shown);
+		Host.Click("GalleryClose");
+
+		TakePhotos(2);
+		Assert.Equal(2, Directory.GetFiles(Photos, "*.png").Length);
+		OpenMenu();
+		Host.Click("Gallery");
+		Engine.Run(0.5f);
+		Assert.Contains("popup PhotoGallery", shown);
+		Assert.Contains("label GalleryCounter: 2/2", shown);
+		UITexture image = GameObject.Find("GalleryImage").GetComponent<UITexture>();
+		Assert.Equal(1f, image.alpha);
+		Assert.Equal(Screen.width, image.mainTexture.width);
+		Host.Key(KeyCode.RightArrow);
+		Assert.Equal("1/2", GameObject.Find("GalleryCounter").GetComponent<UILabel>().text);
+		Host.Key(KeyCode.LeftArrow);
+		Assert.Equal("2/2", GameObject.Find("GalleryCounter").GetComponent<UILabel>().text);
+		Host.Click("PrevImage");
+		Assert.Equal("1/2", GameObject.Find("GalleryCounter").GetComponent<UILabel>().text);
+		Assert.Contains("|gallery|start|2", Log);
+
+		// The folder opens in the file browser the code names (explorer.exe); here it is not found and the code lets it be.
+		Host.Click("OpenFolder");
+		Assert.Contains("|gallery|folder|", Log);
+		Host.Key(KeyCode.Escape);
+		Assert.Contains("popup PhotoGallery closed", shown);
+	}
+
+	[Fact]
+	public void ASharedPhotoGoesOutWithItsMessage()
+	{
+		OpenMenu();
+		TakePhotos(1);
+		string photo = Directory.GetFiles(Photos, "*.png")[0];
+		Host.Click("Gallery");
+		Engine.Run(0.5f);
+		Host.Click("ShareFacebook");
+		Engine.Run(0.5f);
+		Assert.Contains("popup PhotoShareFB", shown);
+		Assert.Contains("facebook login", shown);
+		Assert.Contains("label fullNameLabel: Lab User", shown);
+		Assert.Equal("Message", GameObject.Find("ShareMessage").GetComponent<UIInput>().value);
+		Assert.True(GameObject.Find("Logout").activeSelf);
+
+		GameObject.Find("ShareMessage").GetComponent<UIInput>().value = "Our flask";
+		Host.Click("ShareSend");
+		Engine.Run(0.5f);
+		Assert.Equal(File.ReadAllBytes(photo), UFacebook.lastBytes);
+		Assert.Equal("Our flask", UFacebook.lastMessage);
+		Assert.Contains("label successLabel: The photo is sent.", shown);
+		Assert.Equal("Our flask", PlayerPrefs.GetString("shareFBMessage"));
+
+		Host.Click("Logout");
+		Assert.Contains("facebook logout", shown);
+		Assert.Contains("popup PhotoShareFB closed", shown);
+		Assert.Equal(1f, GameObject.Find("PhotoGallery").GetComponent<UIPanel>().alpha);
+		Assert.Contains("|gallery|fb_send|Our flask", Log);
+	}
+
+	[Fact]
+	public void TheWholeIntroGivesItsAchievement()
+	{
+		Host.Start("intro");
+		Engine.Run(1f);
+		Assert.DoesNotContain("ACH_WHOLE_INTRO", SteamUserStats.achievements);
+		Engine.Run(6f);
+		Assert.Equal(new[] { "ACH_WHOLE_INTRO" }, SteamUserStats.achievements);
+		Assert.Contains("steam stored ACH_WHOLE_INTRO", shown);
+		Assert.Equal("menu", Application.loadedLevelName);
+	}
+}
