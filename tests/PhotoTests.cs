@@ -26,7 +26,7 @@ public class PhotoTests : IDisposable
 	public void Dispose()
 	{
 		Engine.Output = Console.WriteLine;
-		File.WriteAllLines("/tmp/photo_shown.txt", shown);
+		GameStatic.versionSteam = false;
 		Assert.Empty(shown.FindAll(s => s.StartsWith("log: exception")));
 	}
 
@@ -78,6 +78,12 @@ public class PhotoTests : IDisposable
 		Assert.Contains("|gallery|folder|", Log);
 		Host.Key(KeyCode.Escape);
 		Assert.Contains("popup PhotoGallery closed", shown);
+
+		// The Steam build shows Steam's overlay instead.
+		GameStatic.versionSteam = true;
+		Host.Click("Gallery");
+		Assert.Contains("steam overlay ", shown);
+		Assert.Contains("|steam|overlay|success", Log);
 	}
 
 	[Fact]
@@ -121,5 +127,56 @@ public class PhotoTests : IDisposable
 		Assert.Equal(new[] { "ACH_WHOLE_INTRO" }, SteamUserStats.achievements);
 		Assert.Contains("steam stored ACH_WHOLE_INTRO", shown);
 		Assert.Equal("menu", Application.loadedLevelName);
+	}
+
+	static readonly string[][] joins = { new[] { "step07", "OranzMarker" }, new[] { "step08", "HClMarker" }, new[] { "step09", "WodaMarker" }, new[] { "step10", "NaOHMarker" } };
+
+	[Fact]
+	public void PhotosTakenInALessonShowInTheMenuGallery()
+	{
+		Kit.Open("experiment-01", true);
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.To("step07", 1));
+		Kit.Key(KeyCode.Space);
+		Engine.Run(1);
+		Kit.Click("photoButton");
+		Engine.Run(1);
+		Assert.Equal(2, Kit.Lines("photo ").Count);
+		Assert.Equal(2, Directory.GetFiles(Photos, "*.png").Length);
+		Assert.Equal(0f, Kit.Text.FlashTexture.alpha);
+		GameStatic.versionSteam = true;
+		Kit.Key(KeyCode.Space);
+		Assert.Contains("steam screenshot", Kit.Shown);
+		GameStatic.versionSteam = false;
+
+		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Kit.Key(KeyCode.Escape);
+		Kit.Click("BackToMenu");
+		Assert.True(Kit.Until(() => Application.loadedLevelName == "menu", 2));
+		Engine.Run(0.5f);
+		Kit.Click("Gallery");
+		Engine.Run(0.5f);
+		Kit.Click("NextImage");
+		Assert.True(Kit.InOrder("label GalleryCounter: 2/2", "label GalleryCounter: 1/2"));
+		Assert.Equal(Screen.height, GameObject.Find("GalleryImage").GetComponent<UITexture>().mainTexture.height);
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	// The part the points reach is given at the end of a level (TextManager.AddAchPart); 7 points reach part 1.
+	[Fact]
+	public void EndingALevelPastAPartsThresholdGivesThatPartsAchievement()
+	{
+		Kit.Open("experiment-01", true);
+		GameStatic.registerPointsSteam(7, "experiment-02", true);
+		Assert.True(Kit.Begin());
+		foreach (string[] j in joins) {
+			Assert.True(Kit.To(j[0], 2));
+			Kit.Join(j[1], "standMarker");
+		}
+		Assert.True(Kit.Until(() => SteamUserStats.achievements.Contains("ACH_PART_1"), 10));
+		Engine.Run(0.2f);
+		Assert.Contains("steam stored ACH_PART_1", Kit.Shown);
+		Assert.Equal(new[] { "ACH_PART_1" }, SteamUserStats.achievements);
+		Assert.Empty(Kit.Lines("log: exception"));
 	}
 }
