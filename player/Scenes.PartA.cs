@@ -1,0 +1,16 @@
+// The scene table: lessons of part A (experiments 02 to 12). Each lesson's cards, sequences and trackers come from Lab<T>().
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void RegisterPartA()
+	{
+		table["experiment-02"] = () => Lab<Exp02>();
+		table["experiment-02b"] = () => Lab<Exp02b>();
+		table["experiment-03"] = () => Lab<Exp03>();
+		table["experiment-04"] = () => Lab<Exp04>();
+		table["experiment-05"] = () => Lab<Exp05>(Chem(Chemicals.KMnO4, "manganate", 0.5f, 0f, 0.5f), Chem(Chemicals.Gliceryna, "glycerine", 1f, 1f, 1f));
+		table["experiment-06"] = () => Lab<Exp06>();
+		table["experiment-07"] = () => Lab<Exp07>();
+	}
+}
