@@ -20,7 +20,6 @@ public class PartCTests
 	static void Join(string step, string a, string b)
 	{
 		Assert.True(Kit.To(step, 60));
-		Engine.Frame();
 		Assert.True(Kit.Until(() => !Kit.Voice, 30));
 		Kit.Join(a, b);
 	}
