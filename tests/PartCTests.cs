@@ -65,7 +65,7 @@ public class PartCTests
 		Kit.Callback("endFire_3"); // and the phosphorus flame: it must burn again before the answer
 		Join("step06", "markerMatch", "markerPhosphorus");
 		Engine.Run(3.5f);
-		Join("step06", "Professor", "markerSulfur");
+		Join("step06", "Professor", "markerSulfur"); // a wrong answer costs a point
 		Assert.True(Kit.Until(() => Kit.Wrong == 1, 2));
 		Engine.Run(3.5f);
 		Kit.Join("Professor", "markerPhosphorus");
@@ -133,7 +133,7 @@ public class PartCTests
 	{
 		Open("experiment-28T");
 		USSequencer pour = Kit.Find<USSequencer>("sequence1Substance");
-		foreach (string second in new[] { "markerNa2SiO3", "markerNa2CO3" }) {
+		foreach (string second in new[] { "markerNa2SiO3", "markerNa2CO3" }) { // a wrong pair costs a point, then the right one
 			Join("step04a", "markerHCl", "markerScaffolding");
 			Join("step05a", second, "markerScaffolding");
 			Assert.True(Kit.To("step05b"));
@@ -200,7 +200,7 @@ public class PartCTests
 		Open("experiment-31T");
 		Join("step03", "markerNails", "markerLemon");
 		Join("step05", "markerFan", "markerLemon");
-		foreach (string m in new[] { "Plastic", "Gold", "Graphite", "Scissors", "Titanium" }) {
+		foreach (string m in new[] { "Plastic", "Gold", "Graphite", "Scissors", "Titanium" }) { // plastic, an insulator, costs a point
 			Join("step07", "marker" + m, "markerLemon");
 			Assert.True(Kit.Until(() => Kit.Lines("sequence sequence").Exists(l => l.EndsWith("Lemon" + m)), 2));
 			// the material's sequence shows the result, has the professor say it, and frees the lemon for the next card
