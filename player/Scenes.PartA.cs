@@ -13,7 +13,11 @@ public static partial class Scenes
 		table["experiment-07"] = () => Lab<Exp07>();
 		table["experiment-08"] = () => Lab<Exp08>();
 		table["experiment-09"] = () => Lab<Exp09>();
-		table["experiment-10"] = () => Lab<Exp10>();
+		table["experiment-10"] = () => {
+			Exp10 e = Lab<Exp10>();
+			// step06 waits for its sequence to call the lesson back.
+			Send(e.sequence4SolutionBFlask, 0.9f, e, "next_step", null);
+		};
 		table["experiment-11"] = () => {
 			Exp11 e = Lab<Exp11>();
 			e.levelBeakerEtOH = Add<EXPLegacyAnimator>("levelBeakerEtOH", e.sequence1BeakerEtOH.transform);

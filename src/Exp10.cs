@@ -363,7 +363,6 @@ public class Exp10 : Experiment
     if (isConnected(MarkerSolutionB, MarkerStirrer))
     {
       sequence4SolutionBFlask.Play();
-      StartCoroutine(NextStepOnEndSequence(sequence4SolutionBFlask));
     }
 
   }
