@@ -31,6 +31,7 @@ public class Exp : Experiment {
         base.initialization();
         addStep(waitForMarkers);
         stepIndex = 0;
+        for (int i = 0; i < events.Length; i++) events[i] = events[i].Trim('*', ' ', '\n', '\'', '\r');
         // Only entries longer than ten characters count. Professor entries are added only when the
         // intro is skipped; the comparison lengths are 10 and 9.
         foreach (string s in events) {
@@ -72,7 +73,7 @@ public class Exp : Experiment {
 
     private void Step()
     {
-        if (stepIndex <= events.Length)
+        if (stepIndex < events.Length)
         {
             // An entry has the form name~Command~args...; the command sits in units[1], and the
             // argument count must match the command or the index goes out of range.
@@ -80,7 +81,7 @@ public class Exp : Experiment {
         }
         else
         {
-            NextStep();
+            NextStep(); return;
         }
 
         // Entries with fewer than two fields are skipped.
