@@ -51,7 +51,7 @@ public class ExpLayout : Experiment {
     private void cleanTable() {
         if (IsFirst()) textManager.playVoice("experiment-01_step-12");
 
-        if (bg.getMarkerNumberInView() == 0) StartCoroutine(NextStepOnEndAudio());
+        if (bg.getMarkerNumberInView() == 0 || !GameStatic.cameraMode) StartCoroutine(NextStepOnEndAudio());
 
     }
 }
