@@ -40,4 +40,91 @@ public class TutorialTests
 			"> click winButton", "scene loading", "scene menu"));
 		Assert.Empty(Kit.Lines("log: exception"));
 	}
+
+	// Typed in the menu: \demo; the demo shows its eight cards one by one and ends.
+	[Fact]
+	public void TheDemoOpensFromTheMenuCodeAndRevealsItsCards()
+	{
+		Kit.Open(GameStatic.SceneMenu, false, output.WriteLine);
+		foreach (KeyCode k in new[] { KeyCode.Backslash, KeyCode.D, KeyCode.E, KeyCode.M, KeyCode.O }) Kit.Key(k);
+		Assert.True(Kit.Until(() => Application.loadedLevelName == "demo", 3));
+		Engine.Run(1);
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.Until(() => Kit.Text.GetEndStage(), 10));
+		Assert.Equal(1, PlayerPrefs.GetInt("demo"));
+		Assert.True(Kit.InOrder("> key O", "scene loading", "scene demo", "> key Return", "label markerIce.tracker: | Dry ice",
+			"label markerSolution.tracker:", "label markerRate.tracker:", "label markerCylinder.tracker:", "label markerPliers.tracker:",
+			"label markerBalloon.tracker:", "label markerCandle.tracker:", "label markerOranz.tracker: | Methyl orange", "sequence winSequence"));
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	// The old tutorial: step03 and step06 have no advance of their own; the scene releases them through the lesson's
+	// public nextSt() (the professor's sequence prof4 and his animator would send it), so the test sends it.
+	[Fact]
+	public void TheOldTutorialRunsItsStepsWhenTheSceneReleasesThem()
+	{
+		Kit.Open("tutorial", false, output.WriteLine);
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.To("step03"));
+		Assert.True(Kit.Find<USSequencer>("prof4").IsPlaying);
+		Kit.Callback("nextSt");
+		Assert.True(Kit.To("step06"));
+		Assert.Contains("sequence prof3", Kit.Shown);
+		Kit.Callback("nextSt");
+		Assert.True(Kit.Until(() => Kit.Text.GetEndStage(), 5));
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorial"));
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	// The rendering test scene registers its two cards and then stays in its last step, never(), by design.
+	[Fact]
+	public void TheTestSceneRegistersItsCardsAndStaysInItsLastStep()
+	{
+		Kit.Open("experiment-test", false, output.WriteLine);
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.To("never"));
+		Engine.Run(3);
+		Assert.Equal("never", Kit.StepName);
+		Assert.NotEqual(0, Kit.Find<Marker>("unlitMarker").markerId);
+		Assert.NotEqual(0, Kit.Find<Marker>("normalMarker").markerId);
+		Assert.False(Kit.Text.GetEndStage());
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	// The layout check claims the two flask cards as HCl and NaOH, asks to clear the table and ends.
+	[Fact]
+	public void TheLayoutSceneFillsTwoFlasksAndEnds()
+	{
+		Kit.Open("experiment-layout", false, output.WriteLine);
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.To("cleanTable"));
+		Assert.Equal(Chemicals.HCl, Kit.Find<Flask>("flask1").chemicalType);
+		Assert.Equal(Chemicals.NaOH, Kit.Find<Flask>("flask2").chemicalType);
+		Assert.True(Kit.Voice);
+		Assert.True(Kit.Until(() => Kit.Text.GetEndStage(), 5));
+		Assert.Equal(1, PlayerPrefs.GetInt("experiment-layout"));
+		Assert.True(Kit.InOrder("audio Voice: experiment-01_step-12", "label textLabel: Now clear the table", "sequence winSequence"));
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	// The events-driven lesson: every step comes from Resources/Events/experiment-events.txt.
+	[Fact]
+	public void TheEventsLessonPlaysItsEventsFileToTheEnd()
+	{
+		Kit.Open("experiment-events", false, output.WriteLine);
+		Assert.Equal(17, Kit.Steps.Count);
+		Assert.True(Kit.Begin());
+		Assert.True(Kit.Until(() => Kit.Shown.Contains("label textLabel: Drag the salt onto the beaker."), 15));
+		Assert.True(Kit.Until(() => !Kit.Voice, 5));
+		Kit.Join("saltMarker", "beakerMarker");
+		Assert.True(Kit.Until(() => Kit.Text.GetEndStage(), 10));
+		Assert.Equal(1, PlayerPrefs.GetInt("experiment-events"));
+		Assert.True(Kit.InOrder("label textLabel: Hello! Today we dissolve salt", "label textLabel: Here is a beaker",
+			"label beakerMarker.tracker: | Beaker with water", "label saltMarker.tracker: | Salt", "label textLabel: Drag the salt",
+			"> drag saltMarker beakerMarker", "sequence saltBeaker", "label solutionMarker.tracker: | Salt solution",
+			"label tracker_v1.0: Salt dissolves in water", "label tracker_v1.1: Salt solution conducts electricity",
+			"label textLabel: The salt has dissolved", "sequence winSequence"));
+		Assert.Empty(Kit.Lines("label waterMarker.tracker"));
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
 }
