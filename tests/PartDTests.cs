@@ -132,4 +132,21 @@ public class PartDTests
 		End("experiment-37", 10);
 		Assert.Equal("Hydrochloric acid", Kit.Find<UILabel>("tracker_v3.0").text);
 	}
+
+	[Fact]
+	public void Exp38()
+	{
+		Intro("experiment-38");
+		Assert.True(Kit.To("step04"));
+		Join("markerWeglanWapnia", "markerStatyw");
+		Assert.True(Kit.To("step05"));
+		Join("markerZestaw", "markerStatyw");
+		Assert.True(Kit.To("step06"));
+		Join("markerWodaWapienna", "markerStatyw");
+		Assert.True(Kit.To("step07"));
+		Join("markerPalnik", "markerStatyw");
+		Assert.True(Kit.To("step10"));
+		End("experiment-38", 10);
+		Assert.Equal("Milky lime water", Kit.Find<UILabel>("tracker2.0").text);
+	}
 }
