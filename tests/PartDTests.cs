@@ -149,4 +149,24 @@ public class PartDTests
 		End("experiment-38", 10);
 		Assert.Equal("Milky lime water", Kit.Find<UILabel>("tracker2.0").text);
 	}
+
+	[Fact]
+	public void Exp39()
+	{
+		Intro("experiment-39");
+		Assert.True(Kit.To("step06a"));
+		// Each mortar sequence sends stopSeqFalse at its end.
+		Join("markerCoal", "markerMortar", "stopSeqFalse");
+		Assert.Equal("Charcoal", Kit.Find<UILabel>("tracker_v1.0").text);
+		Join("markerCopper", "markerMortar", "stopSeqFalse");
+		Assert.True(Kit.To("step07"));
+		Join("markerMortar", "markerStand");
+		Assert.True(Kit.To("step08"));
+		Join("markerBurner", "markerStand");
+		Assert.True(Kit.To("step09"));
+		Join("markerPan", "markerStand");
+		Assert.True(Kit.To("step10"));
+		End("experiment-39", 10);
+		Assert.Equal("Copper Cu", Kit.Find<UILabel>("tracker_v3.0").text);
+	}
 }
