@@ -12,6 +12,7 @@ public static partial class Scenes
 		table["experiment-37"] = () => Lab<Exp37>();
 		table["experiment-38"] = () => Lab<Exp38>();
 		table["experiment-39"] = () => Lab<Exp39>();
+		table["experiment-39T"] = () => Lab<Exp39T>();
 	}
 
 	// Each tool's timeline objects, switched on for the tool that is tried.

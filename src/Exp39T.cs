@@ -559,8 +559,8 @@ public class Exp39T : Experiment
 
         tracker1.hideTracker(0);
         tracker2.hideTracker(0);
-        // The *2 flags and blockConnection are not cleared here. The next pass through step04
-        // rebuilds blockConnection.
+        // blockConnection is not cleared here. The next pass through step04 rebuilds it.
+        NH3aq2 = HCL2 = KwasAzotowy2 = WodaWapienna2 = false;
         NH3aq = false;
         HCL = false;
         KwasAzotowy = false;

@@ -169,4 +169,29 @@ public class PartDTests
 		End("experiment-39", 10);
 		Assert.Equal("Copper Cu", Kit.Find<UILabel>("tracker_v3.0").text);
 	}
+
+	[Fact]
+	public void Exp39T()
+	{
+		Intro("experiment-39T");
+		// One try: a liquid into each crucible, heat, hold the paper over them, dip it.
+		System.Action<string, string> mix = (first, second) => {
+			Assert.True(Kit.To("step04"));
+			Join(first, "markerTygle");
+			Assert.True(Kit.To("step05"));
+			Join(second, "markerTygle");
+			Assert.True(Kit.To("step06"));
+			Join("markerTygle", "markerTrojnog");
+			Assert.True(Kit.To("step07"));
+			Join("markerBlackPaper", "markerTrojnog");
+			Assert.True(Kit.To("step09"));
+			Join("markerBlackPaper", "markerAquarium");
+		};
+		mix("markerNH3aq", "markerWodaWapienna");
+		Assert.True(Kit.Until(() => Kit.Wrong == 1, 10));
+		mix("markerHCL", "markerNH3aq");
+		End("experiment-39T", 9);
+		Assert.Equal("Ammonia water", Kit.Find<UILabel>("tracker2.0").text);
+		Assert.Equal("Ammonium chloride crystals", Kit.Find<UILabel>("tracker3.0").text);
+	}
 }
