@@ -13,6 +13,7 @@ public static partial class Scenes
 		table["experiment-38"] = () => Lab<Exp38>();
 		table["experiment-39"] = () => Lab<Exp39>();
 		table["experiment-39T"] = () => Lab<Exp39T>();
+		table["experiment-40"] = () => Lab<Exp40>();
 	}
 
 	// Each tool's timeline objects, switched on for the tool that is tried.

@@ -194,4 +194,21 @@ public class PartDTests
 		Assert.Equal("Ammonia water", Kit.Find<UILabel>("tracker2.0").text);
 		Assert.Equal("Ammonium chloride crystals", Kit.Find<UILabel>("tracker3.0").text);
 	}
+
+	[Fact]
+	public void Exp40()
+	{
+		Intro("experiment-40");
+		Assert.True(Kit.To("step04"));
+		Join("markerEvaporator", "markerScales");
+		Assert.True(Kit.To("step05"));
+		Join("markerPan", "markerScales");
+		Assert.True(Kit.To("step05b"));
+		Join("markerPan", "markerTripod");
+		Assert.True(Kit.To("step07"));
+		Join("markerPan", "markerScales");
+		Assert.True(Kit.To("step09"));
+		End("experiment-40", 10);
+		Assert.Equal("Anhydrous copper sulfate", Kit.Find<UILabel>("tracker1.0").text);
+	}
 }
