@@ -14,6 +14,7 @@ public static partial class Scenes
 		table["experiment-39"] = () => Lab<Exp39>();
 		table["experiment-39T"] = () => Lab<Exp39T>();
 		table["experiment-40"] = () => Lab<Exp40>();
+		table["experiment-41"] = () => Lab<Exp41>();
 	}
 
 	// Each tool's timeline objects, switched on for the tool that is tried.

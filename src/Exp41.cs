@@ -324,8 +324,8 @@ public class Exp41 : Experiment {
         if (connections[0] && !potas && !szczypceZajete && !textManager.voiceAudioSource.isPlaying) {
             blockConnection[0] = true;
             szczypcePOTAS = true;
-            // szczypceZajete marks the tongs as holding a metal; the potassium, lithium and sodium
-            // pickups require it to be clear.
+            // szczypceZajete marks the tongs as holding a metal; every pickup requires it to be
+            // clear.
             szczypceZajete = true;
             Sequence2POTASSzczypce.Play();
             StartCoroutine(waitForEndSequenceAndAudio(Sequence2POTASSzczypce));
@@ -335,14 +335,16 @@ public class Exp41 : Experiment {
             szczypceZajete = true;
             Sequence3LITSzczypce.Play();
             StartCoroutine(waitForEndSequenceAndAudio(Sequence3LITSzczypce));
-        } else if (connections[2] && !cez && !textManager.voiceAudioSource.isPlaying) {
+        } else if (connections[2] && !cez && !szczypceZajete && !textManager.voiceAudioSource.isPlaying) {
             blockConnection[2] = true;
             szczypceCez = true;
+            szczypceZajete = true;
             Sequence4CEZSzczypce.Play();
             StartCoroutine(waitForEndSequenceAndAudio(Sequence4CEZSzczypce));
-        } else if (connections[3] && !rubin && !textManager.voiceAudioSource.isPlaying) {
+        } else if (connections[3] && !rubin && !szczypceZajete && !textManager.voiceAudioSource.isPlaying) {
             blockConnection[3] = true;
             szczypceRubin = true;
+            szczypceZajete = true;
             Sequence5RUBINSzczypce.Play();
             StartCoroutine(waitForEndSequenceAndAudio(Sequence5RUBINSzczypce));
         } else if (connections[4] && !sod && !szczypceZajete && !textManager.voiceAudioSource.isPlaying) {

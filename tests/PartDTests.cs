@@ -16,13 +16,17 @@ public class PartDTests
 		Kit.Callback("next");
 	}
 
-	// A user's drag once the voice is over and the cards are back in place; a sequence it starts may call back the lesson at its end.
+	static bool Playing { get { return System.Array.Exists(Object.FindObjectsOfType<USSequencer>(), q => q.IsPlaying); } }
+
+	// A user's drag once the voice and the sequences are over and the cards are down and back in place; the card takes a moment
+	// to go down. A sequence it starts may call back the lesson at its end.
 	static void Join(string a, string b, string callback = null)
 	{
-		Assert.True(Kit.Until(() => !Kit.Voice && !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.getIsReturning()), 30));
+		Assert.True(Kit.Until(() => !Kit.Voice && !Playing && !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.picked || m.getIsReturning()), 30));
 		Kit.Join(a, b);
+		Engine.Run(0.6f);
 		if (callback == null) return;
-		Engine.Run(1.2f);
+		Assert.True(Kit.Until(() => !Playing, 5));
 		Kit.Callback(callback);
 	}
 
@@ -210,5 +214,24 @@ public class PartDTests
 		Assert.True(Kit.To("step09"));
 		End("experiment-40", 10);
 		Assert.Equal("Anhydrous copper sulfate", Kit.Find<UILabel>("tracker1.0").text);
+	}
+
+	[Fact]
+	public void Exp41()
+	{
+		Intro("experiment-41");
+		Assert.True(Kit.To("step04"));
+		Join("MarkerTryskawka", "MarkerKrystalizatorDoMetali");
+		Assert.True(Kit.To("step05"));
+		// Each metal is picked up with the tongs and dropped into the crystallizer; the tongs hold one metal at a time.
+		foreach (string metal in new[] { "MarkerCEZ", "MarkerLIT", "MarkerPOTAS", "MarkerRUBIN", "MarkerSOD" }) {
+			Join(metal, "MarkerSzczypce");
+			if (metal == "MarkerCEZ") Join("MarkerLIT", "MarkerSzczypce");
+			Join("MarkerSzczypce", "MarkerKrystalizatorDoMetali");
+		}
+		Assert.True(Kit.InOrder("sequence Sequence4CEZSzczypce", "sequence Sequence10CEZKrystalizator", "sequence Sequence3LITSzczypce",
+			"sequence Sequence9LITKrystalizator", "sequence Sequence2POTASSzczypce", "sequence Sequence8POTASKrystalizator"));
+		Assert.True(Kit.To("step11"));
+		End("experiment-41", 10);
 	}
 }
