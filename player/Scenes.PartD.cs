@@ -15,6 +15,7 @@ public static partial class Scenes
 		table["experiment-39T"] = () => Lab<Exp39T>();
 		table["experiment-40"] = () => Lab<Exp40>();
 		table["experiment-41"] = () => Lab<Exp41>();
+		table["experiment-42"] = () => Lab<Exp42>();
 	}
 
 	// Each tool's timeline objects, switched on for the tool that is tried.

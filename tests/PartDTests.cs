@@ -234,4 +234,23 @@ public class PartDTests
 		Assert.True(Kit.To("step11"));
 		End("experiment-41", 10);
 	}
+
+	[Fact]
+	public void Exp42()
+	{
+		Intro("experiment-42");
+		Assert.True(Kit.To("step04"));
+		Join("markerSpoon", "markerSulphur");
+		Assert.True(Kit.To("step05"));
+		Join("markerSpoon", "markerBlazer");
+		Assert.True(Kit.To("step05b"));
+		Join("markerSpoon", "markerFlaskO2");
+		Assert.True(Kit.To("step07"));
+		Join("markerWater", "markerFlaskO2");
+		Assert.True(Kit.To("step08"));
+		Join("markerPaper", "markerFlaskO2");
+		Assert.True(Kit.To("step10"));
+		End("experiment-42", 10);
+		Assert.Equal("Red: an acid", Kit.Find<UILabel>("tracker_v2.0").text);
+	}
 }
