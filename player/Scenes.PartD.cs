@@ -1,6 +1,4 @@
 // The scene table: experiments 33-42 (lessons part D).
-using UnityEngine;
-
 public static partial class Scenes
 {
 	static void RegisterPartD()

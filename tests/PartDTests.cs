@@ -22,7 +22,8 @@ public class PartDTests
 	// to go down. A sequence it starts may call back the lesson at its end.
 	static void Join(string a, string b, string callback = null)
 	{
-		Assert.True(Kit.Until(() => !Kit.Voice && !Playing && !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.picked || m.getIsReturning()), 30));
+		Assert.True(Kit.Until(() => !Kit.Voice && !Playing
+			&& !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.picked || m.getIsReturning()), 30));
 		Kit.Join(a, b);
 		Engine.Run(0.6f);
 		if (callback == null) return;
