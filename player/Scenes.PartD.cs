@@ -1,6 +1,4 @@
 // The scene table: experiments 33-42 (lessons part D).
-using UnityEngine;
-
 public static partial class Scenes
 {
 	static void RegisterPartD()
@@ -10,6 +8,12 @@ public static partial class Scenes
 		table["experiment-35"] = Exp35;
 		table["experiment-36"] = () => Lab<Exp36>();
 		table["experiment-37"] = () => Lab<Exp37>();
+		table["experiment-38"] = () => Lab<Exp38>();
+		table["experiment-39"] = () => Lab<Exp39>();
+		table["experiment-39T"] = () => Lab<Exp39T>();
+		table["experiment-40"] = () => Lab<Exp40>();
+		table["experiment-41"] = () => Lab<Exp41>();
+		table["experiment-42"] = () => Lab<Exp42>();
 	}
 
 	// Each tool's timeline objects, switched on for the tool that is tried.

@@ -16,13 +16,18 @@ public class PartDTests
 		Kit.Callback("next");
 	}
 
-	// A user's drag once the voice is over and the cards are back in place; a sequence it starts may call back the lesson at its end.
+	static bool Playing { get { return System.Array.Exists(Object.FindObjectsOfType<USSequencer>(), q => q.IsPlaying); } }
+
+	// A user's drag once the voice and the sequences are over and the cards are down and back in place; the card takes a moment
+	// to go down. A sequence it starts may call back the lesson at its end.
 	static void Join(string a, string b, string callback = null)
 	{
-		Assert.True(Kit.Until(() => !Kit.Voice && !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.getIsReturning()), 30));
+		Assert.True(Kit.Until(() => !Kit.Voice && !Playing
+			&& !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.picked || m.getIsReturning()), 30));
 		Kit.Join(a, b);
+		Engine.Run(0.6f);
 		if (callback == null) return;
-		Engine.Run(1.2f);
+		Assert.True(Kit.Until(() => !Playing, 5));
 		Kit.Callback(callback);
 	}
 
@@ -131,5 +136,122 @@ public class PartDTests
 		Assert.True(Kit.To("step08"));
 		End("experiment-37", 10);
 		Assert.Equal("Hydrochloric acid", Kit.Find<UILabel>("tracker_v3.0").text);
+	}
+
+	[Fact]
+	public void Exp38()
+	{
+		Intro("experiment-38");
+		Assert.True(Kit.To("step04"));
+		Join("markerWeglanWapnia", "markerStatyw");
+		Assert.True(Kit.To("step05"));
+		Join("markerZestaw", "markerStatyw");
+		Assert.True(Kit.To("step06"));
+		Join("markerWodaWapienna", "markerStatyw");
+		Assert.True(Kit.To("step07"));
+		Join("markerPalnik", "markerStatyw");
+		Assert.True(Kit.To("step10"));
+		End("experiment-38", 10);
+		Assert.Equal("Milky lime water", Kit.Find<UILabel>("tracker2.0").text);
+	}
+
+	[Fact]
+	public void Exp39()
+	{
+		Intro("experiment-39");
+		Assert.True(Kit.To("step06a"));
+		// Each mortar sequence sends stopSeqFalse at its end.
+		Join("markerCoal", "markerMortar", "stopSeqFalse");
+		Assert.Equal("Charcoal", Kit.Find<UILabel>("tracker_v1.0").text);
+		Join("markerCopper", "markerMortar", "stopSeqFalse");
+		Assert.True(Kit.To("step07"));
+		Join("markerMortar", "markerStand");
+		Assert.True(Kit.To("step08"));
+		Join("markerBurner", "markerStand");
+		Assert.True(Kit.To("step09"));
+		Join("markerPan", "markerStand");
+		Assert.True(Kit.To("step10"));
+		End("experiment-39", 10);
+		Assert.Equal("Copper Cu", Kit.Find<UILabel>("tracker_v3.0").text);
+	}
+
+	[Fact]
+	public void Exp39T()
+	{
+		Intro("experiment-39T");
+		// One try: a liquid into each crucible, heat, hold the paper over them, dip it.
+		System.Action<string, string> mix = (first, second) => {
+			Assert.True(Kit.To("step04"));
+			Join(first, "markerTygle");
+			Assert.True(Kit.To("step05"));
+			Join(second, "markerTygle");
+			Assert.True(Kit.To("step06"));
+			Join("markerTygle", "markerTrojnog");
+			Assert.True(Kit.To("step07"));
+			Join("markerBlackPaper", "markerTrojnog");
+			Assert.True(Kit.To("step09"));
+			Join("markerBlackPaper", "markerAquarium");
+		};
+		mix("markerNH3aq", "markerWodaWapienna");
+		Assert.True(Kit.Until(() => Kit.Wrong == 1, 10));
+		mix("markerHCL", "markerNH3aq");
+		End("experiment-39T", 9);
+		Assert.Equal("Ammonia water", Kit.Find<UILabel>("tracker2.0").text);
+		Assert.Equal("Ammonium chloride crystals", Kit.Find<UILabel>("tracker3.0").text);
+	}
+
+	[Fact]
+	public void Exp40()
+	{
+		Intro("experiment-40");
+		Assert.True(Kit.To("step04"));
+		Join("markerEvaporator", "markerScales");
+		Assert.True(Kit.To("step05"));
+		Join("markerPan", "markerScales");
+		Assert.True(Kit.To("step05b"));
+		Join("markerPan", "markerTripod");
+		Assert.True(Kit.To("step07"));
+		Join("markerPan", "markerScales");
+		Assert.True(Kit.To("step09"));
+		End("experiment-40", 10);
+		Assert.Equal("Anhydrous copper sulfate", Kit.Find<UILabel>("tracker1.0").text);
+	}
+
+	[Fact]
+	public void Exp41()
+	{
+		Intro("experiment-41");
+		Assert.True(Kit.To("step04"));
+		Join("MarkerTryskawka", "MarkerKrystalizatorDoMetali");
+		Assert.True(Kit.To("step05"));
+		// Each metal is picked up with the tongs and dropped into the crystallizer; the tongs hold one metal at a time.
+		foreach (string metal in new[] { "MarkerCEZ", "MarkerLIT", "MarkerPOTAS", "MarkerRUBIN", "MarkerSOD" }) {
+			Join(metal, "MarkerSzczypce");
+			if (metal == "MarkerCEZ") Join("MarkerLIT", "MarkerSzczypce");
+			Join("MarkerSzczypce", "MarkerKrystalizatorDoMetali");
+		}
+		Assert.True(Kit.InOrder("sequence Sequence4CEZSzczypce", "sequence Sequence10CEZKrystalizator", "sequence Sequence3LITSzczypce",
+			"sequence Sequence9LITKrystalizator", "sequence Sequence2POTASSzczypce", "sequence Sequence8POTASKrystalizator"));
+		Assert.True(Kit.To("step11"));
+		End("experiment-41", 10);
+	}
+
+	[Fact]
+	public void Exp42()
+	{
+		Intro("experiment-42");
+		Assert.True(Kit.To("step04"));
+		Join("markerSpoon", "markerSulphur");
+		Assert.True(Kit.To("step05"));
+		Join("markerSpoon", "markerBlazer");
+		Assert.True(Kit.To("step05b"));
+		Join("markerSpoon", "markerFlaskO2");
+		Assert.True(Kit.To("step07"));
+		Join("markerWater", "markerFlaskO2");
+		Assert.True(Kit.To("step08"));
+		Join("markerPaper", "markerFlaskO2");
+		Assert.True(Kit.To("step10"));
+		End("experiment-42", 10);
+		Assert.Equal("Red: an acid", Kit.Find<UILabel>("tracker_v2.0").text);
 	}
 }
