@@ -162,6 +162,16 @@ public class PhotoTests : IDisposable
 		Assert.Empty(Kit.Lines("log: exception"));
 	}
 
+	[Fact]
+	public void F1TakesAPhotoInALessonScene()
+	{
+		Kit.Open("lesson-01");
+		Kit.Key(KeyCode.F1);
+		Assert.Single(Kit.Lines("photo "));
+		Assert.Single(Directory.GetFiles(Photos, "*.png"));
+		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
 	// The part the points reach is given at the end of a level (TextManager.AddAchPart); 7 points reach part 1.
 	[Fact]
 	public void EndingALevelPastAPartsThresholdGivesThatPartsAchievement()
