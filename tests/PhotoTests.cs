@@ -102,19 +102,20 @@ public class PhotoTests : IDisposable
 		Assert.Equal("Message", GameObject.Find("ShareMessage").GetComponent<UIInput>().value);
 		Assert.True(GameObject.Find("Logout").activeSelf);
 
-		GameObject.Find("ShareMessage").GetComponent<UIInput>().value = "Our flask";
+		Host.Click("ShareMessage");
+		Host.Type(": our flask");
 		Host.Click("ShareSend");
 		Engine.Run(0.5f);
 		Assert.Equal(File.ReadAllBytes(photo), UFacebook.lastBytes);
-		Assert.Equal("Our flask", UFacebook.lastMessage);
+		Assert.Equal("Message: our flask", UFacebook.lastMessage);
 		Assert.Contains("label successLabel: The photo is sent.", shown);
-		Assert.Equal("Our flask", PlayerPrefs.GetString("shareFBMessage"));
+		Assert.Equal("Message: our flask", PlayerPrefs.GetString("shareFBMessage"));
 
 		Host.Click("Logout");
 		Assert.Contains("facebook logout", shown);
 		Assert.Contains("popup PhotoShareFB closed", shown);
 		Assert.Equal(1f, GameObject.Find("PhotoGallery").GetComponent<UIPanel>().alpha);
-		Assert.Contains("|gallery|fb_send|Our flask", Log);
+		Assert.Contains("|gallery|fb_send|Message: our flask", Log);
 	}
 
 	[Fact]
@@ -188,5 +189,28 @@ public class PhotoTests : IDisposable
 		Assert.Contains("steam stored ACH_PART_1", Kit.Shown);
 		Assert.Equal(new[] { "ACH_PART_1" }, SteamUserStats.achievements);
 		Assert.Empty(Kit.Lines("log: exception"));
+	}
+
+	// The garage mounts the last part the points reached; its finale gives the vehicle's achievement (Garage01.AddAchWechicle).
+	[Fact]
+	public void TheGaragesFinishedVehicleGivesItsAchievement()
+	{
+		GameStatic.registerPointsSteam(GameStatic.partsLevels[10], "experiment-01", true);
+		GameStatic.partsLevel = 9;
+		GameStatic.saveGame();
+		OpenMenu();
+		Host.Click("Garage");
+		Assert.True(Kit.Until(() => Application.loadedLevelName == "garage-01", 3));
+		Assert.True(Kit.To("step04", 20));
+		Kit.Join("markerParts", "markerVehicle");
+		Assert.True(Kit.Until(() => GameStatic.partsLevel == 10, 5));
+		Animator professor = Kit.Find<Animator>("finishProfessor");
+		Assert.True(Kit.Until(() => professor.GetInteger("amimation") == 2 && !Kit.Voice, 20));
+		Kit.Join("markerParts", "markerVehicle");
+		Assert.True(Kit.Until(() => SteamUserStats.achievements.Contains("ACH_VEHILCE"), 60));
+		Engine.Run(0.2f);
+		Assert.Contains("steam stored ACH_VEHILCE", shown);
+		bool achieved;
+		Assert.True(SteamUserStats.GetAchievement("ACH_VEHILCE", out achieved) && achieved);
 	}
 }
