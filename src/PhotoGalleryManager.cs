@@ -97,9 +97,9 @@ public class PhotoGalleryManager : MonoBehaviour {
 		else {
 			LoadImages();
 			if(images.Length > 0) {
-				// LoadImages starts on the newest-indexed file, so i is 0 only when there is
-				// exactly one image.
-				if(i > 0) {
+				// LoadImages starts on the newest-indexed file, so i is 0 when there is exactly one
+				// image, which still hides the "no images" label.
+				if(i >= 0) {
 					labelNoImages.alpha = 0;
 				}
 				else {
