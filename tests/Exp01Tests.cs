@@ -12,14 +12,6 @@ public class Exp01Tests
 		new[] { "step07", "OranzMarker", "oranzStand" }, new[] { "step08", "HClMarker", "HClStand" },
 		new[] { "step09", "WodaMarker", "wodaStand" }, new[] { "step10", "NaOHMarker", "NaOHStand" } };
 
-	// Up to the professor's stop step and past it: the professor's animator sends "next" when its entry ends.
-	static void Intro()
-	{
-		Assert.True(Kit.Begin());
-		Assert.True(Kit.To("stop"));
-		Kit.Callback("next");
-	}
-
 	[Fact]
 	public void PlaysFromTheSceneLoadToTheEndScreen()
 	{
@@ -69,11 +61,8 @@ public class Exp01Tests
 	[Fact]
 	public void AWrongJoinGlowsRedAndCostsOnePointOnce()
 	{
-		Kit.Open("experiment-01", false, output.WriteLine);
-		Intro();
-		Assert.True(Kit.To("step07"));
-		Assert.True(Kit.Until(() => !Kit.Voice, 5));
-		Kit.Join("HClMarker", "NaOHMarker");
+		Kit.Intro("experiment-01", output.WriteLine);
+		Kit.JoinAt("step07", "HClMarker", "NaOHMarker", true);
 		Assert.True(Kit.Until(() => Kit.Wrong == 1, 2));
 		Assert.Equal(GlowState.BAD, Kit.Field(Kit.Find<Marker>("HClMarker"), "glowState"));
 		Engine.Run(3);
@@ -105,8 +94,7 @@ public class Exp01Tests
 	[Fact]
 	public void PauseStopsVoicesAndSequencesAndResumeRestartsThem()
 	{
-		Kit.Open("experiment-01", false, output.WriteLine);
-		Intro();
+		Kit.Intro("experiment-01", output.WriteLine);
 		Assert.True(Kit.To("step07"));
 		USSequencer seq = Kit.Find<USSequencer>("oranzStand");
 		Kit.Join("OranzMarker", "standMarker");
@@ -135,7 +123,7 @@ public class Exp01Tests
 	{
 		Kit.Open("experiment-01", false, output.WriteLine);
 		GameStatic.fullGame = true;
-		Intro();
+		Kit.Intro();
 		Kit.Key(KeyCode.Escape);
 		Kit.Click(button);
 		Engine.Run(0.2f);
@@ -153,8 +141,7 @@ public class Exp01Tests
 	[Fact]
 	public void TheNoteButtonShowsTheStartScreenAgainAndSpaceTakesAPhoto()
 	{
-		Kit.Open("experiment-01", false, output.WriteLine);
-		Intro();
+		Kit.Intro("experiment-01", output.WriteLine);
 		Assert.True(Kit.To("step02"));
 		StartEndScreenController sc = Object.FindObjectOfType<StartEndScreenController>();
 		Kit.Click("noteButton");
@@ -169,8 +156,7 @@ public class Exp01Tests
 	[Fact]
 	public void AConnectionBreaksWhenTheMarkersAreDraggedApart()
 	{
-		Kit.Open("experiment-01", false, output.WriteLine);
-		Intro();
+		Kit.Intro("experiment-01", output.WriteLine);
 		Assert.True(Kit.To("step06"));
 		Background bg = Object.FindObjectOfType<Background>();
 		Kit.Join("HClMarker", "NaOHMarker");

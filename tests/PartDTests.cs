@@ -7,195 +7,101 @@ public class PartDTests
 	readonly ITestOutputHelper output;
 	public PartDTests(ITestOutputHelper output) { this.output = output; }
 
-	// From the scene load past the start screen and the professor's entry (his animator sends "next" when it ends).
-	void Intro(string scene)
-	{
-		Kit.Open(scene, false, output.WriteLine);
-		Assert.True(Kit.Begin());
-		Assert.True(Kit.To("stop"));
-		Kit.Callback("next");
-	}
-
-	static bool Playing { get { return System.Array.Exists(Object.FindObjectsOfType<USSequencer>(), q => q.IsPlaying); } }
-
-	// A user's drag once the voice and the sequences are over and the cards are down and back in place; the card takes a moment
-	// to go down. A sequence it starts may call back the lesson at its end.
-	static void Join(string a, string b, string callback = null)
-	{
-		Assert.True(Kit.Until(() => !Kit.Voice && !Playing
-			&& !System.Array.Exists(Object.FindObjectsOfType<Marker>(), m => m.picked || m.getIsReturning()), 30));
-		Kit.Join(a, b);
-		Engine.Run(0.6f);
-		if (callback == null) return;
-		Assert.True(Kit.Until(() => !Playing, 5));
-		Kit.Callback(callback);
-	}
-
-	// The end: completion flag, end screen, then the win button registers the points.
-	static void End(string scene, int points)
-	{
-		StartEndScreenController sc = Object.FindObjectOfType<StartEndScreenController>();
-		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 40));
-		Assert.Equal(1, PlayerPrefs.GetInt(scene));
-		Kit.Key(KeyCode.Return);
-		Assert.True(Kit.Until(() => !sc.isVisible, 2));
-		Kit.Click("winButton");
-		Engine.Run(2);
-		Assert.Equal(points, GameStatic.score[scene]);
-		Assert.Empty(Kit.Lines("log: exception"));
-	}
-
 	[Fact]
 	public void Exp33()
 	{
-		Intro("experiment-33");
-		Assert.True(Kit.To("step02d"));
+		Kit.Intro("experiment-33", output.WriteLine);
 		// Each pour's sequence sends stopSeqFalse at its end.
-		Join("markerFlaskH2O", "markerBeaker1", "stopSeqFalse");
+		Kit.Play("step02d markerFlaskH2O markerBeaker1", "step02d !stopSeqFalse");
 		Assert.Equal("Water", Kit.Find<UILabel>("tracker1.0").text);
-		Join("markerChalk", "markerBeaker1", "stopSeqFalse");
-		Assert.True(Kit.To("step03d"));
-		Join("markerFunnel", "markerStand", "stopSeqFalse");
-		Join("markerBeaker2", "markerStand", "stopSeqFalse");
-		Assert.True(Kit.To("step04"));
-		Join("markerBeaker1", "markerStand");
+		Kit.Play("step02d markerChalk markerBeaker1", "step03 !stopSeqFalse", "step03d markerFunnel markerStand", "step03d !stopSeqFalse",
+			"step03d markerBeaker2 markerStand", "step04 !stopSeqFalse", "step04 markerBeaker1 markerStand");
 		Assert.True(Kit.To("step05"));
-		End("experiment-33", 10);
+		Kit.Finish("experiment-33", 10);
 	}
 
 	[Fact]
 	public void Exp34()
 	{
-		Intro("experiment-34");
-		Assert.True(Kit.To("step02"));
-		Join("markerH2OFlask", "markerBeaker1");
-		Assert.True(Kit.To("step03a"));
-		Join("markerOilFlask", "markerBeaker1");
-		Assert.True(Kit.To("step03b"));
-		Join("markerBeaker2", "markerStandWithHub");
-		Assert.True(Kit.To("step04"));
-		Join("markerBeaker1", "markerStandWithHub");
+		Kit.Intro("experiment-34", output.WriteLine);
+		Kit.Play("step02 markerH2OFlask markerBeaker1", "step03a markerOilFlask markerBeaker1", "step03b markerBeaker2 markerStandWithHub",
+			"step04 markerBeaker1 markerStandWithHub");
 		Assert.True(Kit.To("step05"));
-		End("experiment-34", 10);
+		Kit.Finish("experiment-34", 10);
 		Assert.Equal("Oil", Kit.Find<UILabel>("tracker2.0").text);
 	}
 
 	[Fact]
 	public void Exp35()
 	{
-		Intro("experiment-35");
-		Assert.True(Kit.To("step02b"));
+		Kit.Intro("experiment-35", output.WriteLine);
 		// Each tool's sequence sends stopSeqFalse and next at its end. A wrong tool costs a point and the choice is asked again.
-		Join("markerFilter", "markerLemonade", "stopSeqFalse");
-		Kit.Callback("next");
+		Kit.Play("step02b markerFilter markerLemonade", "step02b !stopSeqFalse !next");
 		Assert.Equal(1, Kit.Wrong);
-		Assert.True(Kit.To("step02b"));
-		Join("markerSeparator", "markerLemonade", "stopSeqFalse");
-		Kit.Callback("next");
-		Assert.True(Kit.To("step03b"));
-		Join("markerMagnet", "markerPetri", "stopSeqFalse");
-		Kit.Callback("next");
-		Assert.True(Kit.To("step04b"));
-		Join("markerFilter", "markerMilk", "stopSeqFalse");
-		Kit.Callback("next");
+		Kit.Play("step02b markerSeparator markerLemonade", "step02b !stopSeqFalse !next", "step03b markerMagnet markerPetri", "step03b !stopSeqFalse !next",
+			"step04b markerFilter markerMilk", "step04b !stopSeqFalse !next");
 		Assert.True(Kit.To("step05"));
-		End("experiment-35", 9);
+		Kit.Finish("experiment-35", 9);
 	}
 
 	[Fact]
 	public void Exp36()
 	{
-		Intro("experiment-36");
-		string[][] joins = { new[] { "step04", "MarkerSulphur", "MarkerScales" }, new[] { "step05", "MarkerBeaker", "MarkerScales" },
-			new[] { "step05b", "MarkerIron", "MarkerScales" }, new[] { "step06", "MarkerBeaker", "MarkerScales" },
-			new[] { "step07", "MarkerBaguette", "MarkerBeaker" }, new[] { "step08", "MarkerBeaker", "MarkerStand" }, new[] { "step09", "MarkerBurner", "MarkerStand" } };
-		foreach (string[] j in joins) {
-			Assert.True(Kit.To(j[0]));
-			Join(j[1], j[2]);
-		}
+		Kit.Intro("experiment-36", output.WriteLine);
+		Kit.Play("step04 MarkerSulphur MarkerScales", "step05 MarkerBeaker MarkerScales", "step05b MarkerIron MarkerScales",
+			"step06 MarkerBeaker MarkerScales", "step07 MarkerBaguette MarkerBeaker", "step08 MarkerBeaker MarkerStand", "step09 MarkerBurner MarkerStand");
 		Assert.True(Kit.To("step11"));
-		End("experiment-36", 10);
+		Kit.Finish("experiment-36", 10);
 		Assert.Single(Kit.Lines("audio Voice: experiment-36_step-13"));
 	}
 
 	[Fact]
 	public void Exp37()
 	{
-		Intro("experiment-37");
-		Assert.True(Kit.To("step03"));
-		Join("markerFlaskAmmonia", "markerCrucible1");
-		Assert.True(Kit.To("step04"));
-		Join("markerFlaskHydrochloric", "markerCrucible2");
-		Assert.True(Kit.To("step05"));
-		Join("markerCrucible2", "markerBurner");
-		Join("markerCrucible1", "markerBurner");
-		Assert.True(Kit.To("step06"));
-		Join("markerBlackCard", "markerBurner");
-		Assert.True(Kit.To("step07"));
-		Join("markerBlackCard", "markerBeaker");
+		Kit.Intro("experiment-37", output.WriteLine);
+		Kit.Play("step03 markerFlaskAmmonia markerCrucible1", "step04 markerFlaskHydrochloric markerCrucible2", "step05 markerCrucible2 markerBurner",
+			"step05 markerCrucible1 markerBurner", "step06 markerBlackCard markerBurner", "step07 markerBlackCard markerBeaker");
 		Assert.True(Kit.To("step08"));
-		End("experiment-37", 10);
+		Kit.Finish("experiment-37", 10);
 		Assert.Equal("Hydrochloric acid", Kit.Find<UILabel>("tracker_v3.0").text);
 	}
 
 	[Fact]
 	public void Exp38()
 	{
-		Intro("experiment-38");
-		Assert.True(Kit.To("step04"));
-		Join("markerWeglanWapnia", "markerStatyw");
-		Assert.True(Kit.To("step05"));
-		Join("markerZestaw", "markerStatyw");
-		Assert.True(Kit.To("step06"));
-		Join("markerWodaWapienna", "markerStatyw");
-		Assert.True(Kit.To("step07"));
-		Join("markerPalnik", "markerStatyw");
+		Kit.Intro("experiment-38", output.WriteLine);
+		Kit.Play("step04 markerWeglanWapnia markerStatyw", "step05 markerZestaw markerStatyw", "step06 markerWodaWapienna markerStatyw",
+			"step07 markerPalnik markerStatyw");
 		Assert.True(Kit.To("step10"));
-		End("experiment-38", 10);
+		Kit.Finish("experiment-38", 10);
 		Assert.Equal("Milky lime water", Kit.Find<UILabel>("tracker2.0").text);
 	}
 
 	[Fact]
 	public void Exp39()
 	{
-		Intro("experiment-39");
-		Assert.True(Kit.To("step06a"));
+		Kit.Intro("experiment-39", output.WriteLine);
 		// Each mortar sequence sends stopSeqFalse at its end.
-		Join("markerCoal", "markerMortar", "stopSeqFalse");
+		Kit.Play("step06a markerCoal markerMortar", "step06a !stopSeqFalse");
 		Assert.Equal("Charcoal", Kit.Find<UILabel>("tracker_v1.0").text);
-		Join("markerCopper", "markerMortar", "stopSeqFalse");
-		Assert.True(Kit.To("step07"));
-		Join("markerMortar", "markerStand");
-		Assert.True(Kit.To("step08"));
-		Join("markerBurner", "markerStand");
-		Assert.True(Kit.To("step09"));
-		Join("markerPan", "markerStand");
+		Kit.Play("step06a markerCopper markerMortar", "step06b !stopSeqFalse", "step07 markerMortar markerStand", "step08 markerBurner markerStand",
+			"step09 markerPan markerStand");
 		Assert.True(Kit.To("step10"));
-		End("experiment-39", 10);
+		Kit.Finish("experiment-39", 10);
 		Assert.Equal("Copper Cu", Kit.Find<UILabel>("tracker_v3.0").text);
 	}
 
 	[Fact]
 	public void Exp39T()
 	{
-		Intro("experiment-39T");
+		Kit.Intro("experiment-39T", output.WriteLine);
 		// One try: a liquid into each crucible, heat, hold the paper over them, dip it.
-		System.Action<string, string> mix = (first, second) => {
-			Assert.True(Kit.To("step04"));
-			Join(first, "markerTygle");
-			Assert.True(Kit.To("step05"));
-			Join(second, "markerTygle");
-			Assert.True(Kit.To("step06"));
-			Join("markerTygle", "markerTrojnog");
-			Assert.True(Kit.To("step07"));
-			Join("markerBlackPaper", "markerTrojnog");
-			Assert.True(Kit.To("step09"));
-			Join("markerBlackPaper", "markerAquarium");
-		};
+		System.Action<string, string> mix = (first, second) => Kit.Play("step04 " + first + " markerTygle", "step05 " + second + " markerTygle",
+			"step06 markerTygle markerTrojnog", "step07 markerBlackPaper markerTrojnog", "step09 markerBlackPaper markerAquarium");
 		mix("markerNH3aq", "markerWodaWapienna");
 		Assert.True(Kit.Until(() => Kit.Wrong == 1, 10));
 		mix("markerHCL", "markerNH3aq");
-		End("experiment-39T", 9);
+		Kit.Finish("experiment-39T", 9);
 		Assert.Equal("Ammonia water", Kit.Find<UILabel>("tracker2.0").text);
 		Assert.Equal("Ammonium chloride crystals", Kit.Find<UILabel>("tracker3.0").text);
 	}
@@ -203,55 +109,38 @@ public class PartDTests
 	[Fact]
 	public void Exp40()
 	{
-		Intro("experiment-40");
-		Assert.True(Kit.To("step04"));
-		Join("markerEvaporator", "markerScales");
-		Assert.True(Kit.To("step05"));
-		Join("markerPan", "markerScales");
-		Assert.True(Kit.To("step05b"));
-		Join("markerPan", "markerTripod");
-		Assert.True(Kit.To("step07"));
-		Join("markerPan", "markerScales");
+		Kit.Intro("experiment-40", output.WriteLine);
+		Kit.Play("step04 markerEvaporator markerScales", "step05 markerPan markerScales", "step05b markerPan markerTripod", "step07 markerPan markerScales");
 		Assert.True(Kit.To("step09"));
-		End("experiment-40", 10);
+		Kit.Finish("experiment-40", 10);
 		Assert.Equal("Anhydrous copper sulfate", Kit.Find<UILabel>("tracker1.0").text);
 	}
 
 	[Fact]
 	public void Exp41()
 	{
-		Intro("experiment-41");
-		Assert.True(Kit.To("step04"));
-		Join("MarkerTryskawka", "MarkerKrystalizatorDoMetali");
-		Assert.True(Kit.To("step05"));
+		Kit.Intro("experiment-41", output.WriteLine);
+		Kit.JoinAt("step04", "MarkerTryskawka", "MarkerKrystalizatorDoMetali");
 		// Each metal is picked up with the tongs and dropped into the crystallizer; the tongs hold one metal at a time.
 		foreach (string metal in new[] { "MarkerCEZ", "MarkerLIT", "MarkerPOTAS", "MarkerRUBIN", "MarkerSOD" }) {
-			Join(metal, "MarkerSzczypce");
-			if (metal == "MarkerCEZ") Join("MarkerLIT", "MarkerSzczypce");
-			Join("MarkerSzczypce", "MarkerKrystalizatorDoMetali");
+			Kit.JoinAt("step05", metal, "MarkerSzczypce", true);
+			if (metal == "MarkerCEZ") Kit.JoinAt("step05", "MarkerLIT", "MarkerSzczypce", true);
+			Kit.JoinAt("step05", "MarkerSzczypce", "MarkerKrystalizatorDoMetali", true);
 		}
 		Assert.True(Kit.InOrder("sequence Sequence4CEZSzczypce", "sequence Sequence10CEZKrystalizator", "sequence Sequence3LITSzczypce",
 			"sequence Sequence9LITKrystalizator", "sequence Sequence2POTASSzczypce", "sequence Sequence8POTASKrystalizator"));
 		Assert.True(Kit.To("step11"));
-		End("experiment-41", 10);
+		Kit.Finish("experiment-41", 10);
 	}
 
 	[Fact]
 	public void Exp42()
 	{
-		Intro("experiment-42");
-		Assert.True(Kit.To("step04"));
-		Join("markerSpoon", "markerSulphur");
-		Assert.True(Kit.To("step05"));
-		Join("markerSpoon", "markerBlazer");
-		Assert.True(Kit.To("step05b"));
-		Join("markerSpoon", "markerFlaskO2");
-		Assert.True(Kit.To("step07"));
-		Join("markerWater", "markerFlaskO2");
-		Assert.True(Kit.To("step08"));
-		Join("markerPaper", "markerFlaskO2");
+		Kit.Intro("experiment-42", output.WriteLine);
+		Kit.Play("step04 markerSpoon markerSulphur", "step05 markerSpoon markerBlazer", "step05b markerSpoon markerFlaskO2", "step07 markerWater markerFlaskO2",
+			"step08 markerPaper markerFlaskO2");
 		Assert.True(Kit.To("step10"));
-		End("experiment-42", 10);
+		Kit.Finish("experiment-42", 10);
 		Assert.Equal("Red: an acid", Kit.Find<UILabel>("tracker_v2.0").text);
 	}
 }

@@ -8,12 +8,6 @@ public class TutorialTests
 	readonly ITestOutputHelper output;
 	public TutorialTests(ITestOutputHelper output) { this.output = output; }
 
-	static void Join(string step, string a, string b)
-	{
-		Assert.True(Kit.To(step));
-		Kit.Join(a, b);
-	}
-
 	[Fact]
 	public void TheTutorialOpensFromTheMenuAndEndsBackInIt()
 	{
@@ -22,10 +16,8 @@ public class TutorialTests
 		Assert.True(Kit.Until(() => Application.loadedLevelName == "experiment-00", 3));
 		Engine.Run(0.5f);
 		Assert.Equal("step001", Kit.StepName);
-		Join("step06a", "markerBaguette", "markerBeaker");
-		Join("step08a", "markerSalt", "markerBeaker");
-		Join("step10a", "markerBaguette", "markerBeaker");
-		Join("step12a", "markerEgg", "markerBeaker");
+		Kit.Play("step06a markerBaguette markerBeaker", "step08a markerSalt markerBeaker", "step10a markerBaguette markerBeaker",
+			"step12a markerEgg markerBeaker");
 		Assert.True(Kit.Until(() => Kit.Text.GetEndStage() && Kit.Text.winButton.gameObject.activeSelf, 20));
 		Assert.Equal(1, PlayerPrefs.GetInt("experiment-00"));
 		Assert.Equal(0, Kit.Wrong);
