@@ -134,15 +134,6 @@ public class GameStaticTests
 		Assert.False(GameStatic.hasNewParts());
 	}
 
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
 	static ActivationStatus Activate(string code)
 	{
 		Host host = new GameObject("host").AddComponent<Host>();
@@ -158,7 +149,7 @@ public class GameStaticTests
 	public void ActivationIsRefusedOrFailsAndNeverUnlocks()
 	{
 		FreshStart();
-		int port = FreePort();
+		int port = Kit.FreePort();
 		GameStatic.activationURL = "http://127.0.0.1:" + port + "/activate";
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");

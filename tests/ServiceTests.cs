@@ -26,7 +26,7 @@ public class ServiceTests
 
 		public Server()
 		{
-			url = "http://127.0.0.1:" + FreePort();
+			url = "http://127.0.0.1:" + Kit.FreePort();
 			listener.Prefixes.Add(url + "/");
 			listener.Start();
 			Task.Run(() => {
@@ -46,15 +46,6 @@ public class ServiceTests
 
 		public void Text(string path, string text) { files[path] = Encoding.UTF8.GetBytes(text); }
 		public void Dispose() { listener.Close(); }
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
 	}
 
 	static string Fresh()
@@ -130,7 +121,7 @@ public class ServiceTests
 		List<string> shown = new List<string>();
 		Fresh();
 		try {
-			GameStatic.activationURL = "http://127.0.0.1:" + FreePort() + "/activate";
+			GameStatic.activationURL = "http://127.0.0.1:" + Kit.FreePort() + "/activate";
 			Menu menu = OpenMenu(false, shown);
 			Host.Click("ActivationCode");
 			Host.Type("ABCDE12345XY");
@@ -174,8 +165,8 @@ public class ServiceTests
 		List<string> shown = new List<string>();
 		Fresh();
 		try {
-			GameStatic.checkURL = "http://127.0.0.1:" + FreePort() + "/check";
-			GameStatic.logURL = "http://127.0.0.1:" + FreePort() + "/log";
+			GameStatic.checkURL = "http://127.0.0.1:" + Kit.FreePort() + "/check";
+			GameStatic.logURL = "http://127.0.0.1:" + Kit.FreePort() + "/log";
 			Menu menu = OpenMenu(true, shown);
 			Until(() => false, 500);
 			Assert.Equal(0f, Alpha("Info"));
