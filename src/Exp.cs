@@ -31,7 +31,6 @@ public class Exp : Experiment {
         base.initialization();
         addStep(waitForMarkers);
         stepIndex = 0;
-        for (int i = 0; i < events.Length; i++) events[i] = events[i].Trim('*', ' ', '\n', '\'', '\r');
         // Only entries longer than ten characters count. Professor entries are added only when the
         // intro is skipped; the comparison lengths are 10 and 9.
         foreach (string s in events) {

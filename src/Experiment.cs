@@ -47,10 +47,10 @@ public class Experiment : MonoBehaviour
         {
             TextAsset evDes = Resources.Load("Events/" + Application.loadedLevelName) as TextAsset;
 
-            // The file is split on ';'. Each entry then has '*', spaces, newlines and single
-            // quotes trimmed from both ends.
+            // The file is split on ';'. Each entry then has '*', spaces, newlines (also CRLF) and
+            // single quotes trimmed from both ends.
             events = evDes.text.Split(';');
-            char[] charsToTrim = { '*', ' ', '\n', '\'' };
+            char[] charsToTrim = { '*', ' ', '\n', '\r', '\'' };
             int z = 0;
             foreach (string s in events)
             {
