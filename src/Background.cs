@@ -315,7 +315,14 @@ public class Background : MonoBehaviour {
 		StartCoroutine(cameraWatchDog());
 
 		//CTAAR
-		try { CTAAR.init(640, 360); } catch (System.DllNotFoundException) { GameStatic.dllWarning = true; GameStatic.changeScene(GameStatic.SceneMenu); return; }
+		try {
+			CTAAR.init(640, 360);
+		} catch (System.DllNotFoundException) {
+			// Without the tracker library the menu shows the DLL warning.
+			GameStatic.dllWarning = true;
+			GameStatic.changeScene(GameStatic.SceneMenu);
+			return;
+		}
 		
 		StartCoroutine(lateCameraInit());
 		

@@ -268,7 +268,10 @@ public class Exp31 : Experiment {
     }
 
     void step07() {
-        if (IsFirst()) { if (GlDeb.step) Debug.Log("Play SEQUENCE: step07"); textManager.playVoice("experiment-31_step-07"); }
+        if (IsFirst()) {
+            if (GlDeb.step) Debug.Log("Play SEQUENCE: step07");
+            textManager.playVoice("experiment-31_step-07");
+        }
 
         StartCoroutine(NextStepOnEndAudio());
     }

@@ -46,7 +46,8 @@ public class ExpLayout : Experiment {
     }
 
     /// <summary>
-    /// Moves on only after every card has left the view, once the audio ends.
+    /// Moves on only after every card has left the view (in mouse mode, where every card stays in
+    /// view, at once), once the audio ends.
     /// </summary>
     private void cleanTable() {
         if (IsFirst()) textManager.playVoice("experiment-01_step-12");

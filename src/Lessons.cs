@@ -178,7 +178,7 @@ public class Lessons : MonoBehaviour
     // Sent by the sequence at each check point: fast-forward ends on the one it runs to.
     public void stopRewinding()
     {
-        if (Time.timeScale > 1f && pickSequence.RunningTime >= checkPoints[stopOnIndex])
+        if (Time.timeScale > 1f && checkPoints.Count > stopOnIndex && pickSequence.RunningTime >= checkPoints[stopOnIndex])
         {
             textManager.voiceAudioSource.pitch = 1f;
             Time.timeScale = 1f;
@@ -189,12 +189,9 @@ public class Lessons : MonoBehaviour
     }
 
     // Runs the lesson 4 times faster, the voice with it, up to check point index (Update and
-    // stopRewinding bring it back to normal speed there).
+    // stopRewinding bring it back to normal speed there; past the last one it runs to the end).
     public void fastForward(int index)
     {
-        if (index >= checkPoints.Count)
-            return;
-
         stopOnIndex = index;
         Time.timeScale = 4f;
         textManager.voiceAudioSource.pitch = 4f;

@@ -723,8 +723,8 @@ public class Menu : MonoBehaviour
         str += "tm=" + teacher.value.ToString() + ";";
 
         GameStatic.automaticStartScreen = (boardsStart.value == 1);
-        GameStatic.showModeOnStartup = (showModeSwitch.value == 1);
         str += "scr=" + boardsStart.value.ToString() + ";";
+        GameStatic.showModeOnStartup = (showModeSwitch.value == 1);
 
         // skipIntroProfessor is the inverse of teacher mode and is set from the same slider.
         GameStatic.skipIntroProfessor = (teacher.value != 1);
