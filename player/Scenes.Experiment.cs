@@ -37,17 +37,17 @@ public static partial class Scenes
 		tm.showQuestionSeq = Seq("showQuestionSeq");
 		tm.hideQuestionSeq = Seq("hideQuestionSeq");
 		tm.winSequence = Seq("winSequence");
-		tm.pauseButton = Button("pauseButton", tm.PauseGame, null);
-		tm.photoButton = Button("photoButton", tm.capturePhoto, null);
+		tm.pauseButton = Button("pauseButton", null, tm.PauseGame);
+		tm.photoButton = Button("photoButton", null, tm.capturePhoto);
 		tm.photoButton.gameObject.AddComponent<UIPlaySound>();
-		tm.noteButton = Button("noteButton", tm.ShowScreen, null);
-		tm.exitButton = Button("exitButton", tm.quitGame, null);
-		tm.winButton = Button("winButton", tm.PauseGame, null);
+		tm.noteButton = Button("noteButton", null, tm.ShowScreen);
+		tm.exitButton = Button("exitButton", null, tm.quitGame);
+		tm.winButton = Button("winButton", null, tm.PauseGame);
 		tm.menuTween = Obj("PauseMenu");
-		Button("Resume", tm.PauseGame, tm.menuTween.transform);
-		Button("Restart", tm.restartGame, tm.menuTween.transform);
-		Button("NextLevel", tm.nextGame, tm.menuTween.transform);
-		Button("BackToMenu", tm.quitGame, tm.menuTween.transform);
+		Button("Resume", tm.menuTween.transform, tm.PauseGame);
+		Button("Restart", tm.menuTween.transform, tm.restartGame);
+		Button("NextLevel", tm.menuTween.transform, tm.nextGame);
+		Button("BackToMenu", tm.menuTween.transform, tm.quitGame);
 
 		PublicAudioclipProfessor voices = Add<PublicAudioclipProfessor>("Voices");
 		voices.audioClipPL = voices.audioClipEN = voices.audioClipCSB = VoiceClips(Application.loadedLevelName);
@@ -86,8 +86,7 @@ public static partial class Scenes
 		sp.sequenceEnter = Seq("sequenceEnter");
 		sp.sequenceExit = Seq("sequenceExit");
 		sp.animator = tm.professorAnimator = Add<Animator>("ProfessorModel");
-		Marker professor = Mark("Professor", new Vector3(0, -40, 0));
-		professor.type = InstrumentType.PROFESOR;
+		Marker professor = ProfessorCard();
 
 		T e = Add<T>(typeof(T).Name);
 		e.markerProfessor = professor;
@@ -98,12 +97,7 @@ public static partial class Scenes
 			if (f.DeclaringType == typeof(Experiment)) continue;
 			if (f.FieldType == typeof(Marker)) f.SetValue(e, Mark(f.Name, new Vector3(20 * ++n, -40, 0)));
 			if (f.FieldType == typeof(USSequencer)) f.SetValue(e, Seq(f.Name));
-			if (f.FieldType == typeof(TrackerVert)) {
-				TrackerVert v = Add<TrackerVert>(f.Name);
-				v.trackers = new Tracker[4];
-				for (int i = 0; i < 4; i++) v.trackers[i] = Track(f.Name + "." + i, v.transform);
-				f.SetValue(e, v);
-			}
+			if (f.FieldType == typeof(TrackerVert)) f.SetValue(e, Rows(Add<TrackerVert>(f.Name), 4));
 		}
 		return e;
 	}
@@ -134,11 +128,38 @@ public static partial class Scenes
 		return t;
 	}
 
-	static UISprite Button(string name, EventDelegate.Callback click, Transform parent)
+	// A tracker column: n rows named after it (.0, .1, ...).
+	static TrackerVert Rows(TrackerVert v, int n)
 	{
-		GameObject go = Obj(name, parent, typeof(UISprite), typeof(UIButton));
-		go.GetComponent<UIButton>().onClick.Add(new EventDelegate(click));
-		return go.GetComponent<UISprite>();
+		v.trackers = new Tracker[n];
+		for (int i = 0; i < n; i++) v.trackers[i] = Track(v.name + "." + i, v.transform);
+		return v;
+	}
+
+	// The professor's card, below the bench.
+	static Marker ProfessorCard()
+	{
+		Marker m = Mark("Professor", new Vector3(0, -40, 0));
+		m.type = InstrumentType.PROFESOR;
+		return m;
+	}
+
+	// A sprite button (with a collider) whose clicks make the calls.
+	static UISprite Button(string name, Transform parent, params EventDelegate.Callback[] calls)
+	{
+		UISprite b = Obj(name, parent, typeof(UISprite), typeof(BoxCollider), typeof(UIButton)).GetComponent<UISprite>();
+		foreach (EventDelegate.Callback c in calls) EventDelegate.Add(b.GetComponent<UIButton>().onClick, c);
+		return b;
+	}
+
+	// A message event of the sequence: at time, action (with parameter, if any) sent to the receiver's object.
+	static void Send(USSequencer seq, float time, Component receiver, string action, string parameter = null)
+	{
+		USSendMessageEvent e = Add<USSendMessageEvent>(action + "@" + time, seq.transform);
+		e.Firetime = time;
+		e.receiver = receiver.gameObject;
+		e.action = action;
+		e.parameter = parameter;
 	}
 
 	// A blank clip for each voice key of the scene's texts (a key with a _verB subtitle, or a question voice ending in V),

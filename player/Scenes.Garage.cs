@@ -21,7 +21,7 @@ public static partial class Scenes
 		g.offOnStart = new[] { Obj("tutorialBoard") };
 		g.finischSequence = new USSequencer[10];
 		for (int i = 0; i < 10; i++) g.finischSequence[i] = Seq("finishSequence" + i);
-		Message(g.finischSequence[7], g, "goToMenu", 0.9f);
+		Send(g.finischSequence[7], 0.9f, g, "goToMenu");
 		g.finischProfessor = Add<Animator>("finishProfessor");
 		g.finischDragon = Add<Animator>("finishDragon");
 		g.timeLine0 = new[] { Obj("timeLine0") };
@@ -40,8 +40,8 @@ public static partial class Scenes
 		g.finischSequence = new[] { Seq("finishSequence0"), Seq("finishSequence1"), Seq("finishSequence2") };
 		string[] calls = { "HymmProf1", "HymmProf2", "HymmProf3", "HideMarker" };
 		g.finischSequence[1].Duration = 8f;
-		for (int i = 0; i < 4; i++) Message(g.finischSequence[1], g, calls[i], 0.5f + 2.3f * i);
-		Message(g.finischSequence[2], g, "goToMenu", 0.9f);
+		for (int i = 0; i < 4; i++) Send(g.finischSequence[1], 0.5f + 2.3f * i, g, calls[i]);
+		Send(g.finischSequence[2], 0.9f, g, "goToMenu");
 		g.finischProfessor = Add<Animator>("finishProfessor");
 		g.animationCurveScene = SceneCurve();
 		g.targetsScene = Targets();
@@ -68,17 +68,9 @@ public static partial class Scenes
 			join.Firetime = 0.2f;
 			join.marker1 = parts;
 			join.marker2 = vehicle;
-			Message(s[i], garage, "next", 0.9f);
+			Send(s[i], 0.9f, garage, "next");
 		}
 		return s;
-	}
-
-	static void Message(USSequencer s, MonoBehaviour to, string action, float at)
-	{
-		USSendMessageEvent e = Add<USSendMessageEvent>(action, s.transform);
-		e.receiver = to.gameObject;
-		e.action = action;
-		e.Firetime = at;
 	}
 
 	// The vehicle turns to show where each part goes.

@@ -12,29 +12,28 @@ public static partial class Scenes
 	// Check points at 0, 4 and 6 s; the question at 4.5 s; the sequence ends at 9 s.
 	static void Lesson01()
 	{
-		TextManager tm = Lesson(new Vector3(100, 40, 0), new Vector3(140, 40, 0), "acidFlask", "baseFlask");
-		Lessons lesson = Object.FindObjectOfType<Lessons>();
+		TextManager tm;
+		Lessons lesson = Lesson(out tm, new Vector3(100, 40, 0), new Vector3(140, 40, 0), "acidFlask", "baseFlask");
 		USSequencer main = Seq("sequenceEN");
 		main.Duration = 9f;
-		Send(main, 0f, lesson, "stopRewinding", null);
+		Send(main, 0f, lesson, "stopRewinding");
 		Send(main, 0f, tm, "playVoice", "lesson-01_step-01");
-		Send(main, 4f, lesson, "stopRewinding", null);
+		Send(main, 4f, lesson, "stopRewinding");
 		Send(main, 4.5f, lesson, "showQuestion", "lesson-01_q1");
-		Send(main, 6f, lesson, "stopRewinding", null);
+		Send(main, 6f, lesson, "stopRewinding");
 		Send(main, 6f, tm, "playVoice", "lesson-01_step-02");
 	}
 
 	// The common objects, the professor card and the other cards (all below the bench), the lesson with its timeline and
 	// motion blur, and the quiz: answers A and B (buttons too) at the given places.
-	static TextManager Lesson(Vector3 a, Vector3 b, params string[] cards)
+	static Lessons Lesson(out TextManager tm, Vector3 a, Vector3 b, params string[] cards)
 	{
-		TextManager tm = Common();
+		tm = Common();
 		foreach (string s in new[] { "lekcje_pytanie", "lekcje_odpowiedz", "lekcje_czekanie", "lekcje_rosnie_1", "lekcje_maleje_1",
 			"lekcje_zla_odpowiedz", "lekcje_dobra_odpowiedz" }) tm.sfxList.Add(AudioClip.Create(s, 0.5f));
 		MotionBlur blur = tm.gameObject.AddComponent<MotionBlur>();
 		blur.enabled = false;
-		Marker professor = Mark("Professor", new Vector3(0, -40, 0));
-		professor.type = InstrumentType.PROFESOR;
+		Marker professor = ProfessorCard();
 		for (int i = 0; i < cards.Length; i++) Mark(cards[i], new Vector3(20 * (i + 1), -40, 0));
 
 		Lessons lesson = Add<Lessons>("Lesson");
@@ -50,20 +49,10 @@ public static partial class Scenes
 
 		QuestionController qc = Add<QuestionController>("Quiz");
 		qc.professor = professor.transform;
-		qc.leftAnswer = Button("answerA", tm.sendAnswerLeft, null).gameObject;
-		qc.rightAnswer = Button("answerB", tm.sendAnswerRight, null).gameObject;
+		qc.leftAnswer = Button("answerA", null, tm.sendAnswerLeft).gameObject;
+		qc.rightAnswer = Button("answerB", null, tm.sendAnswerRight).gameObject;
 		qc.leftAnswer.transform.position = a;
 		qc.rightAnswer.transform.position = b;
-		return tm;
-	}
-
-	// A message event of the sequence: at time, action (with parameter, if any) sent to the receiver's object.
-	static void Send(USSequencer seq, float time, Component receiver, string action, string parameter)
-	{
-		USSendMessageEvent e = Add<USSendMessageEvent>(action + "@" + time, seq.transform);
-		e.Firetime = time;
-		e.receiver = receiver.gameObject;
-		e.action = action;
-		e.parameter = parameter;
+		return lesson;
 	}
 }

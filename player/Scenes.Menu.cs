@@ -10,13 +10,6 @@ public static partial class Scenes
 		table["menu"] = MenuScene;
 	}
 
-	static UIButton Button(string name, Transform parent, params EventDelegate.Callback[] calls)
-	{
-		UIButton b = Obj(name, parent, typeof(UISprite), typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>();
-		foreach (EventDelegate.Callback c in calls) EventDelegate.Add(b.onClick, c);
-		return b;
-	}
-
 	static UIPanel Popup(string name, bool tween)
 	{
 		UIPanel p = Obj(name, typeof(UIPanel), typeof(ClosePopupUIPanel)).GetComponent<UIPanel>();
@@ -95,7 +88,7 @@ public static partial class Scenes
 		// The left-hand menu, in ListBuilder's keyboard order; each item has two highlights (listButtonMenu).
 		MenuEscManager esc = Obj("EscManager", typeof(MenuEscManager)).GetComponent<MenuEscManager>();
 		UIPanel settings = Popup("SettingsPopup", false), credits = Popup("Credits", true);
-		UIButton exit = null;
+		UISprite exit = null;
 
 		// The photo gallery (its own popup, with the photo folder) and the share panel over it; other fields are filled.
 		UIPanel gallery = Popup("PhotoGallery", true), share = Popup("PhotoShareFB", true);
@@ -106,8 +99,8 @@ public static partial class Scenes
 		image.mainTexture = new Texture2D(4, 4);
 		image.alpha = 0;
 		pgm._imageHolder = image.gameObject;
-		pgm._nextLeft = Button("PrevImage", gallery.transform, pgm.prevImage).GetComponent<UISprite>();
-		pgm._nextRight = Button("NextImage", gallery.transform, pgm.nextImage).GetComponent<UISprite>();
+		pgm._nextLeft = Button("PrevImage", gallery.transform, pgm.prevImage);
+		pgm._nextRight = Button("NextImage", gallery.transform, pgm.nextImage);
 		pgm._labelCounterNumber = Add<UILabel>("GalleryCounter", gallery.transform);
 		pgm.SharePanel = share;
 		Button("OpenFolder", gallery.transform, pgm.OpenDirectory);
@@ -127,7 +120,7 @@ public static partial class Scenes
 			new EventDelegate.Callback[] { menu.quit }, new EventDelegate.Callback[] { menu.goToSettings, menu.prepareSettings } };
 		lb.listButtonMenu = new GameObject[10];
 		for (int i = 0; i < 5; i++) {
-			UIButton b = Button(items[i], null, calls[i]);
+			UISprite b = Button(items[i], null, calls[i]);
 			MenuButton mb = b.gameObject.AddComponent<MenuButton>();
 			mb.menu = menu; mb.listBuilder = lb; mb.indexButton = i;
 			lb.listButtonMenu[i] = Obj(items[i] + "Highlight", b.transform, typeof(UISprite));
@@ -159,8 +152,8 @@ public static partial class Scenes
 		menu.activationDescriptionLabel = Add<UILabel>("activationDescriptionLabel", act.transform);
 		menu.activationErrorLabel = esc.activationErrorLabel = Add<UILabel>("activationErrorLabel", act.transform);
 		Button("SendActivation", act.transform, menu.sendActivation);
-		UIButton page = Button("ActivatePage", act.transform);
-		EventDelegate.Add(page.onClick, page.gameObject.AddComponent<MenuActivate>().OpenURL);
+		UISprite page = Button("ActivatePage", act.transform);
+		EventDelegate.Add(page.GetComponent<UIButton>().onClick, page.gameObject.AddComponent<MenuActivate>().OpenURL);
 		Button("ActivationClose", act.transform, esc.HideTextError, Fade(act));
 
 		// Settings.

@@ -16,7 +16,7 @@ public static partial class Scenes
 		table["experiment-10"] = () => {
 			Exp10 e = Lab<Exp10>();
 			// step06 waits for its sequence to call the lesson back.
-			Send(e.sequence4SolutionBFlask, 0.9f, e, "next_step", null);
+			Send(e.sequence4SolutionBFlask, 0.9f, e, "next_step");
 		};
 		table["experiment-11"] = () => {
 			Exp11 e = Lab<Exp11>();

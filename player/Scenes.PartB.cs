@@ -35,11 +35,4 @@ public static partial class Scenes
 				Obj(c, e.rynnaDummyParticle[i].transform).SetActive(false);
 		}
 	}
-
-	// A tracker column with more rows than Lab's four.
-	static void Rows(TrackerVert v, int n)
-	{
-		v.trackers = new Tracker[n];
-		for (int i = 0; i < n; i++) v.trackers[i] = Track(v.name + "." + i, v.transform);
-	}
 }

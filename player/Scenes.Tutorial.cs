@@ -33,9 +33,6 @@ public static partial class Scenes
 			Mark("waterMarker", new Vector3(60, -40, 0)), Mark("solutionMarker", new Vector3(80, -40, 0)) };
 		e.marker[4].type = InstrumentType.NO_REGISTER_IN_START;
 		e.sequence = new[] { Seq("saltBeaker") };
-		TrackerVert v = Add<TrackerVert>("tracker_v1");
-		v.trackers = new Tracker[2];
-		for (int i = 0; i < 2; i++) v.trackers[i] = Track("tracker_v1." + i, v.transform);
-		e.tracker = new[] { v };
+		e.tracker = new[] { Rows(Add<TrackerVert>("tracker_v1"), 2) };
 	}
 }
