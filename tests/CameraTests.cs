@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -66,7 +65,7 @@ public class CameraTests : IDisposable
 	[Fact]
 	public void ACameraThatStopsBringsTheMenuWithTheWarning()
 	{
-		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Kit.FirstRun(false);
 		Open();
 		Cards();
 		Assert.True(Kit.To("stop", 3));

@@ -39,7 +39,7 @@ public class Exp01Tests
 		}
 		Assert.True(Kit.Until(() => sc.isVisible && Kit.Text.GetEndStage(), 15));
 		Assert.Equal(1, PlayerPrefs.GetInt("experiment-01"));
-		Assert.Equal("Acid: red", Kit.Find<UILabel>("tracker.0").text);
+		Assert.Equal("Acid: red", Kit.Label("tracker.0"));
 		Kit.Key(KeyCode.Return);
 		Assert.True(Kit.Until(() => !sc.isVisible, 2));
 		Kit.Click("winButton");
@@ -71,7 +71,7 @@ public class Exp01Tests
 		Assert.True(Vector3.Distance(Kit.Find<Marker>("HClMarker").transform.position, GameObject.Find("pos02").transform.position) < 0.5f);
 		Kit.Join("OranzMarker", "standMarker");
 		Assert.True(Kit.Until(() => Kit.StepName == "step08", 5));
-		Assert.Equal("1", Kit.Find<UILabel>("wrongLabel").text);
+		Assert.Equal("1", Kit.Label("wrongLabel"));
 	}
 
 	[Fact]

@@ -1,27 +1,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
 public class GameStaticTests
 {
-	public class Host : MonoBehaviour { }
-
-	static string FreshStart()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("LAB_DATA", dir);
-		Engine.Reset();
-		GameStatic.fullGame = false;
-		GameStatic.LoadSettingsFromFile();
-		GameStatic.loadGame();
-		return dir;
-	}
+	public class Runner : MonoBehaviour { }
 
 	static void Load(string scene)
 	{
@@ -32,7 +17,7 @@ public class GameStaticTests
 	[Fact]
 	public void SymbolsAndScenesMapBothWays()
 	{
-		FreshStart();
+		Kit.Fresh();
 		string[,] pairs = { { "experiment-05", "e05" }, { "experiment-02b", "e02b" }, { "experiment-20T", "e20T" },
 			{ "lesson-01", "l01" }, { "experiment-00", "t" }, { "garage-01", "g01" }, { "garage-02", "g02" } };
 		for (int i = 0; i < pairs.GetLength(0); i++)
@@ -53,7 +38,7 @@ public class GameStaticTests
 	[Fact]
 	public void MenuListIsOpenOnlyToAFullGame()
 	{
-		FreshStart();
+		Kit.Fresh();
 		string[,] list = GameStatic.getMenuList();
 		int rows = 0;
 		for (int i = 0; i < list.GetLength(0); i++)
@@ -77,13 +62,13 @@ public class GameStaticTests
 	[Fact]
 	public void SettingsWrittenBySetParamAreReadBackAtStart()
 	{
-		string dir = FreshStart();
+		string dir = Kit.Fresh();
 		Assert.Equal("http://127.0.0.1:8765/activate", GameStatic.activationURL);
 		GameStatic.SetParam("i:CameraId", "2");
 		GameStatic.SetParam("s:CameraName", "cam one", true);
 		GameStatic.SetParam("logURL", "http://127.0.0.1:9/log", true);
 
-		FreshStart();
+		Kit.Fresh();
 		Assert.Equal("http://127.0.0.1:8765/log", GameStatic.logURL);
 		Environment.SetEnvironmentVariable("LAB_DATA", dir);
 		Engine.Reset();
@@ -99,7 +84,7 @@ public class GameStaticTests
 	[Fact]
 	public void PointsKeepTheBestResultAndSurviveARestart()
 	{
-		string dir = FreshStart();
+		string dir = Kit.Fresh();
 		Assert.Equal(1f, GameStatic.scale);
 		Assert.True(GameStatic.showModeOnStartup);
 		Load("experiment-05");
@@ -136,9 +121,9 @@ public class GameStaticTests
 
 	static ActivationStatus Activate(string code)
 	{
-		Host host = new GameObject("host").AddComponent<Host>();
+		Runner runner = new GameObject("runner").AddComponent<Runner>();
 		GameStatic.activationStatus = ActivationStatus.NONE;
-		host.StartCoroutine(GameStatic.activateGame(code));
+		runner.StartCoroutine(GameStatic.activateGame(code));
 		Stopwatch sw = Stopwatch.StartNew();
 		while ((GameStatic.activationStatus == ActivationStatus.NONE || GameStatic.activationStatus == ActivationStatus.PROCESS) && sw.ElapsedMilliseconds < 10000)
 			Engine.Frame();
@@ -148,25 +133,13 @@ public class GameStaticTests
 	[Fact]
 	public void ActivationIsRefusedOrFailsAndNeverUnlocks()
 	{
-		FreshStart();
-		int port = Kit.FreePort();
-		GameStatic.activationURL = "http://127.0.0.1:" + port + "/activate";
-		HttpListener listener = new HttpListener();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		listener.Start();
-		string body = null;
-		Task server = Task.Run(() =>
-		{
-			HttpListenerContext c = listener.GetContext();
-			body = new StreamReader(c.Request.InputStream).ReadToEnd();
-			byte[] answer = Encoding.UTF8.GetBytes("INVALID");
-			c.Response.OutputStream.Write(answer, 0, answer.Length);
-			c.Response.Close();
-		});
-		Assert.Equal(ActivationStatus.INVALID_SERIAL, Activate("ABCDE-FGHIJ-KL"));
-		listener.Stop();
-		Assert.Contains("code", body);
-		Assert.Contains("ABCDE-FGHIJ-KL", body);
+		Kit.Fresh();
+		using (Server s = new Server()) {
+			GameStatic.activationURL = s.url + "/activate";
+			s.Text("/activate", "INVALID");
+			Assert.Equal(ActivationStatus.INVALID_SERIAL, Activate("ABCDE-FGHIJ-KL"));
+			Assert.Contains("POST /activate code=ABCDE-FGHIJ-KL", s.requests);
+		}
 
 		Assert.Equal(ActivationStatus.ERROR, Activate("ABCDE-FGHIJ-KL"));
 		Assert.False(GameStatic.fullGame);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
@@ -18,20 +17,15 @@ public class GarageTests : IDisposable
 	// A fresh data folder in mouse mode, with the progress a player earned: parts mounted and points, saved; then the menu.
 	void OpenMenu(int parts, int points)
 	{
-		Environment.SetEnvironmentVariable("LAB_DATA", Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N")));
-		Engine.Reset();
 		Kit.Shown.Clear();
 		Engine.Output = s => { Kit.Shown.Add(s); try { output.WriteLine(s); } catch (InvalidOperationException) { } };
 		Steamworks.SteamUserStats.achievements.Clear();
-		GameStatic.LoadSettingsFromFile();
-		GameStatic.loadGame();
+		Kit.Fresh();
 		GameStatic.language = Lang.EN;
 		GameStatic.registerPointsSteam(points, "experiment-01", true);
 		GameStatic.partsLevel = parts;
 		GameStatic.saveGame();
-		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		Host.Start("menu");
-		Engine.Run(0.5f);
+		Kit.Menu(false);
 	}
 
 	static int Saved(string key)
@@ -59,7 +53,7 @@ public class GarageTests : IDisposable
 		Assert.True(Kit.Until(() => Steamworks.SteamUserStats.achievements.Contains("ACH_VEHILCE"), 60));
 		Assert.Equal(11, Saved("partsLevel"));
 		Assert.True(Kit.Until(() => Application.loadedLevelName == "menu", 5));
-		Assert.True(Kit.Until(() => Kit.Find<UILabel>("partsLabel").text == "11", 1));
+		Assert.True(Kit.Until(() => Kit.Label("partsLabel") == "11", 1));
 		Assert.True(Kit.InOrder("scene " + scene, "label markerParts.tracker: | New part! Bring it to the vehicle", "audio Voice: " + partVoice,
 			"sequence partSequence10", "> drag markerParts markerVehicle", "sequence finishSequence0", "> drag markerParts markerVehicle",
 			"sequence finishSequence1", "audio Voice: " + lastVoice, "steam achievement ACH_VEHILCE", "scene loading", "scene menu"));

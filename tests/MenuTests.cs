@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,15 +8,12 @@ using Xunit;
 public class MenuTests : IDisposable
 {
 	readonly List<string> shown = new List<string>();
-	readonly string dir = Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N"));
+	readonly string dir;
 
 	public MenuTests()
 	{
-		Environment.SetEnvironmentVariable("LAB_DATA", dir);
-		Engine.Reset();
 		WebCamTexture.devices = new WebCamDevice[0];
-		GameStatic.LoadSettingsFromFile();
-		GameStatic.loadGame();
+		dir = Kit.Fresh();
 		Engine.Output = shown.Add;
 	}
 
@@ -32,16 +28,10 @@ public class MenuTests : IDisposable
 	static Menu Open(bool full, bool firstRun = false)
 	{
 		Engine.Reset();
-		GameStatic.fullGame = full;
-		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, firstRun);
-		Host.Start("menu");
-		Engine.Run(0.5f);
-		return UnityEngine.Object.FindObjectOfType<Menu>();
+		return Kit.Menu(firstRun, full);
 	}
 
 	static void Type(params KeyCode[] keys) { foreach (KeyCode k in keys) Host.Key(k); }
-
-	static float Alpha(string panel) { return GameObject.Find(panel).GetComponent<UIPanel>().alpha; }
 
 	[Fact]
 	public void AListedRowStartsItsSceneThroughTheLoadingScene()
@@ -76,10 +66,10 @@ public class MenuTests : IDisposable
 		string[,] list = GameStatic.getMenuList();
 		for (int i = 0; i < list.GetLength(0); i++)
 			Assert.Equal(GameStatic.getAccessFromSymbol(list[i, 0]), GameObject.Find(list[i, 0]) != null);
-		Assert.Equal(0f, Alpha("Activation"));
+		Assert.Equal(0f, Kit.Alpha("Activation"));
 		Host.Click("Fake_Button");
 		Engine.Run(0.5f);
-		Assert.Equal(1f, Alpha("Activation"));
+		Assert.Equal(1f, Kit.Alpha("Activation"));
 	}
 
 	[Fact]
@@ -101,18 +91,18 @@ public class MenuTests : IDisposable
 	public void TheFirstMenuAsksForTheModeThenForActivation()
 	{
 		Menu menu = Open(false, true);
-		Assert.Equal(1f, Alpha("Mode"));
+		Assert.Equal(1f, Kit.Alpha("Mode"));
 		Assert.True(menu.modeInactive.activeSelf);
 		Assert.False(menu.modeActive.activeSelf);
 		GameStatic.cameraMode = true;
 		Host.Click("MouseMode");
 		Engine.Run(1f);
 		Assert.False(GameStatic.cameraMode);
-		Assert.Equal(0f, Alpha("Mode"));
-		Assert.Equal(1f, Alpha("Activation"));
+		Assert.Equal(0f, Kit.Alpha("Mode"));
+		Assert.Equal(1f, Kit.Alpha("Activation"));
 		Host.Key(KeyCode.Escape);
 		Engine.Run(0.2f);
-		Assert.Equal(0f, Alpha("Activation"));
+		Assert.Equal(0f, Kit.Alpha("Activation"));
 		Assert.False(menu.isPopup);
 
 		WebCamTexture.devices = new[] { new WebCamDevice { name = "cam0" } };
@@ -138,7 +128,7 @@ public class MenuTests : IDisposable
 	{
 		Menu menu = Open(false);
 		Host.Click("Settings");
-		Assert.Equal(1f, Alpha("SettingsPopup"));
+		Assert.Equal(1f, Kit.Alpha("SettingsPopup"));
 		Host.Click("Karaoke");
 		Host.Click("Teacher");
 		Host.Click("Fullscreen");
@@ -146,7 +136,7 @@ public class MenuTests : IDisposable
 		menu.music.value = 0.25f; // as a drag of the slider would
 		menu.scale.value = 0.2f;
 		Host.Click("SaveSettings");
-		Assert.Equal(0f, Alpha("SettingsPopup"));
+		Assert.Equal(0f, Kit.Alpha("SettingsPopup"));
 		Assert.True(Screen.fullScreen);
 		Assert.False(GameStatic.karaoke);
 		Assert.True(GameStatic.teacherMode);
@@ -156,7 +146,7 @@ public class MenuTests : IDisposable
 		GameStatic.showModeOnStartup = true;
 
 		menu = Open(false, true);
-		Assert.Equal(0f, Alpha("Mode"));
+		Assert.Equal(0f, Kit.Alpha("Mode"));
 		Assert.Equal(0f, menu.showModeSwitch.value);
 		Assert.False(GameStatic.karaoke);
 		Assert.True(GameStatic.teacherMode);
@@ -175,7 +165,7 @@ public class MenuTests : IDisposable
 		Host.Click("SaveSettings");
 		Engine.Run(0.5f);
 		Assert.Equal(1920, Screen.width);
-		Assert.Equal(1f, Alpha("ConfirmResolution"));
+		Assert.Equal(1f, Kit.Alpha("ConfirmResolution"));
 		Engine.Run(16f);
 		Assert.Equal(1280, Screen.width);
 
@@ -196,7 +186,7 @@ public class MenuTests : IDisposable
 		Open(true);
 		Host.Click("Settings");
 		Host.Click("ResetProgress");
-		Assert.Equal(1f, Alpha("ResetConfirmation"));
+		Assert.Equal(1f, Kit.Alpha("ResetConfirmation"));
 		Host.Click("ResetYes");
 		Engine.Run(1f);
 		Assert.Equal("menu", Application.loadedLevelName);
@@ -212,18 +202,18 @@ public class MenuTests : IDisposable
 		Type(KeyCode.Backslash, KeyCode.Q, KeyCode.U, KeyCode.I, KeyCode.T);
 		Assert.Equal(1, PlayerPrefs.GetInt("quit_lock"));
 		Host.Click("Exit");
-		Assert.Equal(0f, Alpha("QuitGame"));
+		Assert.Equal(0f, Kit.Alpha("QuitGame"));
 		Host.Key(KeyCode.Escape);
-		Assert.Equal(1f, Alpha("QuitGame"));
+		Assert.Equal(1f, Kit.Alpha("QuitGame"));
 		Host.Key(KeyCode.Escape);
-		Assert.Equal(0f, Alpha("QuitGame"));
+		Assert.Equal(0f, Kit.Alpha("QuitGame"));
 
 		menu = Open(false);
 		Assert.False(menu.exitCollider.enabled);
 		Type(KeyCode.Backslash, KeyCode.Q, KeyCode.U, KeyCode.I, KeyCode.T);
 		Assert.Equal(0, PlayerPrefs.GetInt("quit_lock"));
 		Host.Click("Exit");
-		Assert.Equal(1f, Alpha("QuitGame"));
+		Assert.Equal(1f, Kit.Alpha("QuitGame"));
 		Host.Click("QuitYes");
 		Assert.True(Engine.quit);
 		Assert.Contains("quit", shown);
@@ -244,7 +234,7 @@ public class MenuTests : IDisposable
 		Open(false);
 		Host.Click("About");
 		Engine.Run(0.5f);
-		Assert.Equal(1f, Alpha("Credits"));
+		Assert.Equal(1f, Kit.Alpha("Credits"));
 		Assert.Contains("|copyright|open|", File.ReadAllText(Path.Combine(dir, "log.txt")));
 		Host.Click("DownloadCards");
 		Assert.Contains("url http://localhost:8765/cards", shown);
@@ -265,7 +255,7 @@ public class MenuTests : IDisposable
 	{
 		GameStatic.cameraWarning = true;
 		Open(false);
-		Assert.Equal(1f, Alpha("Info"));
+		Assert.Equal(1f, Kit.Alpha("Info"));
 		Assert.Contains("label infoDescLabel: The camera stopped.", shown);
 		Assert.False(GameStatic.cameraWarning);
 		GameStatic.dllWarning = true;
@@ -273,6 +263,6 @@ public class MenuTests : IDisposable
 		Assert.Contains("label infoTitleLabel: Card tracker", shown);
 		Host.Click("InfoClose");
 		Engine.Run(0.5f);
-		Assert.Equal(0f, Alpha("Info"));
+		Assert.Equal(0f, Kit.Alpha("Info"));
 	}
 }

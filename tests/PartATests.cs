@@ -8,8 +8,6 @@ public class PartATests
 	readonly ITestOutputHelper output;
 	public PartATests(ITestOutputHelper output) { this.output = output; }
 
-	static string Label(string name) { return Kit.Find<UILabel>(name).text; }
-
 	[Fact]
 	public void Exp02()
 	{
@@ -17,8 +15,8 @@ public class PartATests
 		Kit.Play("step07 markerFeno markerStand", "step08 markerHCl markerStand", "step09 markerH2O markerStand",
 			"step10 markerNaOH markerStand");
 		Kit.Finish("experiment-02", 10);
-		Assert.Equal("Base: pink", Label("tracker.2"));
-		Assert.Equal("\nPhenolphthalein", Label("markerFeno.tracker"));
+		Assert.Equal("Base: pink", Kit.Label("tracker.2"));
+		Assert.Equal("\nPhenolphthalein", Kit.Label("markerFeno.tracker"));
 	}
 
 	[Fact]
@@ -28,8 +26,8 @@ public class PartATests
 		Kit.Play("step07 MarkerBlekitBromotymolowy MarkerStatywA", "step08 MarkerLakmus MarkerStatywB",
 			"step09 MarkerYamada MarkerStatywC");
 		Kit.Finish("experiment-02b", 10);
-		Assert.Equal("Water: green", Label("trackerA.1"));
-		Assert.Equal("Base: violet", Label("trackerC.2"));
+		Assert.Equal("Water: green", Kit.Label("trackerA.1"));
+		Assert.Equal("Base: violet", Kit.Label("trackerC.2"));
 	}
 
 	[Fact]
@@ -42,8 +40,8 @@ public class PartATests
 			"step10a markerPaper markerH2OCrystallizer", "step10a !trackerPaperH2O", "step10a markerPaper markerHClCrystallizer",
 			"step10a !trackerPaperHCl");
 		Kit.Finish("experiment-03", 10);
-		Assert.Equal("Neutral: yellow", Label("tracker_v1.0"));
-		Assert.Equal("Alkaline: blue", Label("tracker_v3.0"));
+		Assert.Equal("Neutral: yellow", Kit.Label("tracker_v1.0"));
+		Assert.Equal("Alkaline: blue", Kit.Label("tracker_v3.0"));
 	}
 
 	[Fact]
@@ -55,9 +53,9 @@ public class PartATests
 			"step06c marker5MethylOrange marker6HCl", "step06c marker5MethylOrange marker7H2O", "step06c marker5MethylOrange marker8NaOH",
 			"step07 Professor marker6HCl", "step07 Professor marker7H2O", "step09 Professor marker2Alkaline", "step09a Professor marker8NaOH");
 		Kit.Finish("experiment-04", 9);
-		Assert.Equal("Neutral", Label("tracker_v2.0"));
-		Assert.Equal("Alkaline", Label("tracker_v3.0"));
-		Assert.Equal("Alkaline", Label("tracker_v4.0"));
+		Assert.Equal("Neutral", Kit.Label("tracker_v2.0"));
+		Assert.Equal("Alkaline", Kit.Label("tracker_v3.0"));
+		Assert.Equal("Alkaline", Kit.Label("tracker_v4.0"));
 	}
 
 	[Fact]
@@ -67,8 +65,8 @@ public class PartATests
 		Kit.Play("step06 manganianMarker crystallizerMarker", "step07 pipetteMarker glicerineMarker",
 			"step08 pipetteMarker crystallizerMarker");
 		Kit.Finish("experiment-05", 10);
-		Assert.Equal("Permanganate and glycerine: smoke, then fire", Label("tracker_v1.0"));
-		Assert.Equal("\nGlycerine", Label("glicerineMarker.tracker"));
+		Assert.Equal("Permanganate and glycerine: smoke, then fire", Kit.Label("tracker_v1.0"));
+		Assert.Equal("\nGlycerine", Kit.Label("glicerineMarker.tracker"));
 		Assert.True(Kit.InOrder("sequence pipetteCrystallizer", "sequence smokeStart", "sequence fireOff"));
 	}
 
@@ -80,7 +78,7 @@ public class PartATests
 		Kit.Play("step04 cylinderMarker crystallizerMarker", "step06 CuNOMarker crystallizerMarker",
 			"step07 spatulaMarker crystallizerMarker", "step03a bottleMarker crystallizerMarker", "step08 lighterMarker crystallizerMarker");
 		Kit.Finish("experiment-06", 10);
-		Assert.Equal("Water + Copper nitrate + Alcohol", Label("tracker_v1.0"));
+		Assert.Equal("Water + Copper nitrate + Alcohol", Kit.Label("tracker_v1.0"));
 		Assert.True(Kit.InOrder("sequence CuNOCrystallizer", "sequence spatulaCrystallizer", "sequence bottleCrystallizer",
 			"sequence handCrystallizer", "sequence lighterCrystallizerCuNO"));
 		Assert.Empty(Kit.Lines("sequence NaClCrystallizer"));
@@ -95,7 +93,7 @@ public class PartATests
 			"step06 markerKwasBorowy markerMieszadloMagnetyczne", "step07 markerKwasSiarkowy markerMieszadloMagnetyczne",
 			"step09 markerLighter markerMieszadloMagnetyczne");
 		Kit.Finish("experiment-07", 10);
-		Assert.Equal("Methanol + boric acid + sulfuric acid", Label("tracker1.0"));
+		Assert.Equal("Methanol + boric acid + sulfuric acid", Kit.Label("tracker1.0"));
 		Assert.True(Kit.InOrder("sequence sequence7MieszadloON", "sequence sequence8LighterMieszadlo", "label textLabel: The green flame"));
 	}
 
@@ -106,7 +104,7 @@ public class PartATests
 		Kit.Play("step04 markerPerhydrol markerCylinder", "step05b markerLejek markerFlask", "step06 markerCylinder markerFlask",
 			"step07 markerLyzeczka markerManganianPot", "step08 markerLyzeczka markerFlask");
 		Kit.Finish("experiment-08", 10);
-		Assert.Equal("2 H2O2 -> 2 H2O + O2", Label("tracker_v1.0"));
+		Assert.Equal("2 H2O2 -> 2 H2O + O2", Kit.Label("tracker_v1.0"));
 		Assert.True(Kit.InOrder("sequence Sequence6SzpatulkaFlask", "label tracker_v1.0: Perhydrol + permanganate", "label textLabel: Look how"));
 	}
 
@@ -117,7 +115,7 @@ public class PartATests
 		Kit.Play("step05 markerDichromian markerTygiel", "step05b markerTluczek markerTygiel", "step06 markerPipette markerAceton",
 			"step07 markerPipette markerTygiel", "step08 markerLighter markerTygiel");
 		Kit.Finish("experiment-09", 10);
-		Assert.Equal("Chromium oxide, nitrogen and water", Label("tracker_v1.0"));
+		Assert.Equal("Chromium oxide, nitrogen and water", Kit.Label("tracker_v1.0"));
 		Assert.True(Kit.InOrder("label tracker_v1.0: Ammonium dichromate", "sequence sequence6LighterTygiel", "label textLabel: The volcano"));
 	}
 
@@ -128,7 +126,7 @@ public class PartATests
 		Kit.Play("step03 MarkerFlask MarkerStirrer", "step04 MarkerSuppository MarkerStirrer", "step05 MarkerSolutionA MarkerStirrer",
 			"step06 MarkerSolutionB MarkerStirrer");
 		Kit.Finish("experiment-10", 10);
-		Assert.Equal("A + B: the colour changes", Label("tracker1.0"));
+		Assert.Equal("A + B: the colour changes", Kit.Label("tracker1.0"));
 		Assert.Single(Kit.Lines("sequence sequence4SolutionBFlask"));
 	}
 

@@ -17,7 +17,7 @@ public class PartCTests
 		Kit.Callback("stopSeqFalse"); // sent by the syringe's sequence at its end
 		Kit.Play("step02c markerSyringe1 markerStand", "step03c markerBurner markerStand");
 		Assert.True(Kit.To("step05b"));
-		Assert.Equal("Nitrogen 78%", Kit.Find<UILabel>("tracker_v1.0").text);
+		Assert.Equal("Nitrogen 78%", Kit.Label("tracker_v1.0"));
 		Kit.Finish("experiment-24", 10);
 	}
 
@@ -38,7 +38,7 @@ public class PartCTests
 		Engine.Run(3.5f);
 		Kit.Join("Professor", "markerPhosphorus");
 		Kit.Play("step08 Professor markerSulfur", "step10 Professor markerIron");
-		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v1.0").text == "Coal", 20));
+		Assert.True(Kit.Until(() => Kit.Label("tracker_v1.0") == "Coal", 20));
 		Kit.Finish("experiment-24T", 9);
 	}
 
@@ -48,7 +48,7 @@ public class PartCTests
 		Kit.Intro("experiment-25", output.WriteLine);
 		Kit.Play("step03 markerNa2CO3 markerFlask", "step04 markerAcid markerPipette", "step04a markerPipette markerFlask",
 			"step05 markerFlask markerAquarium");
-		Assert.Equal("Flask with CO2", Kit.Find<UILabel>("tracker_v1.0").text);
+		Assert.Equal("Flask with CO2", Kit.Label("tracker_v1.0"));
 		Kit.Finish("experiment-25", 10);
 	}
 
@@ -59,7 +59,7 @@ public class PartCTests
 		Kit.Play("step04 markerMagnesium markerFlaskA", "step05 markerBubbles markerFlaskB", "step06 markerFlaskB markerFlaskA",
 			"step07 markerC2H4O2 markerFlaskA", "step08a markerMatch markerFlaskA");
 		Assert.True(Kit.To("step09"));
-		Assert.Equal("Hydrogen H2", Kit.Find<UILabel>("tracker_v1.0").text);
+		Assert.Equal("Hydrogen H2", Kit.Label("tracker_v1.0"));
 		Kit.Finish("experiment-26", 10);
 	}
 
@@ -69,7 +69,7 @@ public class PartCTests
 		Kit.Intro("experiment-27", output.WriteLine);
 		Kit.Play("step04 markerRate markerCylinder", "step05 markerSolution markerCylinder", "step12 markerPliers markerIce",
 			"step06 markerPliers markerCylinder", "step09 markerBalloon markerCylinder", "step10 markerCandle markerCylinder");
-		Assert.Equal("Dry ice turns into gas", Kit.Find<UILabel>("tracker_v1.0").text);
+		Assert.Equal("Dry ice turns into gas", Kit.Label("tracker_v1.0"));
 		Kit.Finish("experiment-27", 10);
 	}
 
@@ -79,7 +79,7 @@ public class PartCTests
 		Kit.Intro("experiment-28", output.WriteLine);
 		Kit.Play("step03 markerOrange markerSulphate", "step03a markerLimewater markerSulphate", "step03b markerCandle markerSulphate",
 			"step03c markerCloche markerSulphate", "step04 markerMatches markerSulphate");
-		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v4.0").text == "No flame", 30));
+		Assert.True(Kit.Until(() => Kit.Label("tracker_v4.0") == "No flame", 30));
 		Kit.Finish("experiment-28", 10);
 	}
 
@@ -94,7 +94,7 @@ public class PartCTests
 			Assert.True(Kit.Until(() => Kit.StepName == "step07", 2));
 		}
 		Assert.Equal(1, Kit.Wrong);
-		Assert.Equal("Hydrochloric acid + Sodium carbonate", Kit.Find<UILabel>("tracker_v1.0").text);
+		Assert.Equal("Hydrochloric acid + Sodium carbonate", Kit.Label("tracker_v1.0"));
 		Kit.Finish("experiment-28T", 9);
 	}
 
@@ -109,8 +109,8 @@ public class PartCTests
 			Assert.True(Kit.Until(() => Kit.StepName != "step02_l", 2));
 		}
 		Assert.True(Kit.To("step16"));
-		Assert.Equal("Copper: conducts", Kit.Find<UILabel>("tracker_v3.0").text);
-		Assert.Equal("Ceramics: insulates", Kit.Find<UILabel>("tracker_v2.0").text);
+		Assert.Equal("Copper: conducts", Kit.Label("tracker_v3.0"));
+		Assert.Equal("Ceramics: insulates", Kit.Label("tracker_v2.0"));
 		Kit.Finish("experiment-29", 10);
 	}
 
@@ -159,7 +159,7 @@ public class PartCTests
 		}
 		Assert.True(Kit.To("step14"));
 		Assert.Equal(1, Kit.Wrong);
-		Assert.Equal("Plastic: insulates", Kit.Find<UILabel>("tracker_v5.0").text);
+		Assert.Equal("Plastic: insulates", Kit.Label("tracker_v5.0"));
 		Kit.Finish("experiment-31T", 9);
 	}
 
@@ -171,7 +171,7 @@ public class PartCTests
 		Kit.Play("step02 markerPowderedSulphur markerPetriDish", "step03 markerIronChips markerPetriDish",
 			"step04 markerMagnet markerPetriDish");
 		Assert.Equal("newMaterial2", dish.material.name);
-		Assert.True(Kit.Until(() => Kit.Find<UILabel>("tracker_v2.0").text == "Iron on the magnet", 5));
+		Assert.True(Kit.Until(() => Kit.Label("tracker_v2.0") == "Iron on the magnet", 5));
 		Kit.Finish("experiment-32", 10);
 	}
 }

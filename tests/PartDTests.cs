@@ -13,7 +13,7 @@ public class PartDTests
 		Kit.Intro("experiment-33", output.WriteLine);
 		// Each pour's sequence sends stopSeqFalse at its end.
 		Kit.Play("step02d markerFlaskH2O markerBeaker1", "step02d !stopSeqFalse");
-		Assert.Equal("Water", Kit.Find<UILabel>("tracker1.0").text);
+		Assert.Equal("Water", Kit.Label("tracker1.0"));
 		Kit.Play("step02d markerChalk markerBeaker1", "step03 !stopSeqFalse", "step03d markerFunnel markerStand", "step03d !stopSeqFalse",
 			"step03d markerBeaker2 markerStand", "step04 !stopSeqFalse", "step04 markerBeaker1 markerStand");
 		Assert.True(Kit.To("step05"));
@@ -28,7 +28,7 @@ public class PartDTests
 			"step04 markerBeaker1 markerStandWithHub");
 		Assert.True(Kit.To("step05"));
 		Kit.Finish("experiment-34", 10);
-		Assert.Equal("Oil", Kit.Find<UILabel>("tracker2.0").text);
+		Assert.Equal("Oil", Kit.Label("tracker2.0"));
 	}
 
 	[Fact]
@@ -63,7 +63,7 @@ public class PartDTests
 			"step05 markerCrucible1 markerBurner", "step06 markerBlackCard markerBurner", "step07 markerBlackCard markerBeaker");
 		Assert.True(Kit.To("step08"));
 		Kit.Finish("experiment-37", 10);
-		Assert.Equal("Hydrochloric acid", Kit.Find<UILabel>("tracker_v3.0").text);
+		Assert.Equal("Hydrochloric acid", Kit.Label("tracker_v3.0"));
 	}
 
 	[Fact]
@@ -74,7 +74,7 @@ public class PartDTests
 			"step07 markerPalnik markerStatyw");
 		Assert.True(Kit.To("step10"));
 		Kit.Finish("experiment-38", 10);
-		Assert.Equal("Milky lime water", Kit.Find<UILabel>("tracker2.0").text);
+		Assert.Equal("Milky lime water", Kit.Label("tracker2.0"));
 	}
 
 	[Fact]
@@ -83,12 +83,12 @@ public class PartDTests
 		Kit.Intro("experiment-39", output.WriteLine);
 		// Each mortar sequence sends stopSeqFalse at its end.
 		Kit.Play("step06a markerCoal markerMortar", "step06a !stopSeqFalse");
-		Assert.Equal("Charcoal", Kit.Find<UILabel>("tracker_v1.0").text);
+		Assert.Equal("Charcoal", Kit.Label("tracker_v1.0"));
 		Kit.Play("step06a markerCopper markerMortar", "step06b !stopSeqFalse", "step07 markerMortar markerStand", "step08 markerBurner markerStand",
 			"step09 markerPan markerStand");
 		Assert.True(Kit.To("step10"));
 		Kit.Finish("experiment-39", 10);
-		Assert.Equal("Copper Cu", Kit.Find<UILabel>("tracker_v3.0").text);
+		Assert.Equal("Copper Cu", Kit.Label("tracker_v3.0"));
 	}
 
 	[Fact]
@@ -102,8 +102,8 @@ public class PartDTests
 		Assert.True(Kit.Until(() => Kit.Wrong == 1, 10));
 		mix("markerHCL", "markerNH3aq");
 		Kit.Finish("experiment-39T", 9);
-		Assert.Equal("Ammonia water", Kit.Find<UILabel>("tracker2.0").text);
-		Assert.Equal("Ammonium chloride crystals", Kit.Find<UILabel>("tracker3.0").text);
+		Assert.Equal("Ammonia water", Kit.Label("tracker2.0"));
+		Assert.Equal("Ammonium chloride crystals", Kit.Label("tracker3.0"));
 	}
 
 	[Fact]
@@ -113,7 +113,7 @@ public class PartDTests
 		Kit.Play("step04 markerEvaporator markerScales", "step05 markerPan markerScales", "step05b markerPan markerTripod", "step07 markerPan markerScales");
 		Assert.True(Kit.To("step09"));
 		Kit.Finish("experiment-40", 10);
-		Assert.Equal("Anhydrous copper sulfate", Kit.Find<UILabel>("tracker1.0").text);
+		Assert.Equal("Anhydrous copper sulfate", Kit.Label("tracker1.0"));
 	}
 
 	[Fact]
@@ -141,6 +141,6 @@ public class PartDTests
 			"step08 markerPaper markerFlaskO2");
 		Assert.True(Kit.To("step10"));
 		Kit.Finish("experiment-42", 10);
-		Assert.Equal("Red: an acid", Kit.Find<UILabel>("tracker_v2.0").text);
+		Assert.Equal("Red: an acid", Kit.Label("tracker_v2.0"));
 	}
 }

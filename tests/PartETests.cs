@@ -25,7 +25,7 @@ public class PartETests
 		Kit.Play("step03 markerNails markerPilers", "step03a markerPilers markerTubes", "step04 markerZinc markerPilers", "step04a markerPilers markerTubes",
 			"step05 markerMagnesium markerPilers", "step05a markerPilers markerTubes", "step06 markerAcid markerTubes");
 		Kit.Finish("experiment-44", 10);
-		Assert.Equal("Magnesium: fast", Kit.Find<UILabel>("tracker1.2").text);
+		Assert.Equal("Magnesium: fast", Kit.Label("tracker1.2"));
 	}
 
 	[Fact]
@@ -70,7 +70,7 @@ public class PartETests
 			Assert.True(Kit.Until(() => fill.RunningTime >= 1f, 5));
 		}
 		Kit.Finish("experiment-47", 10);
-		Assert.Equal("Level 3", Kit.Find<UILabel>("tracker_v3.0").text);
+		Assert.Equal("Level 3", Kit.Label("tracker_v3.0"));
 	}
 
 	[Fact]
@@ -81,7 +81,7 @@ public class PartETests
 		Kit.Play("step04 markerNaOH markerProbowki", "step05 markerProbowki markerTripod", "step05b markerBurner markerTripod", "step06 markerPaper markerTripod",
 			"step07 markerSiarczan markerProbowki");
 		Kit.Finish("experiment-48", 10);
-		Assert.Equal("Wool: violet", Kit.Find<UILabel>("tracker1.3").text);
+		Assert.Equal("Wool: violet", Kit.Label("tracker1.3"));
 	}
 
 	[Fact]
@@ -92,7 +92,7 @@ public class PartETests
 		Kit.Play("step04 markerAm markerAzSr", "step05 markerGlu markerAzSr", "step05b markerBeakerWater markerTripod", "step06 markerAzSr markerTripod",
 			"step07 markerBurner markerTripod");
 		Kit.Finish("experiment-49", 10);
-		Assert.Equal("A silver mirror", Kit.Find<UILabel>("tracker1.0").text);
+		Assert.Equal("A silver mirror", Kit.Label("tracker1.0"));
 	}
 
 	[Fact]
@@ -104,11 +104,11 @@ public class PartETests
 		Assert.True(Kit.To("step05"));
 		Kit.Join("markerBurner", "markerTripod");
 		Kit.AtEnd("sequence2TripodBurner", "karmeltracker");
-		Assert.Equal("Caramel", Kit.Find<UILabel>("tracker1.0").text);
+		Assert.Equal("Caramel", Kit.Label("tracker1.0"));
 		Kit.JoinAt("step06", "markerBaguette", "markerTripod", true);
 		Kit.AtEnd("sequence3TripodBaguette", "wegieltracker");
 		Kit.Finish("experiment-50", 10);
-		Assert.Equal("Carbon", Kit.Find<UILabel>("tracker1.0").text);
+		Assert.Equal("Carbon", Kit.Label("tracker1.0"));
 	}
 
 	[Fact]
@@ -133,7 +133,7 @@ public class PartETests
 		Kit.JoinAt("step06a", "markerFruktoza", "Professor", true);
 		Kit.JoinAt("step08", "markerGlukoza", "Professor");
 		Kit.Finish("experiment-50T", 9);
-		Assert.Equal("Silver mirror", Kit.Find<UILabel>("tracker3.0").text);
-		Assert.Equal("Silver mirror", Kit.Find<UILabel>("tracker2.0").text);
+		Assert.Equal("Silver mirror", Kit.Label("tracker3.0"));
+		Assert.Equal("Silver mirror", Kit.Label("tracker2.0"));
 	}
 }

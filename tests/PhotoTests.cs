@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -10,15 +9,10 @@ using Xunit;
 public class PhotoTests : IDisposable
 {
 	readonly List<string> shown = new List<string>();
-	readonly string dir = Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N"));
-
 	public PhotoTests()
 	{
-		Environment.SetEnvironmentVariable("LAB_DATA", dir);
-		Engine.Reset();
 		WebCamTexture.devices = new WebCamDevice[0];
-		GameStatic.LoadSettingsFromFile();
-		GameStatic.loadGame();
+		Kit.Fresh();
 		SteamUserStats.achievements.Clear();
 		Engine.Output = shown.Add;
 	}
@@ -36,9 +30,7 @@ public class PhotoTests : IDisposable
 	static void OpenMenu()
 	{
 		Engine.Reset();
-		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		Host.Start("menu");
-		Engine.Run(0.5f);
+		Kit.Menu(false);
 	}
 
 	// Photos as the lesson's photo takes them: the CaptureAndSave of the scene writes a PNG into the gallery folder.
@@ -66,11 +58,11 @@ public class PhotoTests : IDisposable
 		Assert.Equal(1f, image.alpha);
 		Assert.Equal(Screen.width, image.mainTexture.width);
 		Host.Key(KeyCode.RightArrow);
-		Assert.Equal("1/2", GameObject.Find("GalleryCounter").GetComponent<UILabel>().text);
+		Assert.Equal("1/2", Kit.Label("GalleryCounter"));
 		Host.Key(KeyCode.LeftArrow);
-		Assert.Equal("2/2", GameObject.Find("GalleryCounter").GetComponent<UILabel>().text);
+		Assert.Equal("2/2", Kit.Label("GalleryCounter"));
 		Host.Click("PrevImage");
-		Assert.Equal("1/2", GameObject.Find("GalleryCounter").GetComponent<UILabel>().text);
+		Assert.Equal("1/2", Kit.Label("GalleryCounter"));
 		Assert.Contains("|gallery|start|2", Log);
 
 		// The folder opens in the file browser the code names (explorer.exe); here it is not found and the code lets it be.
@@ -114,7 +106,7 @@ public class PhotoTests : IDisposable
 		Host.Click("Logout");
 		Assert.Contains("facebook logout", shown);
 		Assert.Contains("popup PhotoShareFB closed", shown);
-		Assert.Equal(1f, GameObject.Find("PhotoGallery").GetComponent<UIPanel>().alpha);
+		Assert.Equal(1f, Kit.Alpha("PhotoGallery"));
 		Assert.Contains("|gallery|fb_send|Message: our flask", Log);
 	}
 
@@ -150,7 +142,7 @@ public class PhotoTests : IDisposable
 		Assert.Contains("steam screenshot", Kit.Shown);
 		GameStatic.versionSteam = false;
 
-		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Kit.FirstRun(false);
 		Kit.Key(KeyCode.Escape);
 		Kit.Click("BackToMenu");
 		Assert.True(Kit.Until(() => Application.loadedLevelName == "menu", 2));

@@ -1,63 +1,15 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
 // Activation, update check, patcher, statistics: the servers are played by a loopback listener.
 public class ServiceTests
 {
-	// Serves fixed bodies by path on 127.0.0.1 (404 for others) and records "METHOD path body".
-	class Server : IDisposable
-	{
-		HttpListener listener = new HttpListener();
-		public string url;
-		public ConcurrentDictionary<string, byte[]> files = new ConcurrentDictionary<string, byte[]>();
-		public ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
-
-		public Server()
-		{
-			url = "http://127.0.0.1:" + Kit.FreePort();
-			listener.Prefixes.Add(url + "/");
-			listener.Start();
-			Task.Run(() => {
-				while (true) {
-					HttpListenerContext c;
-					try { c = listener.GetContext(); } catch { return; }
-					string path = c.Request.Url.AbsolutePath;
-					requests.Enqueue(c.Request.HttpMethod + " " + path + " " + WebUtility.UrlDecode(new StreamReader(c.Request.InputStream).ReadToEnd()));
-					byte[] body;
-					if (!files.TryGetValue(path, out body)) { c.Response.StatusCode = 404; body = new byte[0]; }
-					c.Response.ContentLength64 = body.Length;
-					if (c.Request.HttpMethod != "HEAD") c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			});
-		}
-
-		public void Text(string path, string text) { files[path] = Encoding.UTF8.GetBytes(text); }
-		public void Dispose() { listener.Close(); }
-	}
-
-	static string Fresh()
-	{
-		Engine.Reset();
-		string dir = Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("LAB_DATA", dir);
-		GameStatic.LoadSettingsFromFile();
-		GameStatic.loadGame();
-		GameStatic.fullGame = false;
-		return dir;
-	}
 
 	// Runs frames until the condition holds, at most ms of real time.
 	static bool Until(Func<bool> done, int ms = 10000)
@@ -67,35 +19,30 @@ public class ServiceTests
 		return done();
 	}
 
-	// The first menu of a run, as the player starts it, after Fresh(); the mouse mode is chosen; the screen goes to shown.
+	// The first menu of a run, as the player starts it, after Kit.Fresh(); the mouse mode is chosen; the screen goes to shown.
 	static Menu OpenMenu(bool full, List<string> shown)
 	{
-		GameStatic.fullGame = full;
-		typeof(Menu).GetField("firstRun", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Menu.updateClick = false;
 		Engine.Output = shown.Add;
-		Host.Start("menu");
-		Engine.Run(0.5f);
+		Kit.Menu(true, full);
 		Host.Click("MouseMode");
 		Engine.Run(1f);
 		return UnityEngine.Object.FindObjectOfType<Menu>();
 	}
-
-	static float Alpha(string panel) { return GameObject.Find(panel).GetComponent<UIPanel>().alpha; }
 
 	// J23: the code is typed, formatted and sent; the loopback server refuses it.
 	[Fact]
 	public void ARefusedCodeShowsTheRefusalAndUnblocksTheButton()
 	{
 		List<string> shown = new List<string>();
-		Fresh();
+		Kit.Fresh();
 		using (Server s = new Server())
 		try {
 			GameStatic.activationURL = s.url + "/activate";
 			GameStatic.logURL = s.url + "/log";
 			s.Text("/activate", "INVALID");
 			Menu menu = OpenMenu(false, shown);
-			Assert.Equal(1f, Alpha("Activation"));
+			Assert.Equal(1f, Kit.Alpha("Activation"));
 			Host.Click("ActivationCode");
 			Host.Type("abcde12345xy");
 			Assert.Equal("ABCDE-12345-XY", menu.activationCodeLabel.text);
@@ -119,7 +66,7 @@ public class ServiceTests
 	public void NoActivationServerGivesTheConnectionError()
 	{
 		List<string> shown = new List<string>();
-		Fresh();
+		Kit.Fresh();
 		try {
 			GameStatic.activationURL = "http://127.0.0.1:" + Kit.FreePort() + "/activate";
 			Menu menu = OpenMenu(false, shown);
@@ -138,7 +85,7 @@ public class ServiceTests
 	public void AnUpdateTextFromTheServerShowsInThePopup()
 	{
 		List<string> shown = new List<string>();
-		Fresh();
+		Kit.Fresh();
 		using (Server s = new Server())
 		try {
 			GameStatic.checkURL = s.url + "/check";
@@ -148,7 +95,7 @@ public class ServiceTests
 			s.Text("/check", "ok");
 			s.Text("/update", "Version 1.1\nTwo new experiments.");
 			Menu menu = OpenMenu(true, shown);
-			Assert.True(Until(() => Alpha("Update") == 1f));
+			Assert.True(Until(() => Kit.Alpha("Update") == 1f));
 			Assert.Contains("label updateDescLabel: Version 1.1 | Two new experiments.", shown);
 			Host.Click("UpdateNo");
 			Assert.Contains("|update|cancel|" + GameStatic.productVersion, File.ReadAllText(Path.Combine(Application.persistentDataPath, "log.txt")));
@@ -163,15 +110,15 @@ public class ServiceTests
 	public void NoUpdateServerShowsTheErrorOnlyWhenAsked()
 	{
 		List<string> shown = new List<string>();
-		Fresh();
+		Kit.Fresh();
 		try {
 			GameStatic.checkURL = "http://127.0.0.1:" + Kit.FreePort() + "/check";
 			GameStatic.logURL = "http://127.0.0.1:" + Kit.FreePort() + "/log";
 			Menu menu = OpenMenu(true, shown);
 			Until(() => false, 500);
-			Assert.Equal(0f, Alpha("Info"));
+			Assert.Equal(0f, Kit.Alpha("Info"));
 			Host.Click("Fake_Button");
-			Assert.True(Until(() => Alpha("Info") == 1f));
+			Assert.True(Until(() => Kit.Alpha("Info") == 1f));
 			Assert.Equal(menu.texts["Update_Error_Desc"], menu.infoDescLabel.text);
 			using (Server s = new Server()) {
 				GameStatic.checkURL = s.url + "/check";
@@ -184,16 +131,11 @@ public class ServiceTests
 		} finally { Engine.Output = Console.WriteLine; }
 	}
 
-	static T Field<T>(object o, string name)
-	{
-		return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-	}
-
 	// J25: the patcher, through the update client.
 	[Fact]
 	public void UpdateLogicFindsAVersionAndInstallsThePatch()
 	{
-		string dir = Fresh();
+		string dir = Kit.Fresh();
 		using (Server s = new Server()) {
 			GameStatic.updateURL = s.url + "/update";
 			GameStatic.productVersion = "1.0";
@@ -207,22 +149,22 @@ public class ServiceTests
 
 			UpdateLogic u = new GameObject("update").AddComponent<UpdateLogic>();
 			u.checkForUpdate();
-			Assert.True(Until(() => Field<bool>(u, "updateInfo") || Field<bool>(u, "errorAppear")));
-			Assert.False(Field<bool>(u, "errorAppear"));
-			Assert.Equal("1.1", Field<string>(u, "updateVersion"));
-			Assert.Equal("Fixed the burette.", Field<string>(u, "updateReleaseNotes"));
-			Assert.Equal(string.Format("{0:0.00}B", (double)zip.Length), Field<string>(u, "updateSize"));
+			Assert.True(Until(() => (bool)Kit.Field(u, "updateInfo") || (bool)Kit.Field(u, "errorAppear")));
+			Assert.False((bool)Kit.Field(u, "errorAppear"));
+			Assert.Equal("1.1", (string)Kit.Field(u, "updateVersion"));
+			Assert.Equal("Fixed the burette.", (string)Kit.Field(u, "updateReleaseNotes"));
+			Assert.Equal(string.Format("{0:0.00}B", (double)zip.Length), (string)Kit.Field(u, "updateSize"));
 
 			u.DownloadPatch();
-			Assert.True(Until(() => Field<bool>(u, "updateDone") || Field<bool>(u, "errorAppear")));
-			Assert.False(Field<bool>(u, "errorAppear"));
-			Assert.Equal(100f, Field<float>(u, "updateExtractProgress"));
+			Assert.True(Until(() => (bool)Kit.Field(u, "updateDone") || (bool)Kit.Field(u, "errorAppear")));
+			Assert.False((bool)Kit.Field(u, "errorAppear"));
+			Assert.Equal(100f, (float)Kit.Field(u, "updateExtractProgress"));
 			Assert.Equal("patched", File.ReadAllText(Path.Combine(dir, "update", "data", "readme.txt")));
 
 			s.Text("/update/version.txt", "1.0");
 			u = new GameObject("update").AddComponent<UpdateLogic>();
 			u.checkForUpdate();
-			Assert.True(Until(() => Field<bool>(u, "updateUnavailable")));
+			Assert.True(Until(() => (bool)Kit.Field(u, "updateUnavailable")));
 		}
 	}
 
@@ -230,7 +172,7 @@ public class ServiceTests
 	[Fact]
 	public void LoggedActionsAndErrorsReachTheServer()
 	{
-		string dir = Fresh();
+		string dir = Kit.Fresh();
 		using (Server s = new Server()) {
 			GameStatic.logURL = s.url + "/log";
 			GameStatic.errorURL = s.url + "/error";

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,8 +8,7 @@ public class StartTests
 	[Fact]
 	public void TheIntroLeavesForTheMenuThroughTheLoadingScene()
 	{
-		Environment.SetEnvironmentVariable("LAB_DATA", Path.Combine(Path.GetTempPath(), "lab-" + Guid.NewGuid().ToString("N")));
-		Engine.Reset();
+		Kit.Fresh();
 		List<string> shown = new List<string>();
 		Engine.Output = shown.Add;
 		try {
