@@ -59,9 +59,9 @@ namespace UnityEngine
             {
                 float m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y), m12 = 2 * (y * z - w * x);
                 float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-                double ax = Math.Asin(Math.Clamp(-m12, -1f, 1f)), ay, az;
-                if (Math.Abs(m12) < 0.9999f) { ay = Math.Atan2(m02, m22); az = Math.Atan2(m10, m11); }
-                else { ay = Math.Atan2(-m20, m00); az = 0; }
+                double ax, ay, az;
+                if (Math.Abs(m12) < 0.99999f) { ax = Math.Asin(-m12); ay = Math.Atan2(m02, m22); az = Math.Atan2(m10, m11); }
+                else { ax = -Math.Sign(m12) * Math.PI / 2; ay = Math.Atan2(-m20, m00); az = 0; }
                 return new Vector3(Deg(ax), Deg(ay), Deg(az));
             }
         }
@@ -106,7 +106,7 @@ namespace UnityEngine
         {
             Vector3 f = forward.normalized, r = Vector3.Cross(upwards, f).normalized;
             if (f == Vector3.zero) return identity;
-            if (r == Vector3.zero) r = Vector3.Cross(Vector3.right == f ? Vector3.up : Vector3.right, f).normalized;
+            if (r == Vector3.zero) r = (Vector3.right - f * f.x).normalized;
             Vector3 u = Vector3.Cross(f, r);
             float tr = r.x + u.y + f.z;
             Quaternion q;
