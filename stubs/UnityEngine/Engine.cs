@@ -23,6 +23,8 @@ namespace UnityEngine
         internal static readonly List<Object> doomed = new List<Object>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<Type, MethodInfo[]> loops = new Dictionary<Type, MethodInfo[]>();
+        static readonly string[] loopNames = { "Update", "LateUpdate", "OnGUI" };
 
         public static void LoadScene(string name)
         {
@@ -45,11 +47,12 @@ namespace UnityEngine
             Time.Advance();
             var now = comps.ToArray();
             foreach (var c in now) { if (!c.started && c.awoken && Live(c)) { c.started = true; Call(c, "Start"); } }
-            foreach (var c in now) { if (c.started && Live(c)) Call(c, "Update"); }
+            void Pass(int i) { foreach (var c in now) { var m = Loop(c.GetType())[i]; if (m != null && c.started && Live(c)) Invoke(c, m, null); } }
+            Pass(0);
             foreach (var co in routines.ToArray()) { if (!co.done && co.frame != Time.frames && Ready(co)) Step(co); }
             routines.RemoveAll(co => co.done);
-            foreach (var c in now) { if (c.started && Live(c)) Call(c, "LateUpdate"); }
-            foreach (var c in now) { if (c.started && Live(c)) Call(c, "OnGUI"); }
+            Pass(1);
+            Pass(2);
             while (doomed.Count > 0)
             {
                 var list = doomed.ToArray();
@@ -88,6 +91,12 @@ namespace UnityEngine
         static bool Live(Component c)
         {
             return !c.destroyed && c.go.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
+        }
+
+        static MethodInfo[] Loop(Type t)
+        {
+            if (!loops.TryGetValue(t, out var ms)) loops[t] = ms = Array.ConvertAll(loopNames, n => FindMethod(t, n, false, null));
+            return ms;
         }
 
         internal static void Wake(Component c)
