@@ -19,19 +19,16 @@ public class USSequencer : MonoBehaviour
 {
     float duration, runningTime;
     bool playing;
-    List<USEventBase> fired = new List<USEventBase>(), ended = new List<USEventBase>();
+    HashSet<USEventBase> fired = new HashSet<USEventBase>(), ended = new HashSet<USEventBase>();
 
     // Unset (0): the end of the last event.
-    public float Duration
+    public float Duration { get { return End(GetComponentsInChildren<USEventBase>()); } set { duration = value; } }
+    float End(USEventBase[] events)
     {
-        get
-        {
-            if (duration > 0) return duration;
-            float end = 0;
-            foreach (USEventBase e in GetComponentsInChildren<USEventBase>()) end = Math.Max(end, e.Firetime + Math.Max(e.Duration, 0));
-            return end;
-        }
-        set { duration = value; }
+        if (duration > 0) return duration;
+        float end = 0;
+        foreach (USEventBase e in events) end = Math.Max(end, e.Firetime + Math.Max(e.Duration, 0));
+        return end;
     }
     public float RunningTime { get { return runningTime; } set { SetPlaybackTime(value); } }
     public bool IsPlaying { get { return playing; } }
@@ -47,7 +44,7 @@ public class USSequencer : MonoBehaviour
 
     public void Stop()
     {
-        foreach (USEventBase e in fired.ToArray()) e.StopEvent();
+        foreach (USEventBase e in new List<USEventBase>(fired)) e.StopEvent();
         fired.Clear();
         ended.Clear();
         runningTime = 0;
@@ -60,25 +57,24 @@ public class USSequencer : MonoBehaviour
         runningTime = Mathf.Clamp(time, 0, Duration);
         foreach (USEventBase e in GetComponentsInChildren<USEventBase>())
         {
-            if (e.Firetime < runningTime) { if (!fired.Contains(e)) fired.Add(e); }
+            if (e.Firetime < runningTime) fired.Add(e);
             else if (fired.Remove(e)) e.UndoEvent();
-            if (e.Duration > 0 && e.Firetime + e.Duration <= runningTime) { if (!ended.Contains(e)) ended.Add(e); }
+            if (e.Duration > 0 && e.Firetime + e.Duration <= runningTime) ended.Add(e);
             else ended.Remove(e);
         }
     }
 
     // Moves time firing and ending every event on the way.
-    public void SkipTimelineTo(float time) { Advance(Mathf.Clamp(time, 0, Duration)); }
+    public void SkipTimelineTo(float time) { USEventBase[] es = GetComponentsInChildren<USEventBase>(); Advance(Mathf.Clamp(time, 0, End(es)), es); }
 
-    void Advance(float t)
+    void Advance(float t, USEventBase[] events)
     {
         runningTime = t;
-        foreach (USEventBase e in GetComponentsInChildren<USEventBase>())
+        foreach (USEventBase e in events)
         {
             if (e.Firetime > t) continue;
-            if (!fired.Contains(e))
+            if (fired.Add(e))
             {
-                fired.Add(e);
                 e.FireEvent();
                 if (runningTime != t) return;
             }
@@ -91,8 +87,9 @@ public class USSequencer : MonoBehaviour
     void Update()
     {
         if (!playing) return;
-        float end = Duration;
-        Advance(Math.Min(runningTime + Time.deltaTime, end));
+        USEventBase[] es = GetComponentsInChildren<USEventBase>();
+        float end = End(es);
+        Advance(Math.Min(runningTime + Time.deltaTime, end), es);
         if (playing && runningTime >= end) playing = false;
     }
 }
