@@ -199,7 +199,6 @@ namespace UnityEngine
         public static int width { get { return w; } }
         public static int height { get { return h; } }
         public static bool fullScreen { get { return full; } }
-        public static Resolution currentResolution { get { return new Resolution(w, h); } }
         public static Resolution[] resolutions
         {
             get { return new[] { new Resolution(1024, 768), new Resolution(1280, 720), new Resolution(1366, 768), new Resolution(1600, 900), new Resolution(1920, 1080) }; }
@@ -242,8 +241,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Put(key, value ?? ""); }
         public static bool HasKey(string key) { return All().ContainsKey(key); }
-        public static void DeleteKey(string key) { All().Remove(key); Save(); }
-        public static void DeleteAll() { All().Clear(); Save(); }
         public static void Save()
         {
             var lines = new List<string>();

@@ -98,8 +98,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { Resize(width, height); }
         void Resize(int width, int height) { w = width; h = height; px = new Color[w * h]; }
         public void SetPixel(int x, int y, Color color) { px[y * w + x] = color; }
-        public Color[] GetPixels() { return (Color[])px.Clone(); }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, px, Math.Min(colors.Length, px.Length)); }
         public void Apply() { }
         public bool LoadImage(byte[] data)
         {
@@ -195,7 +193,6 @@ namespace UnityEngine
         public AudioClip clip { get { return cl; } set { if (!ReferenceEquals(value, cl)) Stop(); cl = value; } }
         public float volume { get; set; } = 1f;
         public float pitch { get { return c.rate; } set { Check(); c.Rate(value); } }
-        public bool mute { get; set; }
         public bool loop { get; set; }
         void Check() { if (c.running && !loop && c.now >= cl.length) { on = false; c.Rewind(); } }
         public float time
@@ -213,7 +210,6 @@ namespace UnityEngine
             c.running = true;
             Engine.Show("audio " + gameObject.name + ": " + cl.name);
         }
-        public void PlayDelayed(float delay) { Play(); if (on) c.Set(-delay); }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { on = false; c.Rewind(); }
@@ -305,14 +301,12 @@ namespace UnityEngine
         internal AnimatorStateInfo(string state, float t) { this.state = state; this.t = t; }
         public float normalizedTime { get { return t; } }
         public float length { get { return 1f; } }
-        public bool IsName(string name) { return name == state; }
         public bool IsTag(string tag) { return tag == state; }
     }
     public sealed class Animator : Behaviour
     {
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, int> ints = new Dictionary<string, int>();
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
         GameClock c = new GameClock { running = true, stamp = Time.time };
         string state = "";
         public float speed { get { return c.rate; } set { c.Rate(value); } }
@@ -323,9 +317,6 @@ namespace UnityEngine
         public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0; }
         public void SetInteger(string name, int value) { ints[name] = value; }
         public int GetInteger(string name) { int i; return ints.TryGetValue(name, out i) ? i : 0; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
-        public void SetTrigger(string name) { bools[name] = true; }
         public void SetLayerWeight(int layerIndex, float weight) { }
     }
     public sealed class ParticleSystem : Component
@@ -384,9 +375,7 @@ namespace UnityEngine
     public class MeshCollider : Collider { }
     public class Collision
     {
-        public Collision(Collider collider) { this.collider = collider; }
-        public Collider collider { get; private set; }
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+        public Collider collider { get; }
     }
     public sealed class Rigidbody : Component
     {
@@ -434,6 +423,5 @@ namespace UnityEngine
         public WWWForm() { }
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
     }
 }
