@@ -15,7 +15,6 @@ namespace Launchie
     // Check, notes and extraction block (the caller runs them on a worker thread); Download runs on its own thread. Progress in percent.
     public class Launchie
     {
-        static HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
         public bool debug;
         string url, version, available, notes, zip;
         double size = -1;
@@ -37,7 +36,7 @@ namespace Launchie
         {
             try
             {
-                available = http.GetStringAsync(url + "/version.txt").Result.Trim();
+                available = WWW.http.GetStringAsync(url + "/version.txt").Result.Trim();
                 return available == version ? 0 : 1;
             }
             catch (Exception e) { Fail(e); return -1; }
@@ -46,7 +45,7 @@ namespace Launchie
 
         public void DownloadReleaseNotes()
         {
-            try { notes = http.GetStringAsync(url + "/notes.txt").Result; }
+            try { notes = WWW.http.GetStringAsync(url + "/notes.txt").Result; }
             catch (Exception e) { Fail(e); return; }
             Done();
         }
@@ -59,7 +58,7 @@ namespace Launchie
             {
                 try
                 {
-                    HttpResponseMessage r = http.Send(new HttpRequestMessage(HttpMethod.Head, url + "/patch.zip"));
+                    HttpResponseMessage r = WWW.http.Send(new HttpRequestMessage(HttpMethod.Head, url + "/patch.zip"));
                     r.EnsureSuccessStatusCode();
                     size = r.Content.Headers.ContentLength ?? 0;
                 }
@@ -77,7 +76,7 @@ namespace Launchie
                 string dir = Path.Combine(Path.GetTempPath(), "launchie-" + Environment.ProcessId);
                 Directory.CreateDirectory(dir);
                 zip = Path.Combine(dir, "patch.zip");
-                using (HttpResponseMessage r = http.Send(new HttpRequestMessage(HttpMethod.Get, url + "/patch.zip"), HttpCompletionOption.ResponseHeadersRead))
+                using (HttpResponseMessage r = WWW.http.Send(new HttpRequestMessage(HttpMethod.Get, url + "/patch.zip"), HttpCompletionOption.ResponseHeadersRead))
                 using (Stream src = r.EnsureSuccessStatusCode().Content.ReadAsStream())
                 using (FileStream dst = File.Create(zip))
                 {

@@ -389,7 +389,7 @@ namespace UnityEngine
     public sealed class TextMesh : Component { }
     public sealed class WWW : IYieldWait
     {
-        static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
+        internal static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
         volatile bool done;
         string err;
         byte[] data;
