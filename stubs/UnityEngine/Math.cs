@@ -30,7 +30,6 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp(t, 0, 1); return a + (b - a) * t; }
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -134,7 +133,6 @@ namespace UnityEngine
         public static Color white { get { return new Color(1, 1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp(t, 0, 1);
@@ -164,7 +162,6 @@ namespace UnityEngine
     {
         Floats16 m;
         public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-        public static Matrix4x4 identity { get { Matrix4x4 r = new Matrix4x4(); r[0] = r[5] = r[10] = r[15] = 1; return r; } }
         public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
         public float this[int index] { get { return m[index]; } set { m[index] = value; } }
         public float this[int row, int column] { get { return m[row + column * 4]; } }
@@ -181,8 +178,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 min { get { return center - size * 0.5f; } }
-        public Vector3 max { get { return center + size * 0.5f; } }
     }
     public struct Mathf
     {
@@ -200,9 +195,8 @@ namespace UnityEngine
     }
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
     public class AnimationCurve
     {
@@ -217,8 +211,8 @@ namespace UnityEngine
             {
                 if (time > k[i].time) continue;
                 Keyframe a = k[i - 1], b = k[i];
-                float dt = b.time - a.time, s = (time - a.time) / dt, s2 = s * s, s3 = s2 * s;
-                return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (3 * s2 - 2 * s3) * b.value + (s3 - s2) * dt * b.inTangent;
+                float s = (time - a.time) / (b.time - a.time);
+                return a.value + (b.value - a.value) * s * s * (3 - 2 * s);
             }
             return k[k.Length - 1].value;
         }
@@ -229,7 +223,5 @@ namespace UnityEngine
         static int s;
         public static int seed { get { return s; } set { s = value; rng = new System.Random(value); } }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 }
