@@ -174,11 +174,7 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Matrix4x4 && this == (Matrix4x4)other; }
         public override int GetHashCode() { return HashCode.Combine(this[0], this[5], this[10], this[12], this[13], this[14], this[15]); }
     }
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-    }
+    public struct Bounds { }
     public struct Mathf
     {
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }

@@ -36,7 +36,6 @@ namespace UnityEngine
             }
             set { mats = value; }
         }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
@@ -145,12 +144,9 @@ namespace UnityEngine
     {
         GameClock c = new GameClock();
         public float duration { get; set; } = 2f;
-        public AudioClip audioClip { get; set; }
         public bool loop { get; set; }
         public bool isPlaying { get { if (c.running && !loop && c.now >= duration) c.Rewind(); return c.running; } }
         public void Play() { if (!isPlaying) c.Run(true); }
-        public void Pause() { c.Run(false); }
-        public void Stop() { c.Rewind(); }
     }
     public sealed class WebCamTexture : Texture
     {
@@ -228,7 +224,6 @@ namespace UnityEngine
         public AnimationClip clip { get { return def; } set { def = value; if (!ReferenceEquals(value, null) && Find(value.name) == null) AddClip(value, value.name); } }
         public WrapMode wrapMode { get; set; }
         public bool isPlaying { get { bool any = false; foreach (AnimationState s in states) any |= s.Tick(); return any; } }
-        public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.Tick(); }
         AnimationState Find(string name) { foreach (AnimationState s in states) if (s.name == name) return s; return null; }
         public AnimationState this[string name]
         {
@@ -275,14 +270,12 @@ namespace UnityEngine
         internal AnimationState(Animation anim, string name, AnimationClip clip, float length) { this.anim = anim; this.name = name; this.clip = clip; this.length = length; }
         internal bool Tick()
         {
-            WrapMode m = wrapMode != WrapMode.Default ? wrapMode : anim.wrapMode;
+            WrapMode m = anim.wrapMode;
             float t = c.now;
             if (c.running && m != WrapMode.Loop && m != WrapMode.PingPong && (c.rate > 0 && t >= length || c.rate < 0 && t <= 0)) c.Rewind();
             return c.running;
         }
         public AnimationClip clip { get; private set; }
-        public bool enabled { get { return Tick(); } set { if (value != Tick()) c.Run(value); } }
-        public WrapMode wrapMode { get; set; }
         public float time { get { Tick(); return c.now; } set { c.Set(value); } }
         public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
         public float speed { get { return c.rate; } set { Tick(); c.Rate(value); } }
@@ -296,23 +289,17 @@ namespace UnityEngine
     }
     public struct AnimatorStateInfo
     {
-        string state;
         float t;
-        internal AnimatorStateInfo(string state, float t) { this.state = state; this.t = t; }
+        internal AnimatorStateInfo(float t) { this.t = t; }
         public float normalizedTime { get { return t; } }
-        public float length { get { return 1f; } }
-        public bool IsTag(string tag) { return tag == state; }
+        public bool IsTag(string tag) { return tag == ""; }
     }
     public sealed class Animator : Behaviour
     {
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, int> ints = new Dictionary<string, int>();
         GameClock c = new GameClock { running = true, stamp = Time.time };
-        string state = "";
-        public float speed { get { return c.rate; } set { c.Rate(value); } }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, c.now); }
-        public void Play(string stateName) { state = stateName; c.Set(0); }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(c.now); }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0; }
         public void SetInteger(string name, int value) { ints[name] = value; }
@@ -321,9 +308,7 @@ namespace UnityEngine
     }
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
         public float startSize { get; set; }
         public float startSpeed { get; set; }
         public float startLifetime { get; set; }
@@ -348,7 +333,7 @@ namespace UnityEngine
             }
         }
         public float orthographicSize { get; set; } = 5f;
-        public float aspect { get { return 16f / 9f; } }
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
         public static Camera main
         {
             get
@@ -364,13 +349,11 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds { get { Vector3 s = transform.lossyScale; return new Bounds(transform.position + Vector3.Scale(center, s), Vector3.Scale(size, s)); } }
     }
     public class MeshCollider : Collider { }
     public class Collision
@@ -386,7 +369,6 @@ namespace UnityEngine
     {
         FreezeAll = 126
     }
-    public sealed class TextMesh : Component { }
     public sealed class WWW : IYieldWait
     {
         internal static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false });
@@ -410,18 +392,15 @@ namespace UnityEngine
             catch (Exception e) { err = e.GetBaseException().Message; }
             done = true;
         }
-        public bool isDone { get { return done; } }
         bool IYieldWait.keepWaiting { get { return !done; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
     }
     public sealed class WWWForm
     {
         internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public WWWForm() { }
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 }
