@@ -64,7 +64,6 @@ namespace UnityEngine
     public sealed class AsyncOperation : YieldInstruction, IYieldWait
     {
         internal bool done;
-        public bool isDone { get { return done; } }
         bool IYieldWait.keepWaiting { get { return !done; } }
     }
     public sealed class Application
@@ -223,8 +222,7 @@ namespace UnityEngine
                     var p = line.Split(' ');
                     if (p.Length != 3) continue;
                     string k = Uri.UnescapeDataString(p[1]), v = Uri.UnescapeDataString(p[2]);
-                    prefs[k] = p[0] == "int" ? int.Parse(v, CultureInfo.InvariantCulture)
-                        : p[0] == "float" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                    prefs[k] = p[0] == "int" ? int.Parse(v, CultureInfo.InvariantCulture) : v;
                 }
             return prefs;
         }
@@ -232,20 +230,16 @@ namespace UnityEngine
         static void Put(string key, object value) { All()[key] = value; Save(); }
 
         public static int GetInt(string key) { return Get(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Put(key, value); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { Put(key, value); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Put(key, value ?? ""); }
         public static bool HasKey(string key) { return All().ContainsKey(key); }
-        public static void Save()
+        static void Save()
         {
             var lines = new List<string>();
             foreach (var p in All())
-                lines.Add((p.Value is int ? "int " : p.Value is float ? "float " : "string ") + Uri.EscapeDataString(p.Key) + " "
+                lines.Add((p.Value is int ? "int " : "string ") + Uri.EscapeDataString(p.Key) + " "
                     + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
             File.WriteAllLines(file, lines);
         }
