@@ -181,17 +181,15 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Engine.FindMethod(GetType(), methodName, value != null, value);
+            var m = Engine.FindMethod(GetType(), methodName, false, null);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Engine.StartCoroutine(this, e, methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName)
         {
@@ -327,11 +325,5 @@ namespace UnityEngine
         }
         public void SendMessage(string methodName) { Engine.Send(this, methodName, false, null); }
         public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, true, value); }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null); }
-        public void BroadcastMessage(string methodName, object value)
-        {
-            Engine.Send(this, methodName, value != null, value);
-            foreach (var k in tr.kids.ToArray()) k.go.BroadcastMessage(methodName, value);
-        }
     }
 }

@@ -54,7 +54,6 @@ namespace UnityEngine
         public Transform root { get { return (object)par == null ? this : par.root; } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index) { return kids[index]; }
-        public Transform Find(string name) { return FindChild(name); }
         public Transform FindChild(string name)
         {
             var t = this;
