@@ -1529,9 +1529,11 @@ public class TextManager : MonoBehaviour {
         
         playSfx("lekcje_pytanie", GameStatic.voiceVolume);
 
-        StartCoroutine(playAnswers(question + "V", left + "V", right + "V"));
+        StartCoroutine(answersReading = playAnswers(question + "V", left + "V", right + "V"));
         
     }
+
+    IEnumerator answersReading;
 
     IEnumerator playAnswers(string question, string answer1, string answer2) {
 
@@ -1608,9 +1610,7 @@ public class TextManager : MonoBehaviour {
         sfxAudioSource[1].Stop();
 
         if (!isQuestion) return;
-        // playAnswers was started from an IEnumerator, not by name, so stopping it by name has no
-        // effect.
-        StopCoroutine("playAnswers");
+        StopCoroutine(answersReading);
         if (goodLeft != left) {
             playSfx("lekcje_zla_odpowiedz", GameStatic.sfxVolume);
             StartCoroutine(endQuestion(questionWrongPoints));

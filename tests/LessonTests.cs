@@ -58,6 +58,22 @@ public class LessonTests
 		ToEnd(8);
 	}
 
+	// answerA (the wrong one here) is clicked near the end of its reading, before answerB is read: the reading stops there.
+	[Fact]
+	public void AnAnswerGivenDuringTheReadingStopsIt()
+	{
+		Kit.Open("lesson-01", false, output.WriteLine);
+		Assert.True(Kit.Until(() => GameObject.Find("answerA") != null, 10));
+		Assert.False(Kit.Text.isLeftGood());
+		Engine.Run(1.6f);
+		Kit.Click("answerA");
+		Assert.True(Kit.Until(() => Kit.Wrong == 2, 2));
+		Assert.Single(Kit.Lines("audio Voice: test_wrong_01"));
+		ToEnd(8);
+		Assert.Empty(Kit.Lines("audio Voice: lesson-01_q1GV"));
+		Assert.Empty(Kit.Lines("audio sfx1: lekcje_czekanie"));
+	}
+
 	[Fact]
 	public void RightArrowFastForwardsToTheNextCheckPoint()
 	{

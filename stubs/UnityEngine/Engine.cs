@@ -202,7 +202,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, method = method };
+            var co = new Coroutine { owner = owner, method = method, routine = routine };
             co.stack.Push(routine);
             routines.Add(co);
             Step(co);

@@ -165,6 +165,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal string method;
+        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double until;
@@ -194,6 +195,10 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             foreach (var co in Engine.routines) { if (co.owner == this && co.method == methodName) co.done = true; }
+        }
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var co in Engine.routines) { if (co.owner == this && co.routine == routine) co.done = true; }
         }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
