@@ -48,6 +48,9 @@ public static partial class Scenes
 		Button("Restart", tm.menuTween.transform, tm.restartGame);
 		Button("NextLevel", tm.menuTween.transform, tm.nextGame);
 		Button("BackToMenu", tm.menuTween.transform, tm.quitGame);
+		tm.panelFooter = Add<UIPanel>("panelFooter");
+		Button("FooterLink", tm.panelFooter.transform, tm.goToWww);
+		Button("FooterClose", tm.panelFooter.transform, tm.CloseBar);
 
 		PublicAudioclipProfessor voices = Add<PublicAudioclipProfessor>("Voices");
 		voices.audioClipPL = voices.audioClipEN = voices.audioClipCSB = VoiceClips(Application.loadedLevelName);

@@ -58,6 +58,24 @@ public class Exp01Tests
 		Assert.Empty(Kit.Lines("log: exception"));
 	}
 
+	// The Lite build's footer shows once the cards are laid out: its link opens the shop, its close button hides it.
+	[Fact]
+	public void TheLiteBuildsFooterLinksToTheShopAndCloses()
+	{
+		Kit.Open("experiment-01", false, output.WriteLine);
+		GameStatic.buildOnlineStoreLite = true;
+		try {
+			Assert.True(Kit.Begin());
+			Assert.True(Kit.To("stop"));
+			Assert.True(Kit.Text.panelFooter.gameObject.activeSelf);
+			Kit.Click("FooterLink");
+			Assert.Contains("url http://localhost:8765/shop", Kit.Shown);
+			Kit.Click("FooterClose");
+			Assert.False(Kit.Text.panelFooter.gameObject.activeSelf);
+			Assert.Empty(Kit.Lines("log: exception"));
+		} finally { GameStatic.buildOnlineStoreLite = false; }
+	}
+
 	[Fact]
 	public void AWrongJoinGlowsRedAndCostsOnePointOnce()
 	{
