@@ -47,11 +47,12 @@ public static class Host
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return 0f;
+		string rest = line.Trim().Substring(Math.Min(line.Trim().Length, w[0].Length + 1));
 		try {
 			switch (w[0]) {
 			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return 0f;
-			case "type": Type(w[1]); return 0f;
-			case "click": Click(w[1]); return 0f;
+			case "type": Type(rest); return 0f;
+			case "click": Click(rest); return 0f;
 			case "drag": Drag(w[1], w[2]); return 0f;
 			case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
@@ -70,11 +71,13 @@ public static class Host
 		Input.ReleaseKey(key);
 	}
 
-	// Text typed into the selected input field.
+	// Text typed into the selected input field, a character a frame, each with its key pressed (a letter's key is its lower case).
 	public static void Type(string text)
 	{
-		Input.Type(text);
-		Engine.Frame();
+		foreach (char c in text) {
+			Input.Type(c.ToString());
+			Key((KeyCode)char.ToLowerInvariant(c));
+		}
 	}
 
 	static GameObject Find(string name)
@@ -84,14 +87,33 @@ public static class Host
 		return go;
 	}
 
-	// An NGUI click: press, click, release on the object.
+	// An NGUI click: press, click, release on the object, where NGUI's would reach it (see Shown).
 	public static void Click(string name)
 	{
 		GameObject go = Find(name);
+		if (!Shown(go)) throw new ArgumentException("not shown");
+		UICamera.selectedObject = go;
 		go.SendMessage("OnPress", true);
 		go.SendMessage("OnClick");
 		go.SendMessage("OnPress", false);
 		Engine.Frame();
+	}
+
+	// No UIPanel or UIWidget on the object or above it is at alpha 0, and no overlay that the scene lays over it (a child
+	// widget with a collider) is shown.
+	static bool Shown(GameObject go)
+	{
+		for (int i = 0; i < go.transform.childCount; i++) {
+			GameObject k = go.transform.GetChild(i).gameObject;
+			UIWidget w = k.GetComponent<UIWidget>();
+			if (k.activeSelf && w != null && w.alpha > 0f && k.GetComponent<Collider>() != null) return false;
+		}
+		for (Transform t = go.transform; t != null; t = t.parent) {
+			UIPanel p = t.GetComponent<UIPanel>();
+			UIWidget w = t.GetComponent<UIWidget>();
+			if (p != null && p.alpha <= 0f || w != null && w.alpha <= 0f) return false;
+		}
+		return true;
 	}
 
 	static Vector3 OnScreen(Vector3 world)

@@ -47,6 +47,12 @@ public static partial class Scenes
 		return go;
 	}
 
+	// An overlay that the scene lays over a button (a sprite with a collider, a child of it): while shown, it takes the clicks.
+	static UISprite Cover(string name, UISprite button)
+	{
+		return Obj(name, button.transform, typeof(UISprite), typeof(BoxCollider)).GetComponent<UISprite>();
+	}
+
 	static void MenuScene()
 	{
 		GameObject cam = Obj("Camera", typeof(Camera), typeof(UICamera));
@@ -101,10 +107,13 @@ public static partial class Scenes
 		pgm._imageHolder = image.gameObject;
 		pgm._nextLeft = Button("PrevImage", gallery.transform, pgm.prevImage);
 		pgm._nextRight = Button("NextImage", gallery.transform, pgm.nextImage);
+		pgm._nextLeftDisabled = Cover("PrevImageDisabled", pgm._nextLeft);
+		pgm._nextRightDisabled = Cover("NextImageDisabled", pgm._nextRight);
 		pgm._labelCounterNumber = Add<UILabel>("GalleryCounter", gallery.transform);
 		pgm.SharePanel = share;
-		Button("OpenFolder", gallery.transform, pgm.OpenDirectory);
-		Button("ShareFacebook", gallery.transform, pgm.OpenFacebookShareDialog, share.GetComponent<TweenAlpha>().PlayForward);
+		pgm._OpenButtonOff = Cover("OpenFolderOff", Button("OpenFolder", gallery.transform, pgm.OpenDirectory)).gameObject;
+		pgm._FacebookButtonOff = Cover("ShareFacebookOff",
+			Button("ShareFacebook", gallery.transform, pgm.OpenFacebookShareDialog, share.GetComponent<TweenAlpha>().PlayForward)).gameObject;
 		Button("GalleryClose", gallery.transform, pgm.closeGallery);
 		ShareManager sm = share.gameObject.AddComponent<ShareManager>();
 		built.Add(sm);

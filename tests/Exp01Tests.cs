@@ -162,6 +162,7 @@ public class Exp01Tests
 		Kit.Intro("experiment-01", output.WriteLine);
 		Assert.True(Kit.To("step02"));
 		StartEndScreenController sc = Object.FindObjectOfType<StartEndScreenController>();
+		Kit.MoveMouse();
 		Kit.Click("noteButton");
 		Assert.True(Kit.Until(() => sc.isVisible, 1));
 		Assert.True(Kit.Text.GetIsPaused());

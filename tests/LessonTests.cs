@@ -25,7 +25,7 @@ public class LessonTests
 	{
 		Assert.True(Kit.Until(() => Kit.Text.GetEndStage(), 10));
 		Assert.Equal(1, PlayerPrefs.GetInt("lesson-01"));
-		Assert.True(Kit.Until(() => GameObject.Find("winButton") != null, 3));
+		Assert.True(Kit.Until(() => GameObject.Find("winButton") != null && Kit.Text.winButton.alpha > 0f, 3));
 		Kit.Click("winButton");
 		Engine.Run(1);
 		Assert.Equal(points, GameStatic.score["lesson-01"]);

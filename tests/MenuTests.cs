@@ -195,6 +195,30 @@ public class MenuTests : IDisposable
 		Assert.Empty(GameStatic.score);
 	}
 
+	// Typed lines as the user gives them: the code corrected with Backspace, a list item of two words, a typed menu command.
+	[Fact]
+	public void TypedLinesCorrectTheCodePickAnItemAndLockTheExit()
+	{
+		Menu menu = Open(false, true);
+		Host.Command("click MouseMode");
+		Engine.Run(1f);
+		Host.Command("click ActivationCode");
+		Host.Command("type abcde12345xyz");
+		Host.Command("key Backspace");
+		Assert.Equal("ABCDE-12345-XY", menu.activationCodeLabel.text);
+		Host.Command("click ActivationClose");
+		Engine.Run(1f);
+		Host.Command("click Settings");
+		Host.Command("click Cameras");
+		Host.Command("click No camera");
+		Assert.Equal("No camera", menu.cameras.value);
+		Host.Command("click SettingsClose");
+		Host.Command("type \\quit");
+		Assert.False(menu.exitCollider.enabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("quit_lock"));
+		Assert.Empty(shown.FindAll(s => s.StartsWith("? ")));
+	}
+
 	[Fact]
 	public void TheExitLockTogglesAndQuitAsks()
 	{

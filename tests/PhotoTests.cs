@@ -78,6 +78,24 @@ public class PhotoTests : IDisposable
 		Assert.Contains("|steam|overlay|success", Log);
 	}
 
+	// On an empty gallery the disabled arrows and the share button's Off overlay lie over those buttons; the update popup
+	// was never shown: the player refuses those clicks.
+	[Fact]
+	public void ClicksOnCoveredOrHiddenButtonsAreRefused()
+	{
+		OpenMenu();
+		Host.Click("Gallery");
+		Engine.Run(0.5f);
+		foreach (string name in new[] { "NextImage", "PrevImage", "ShareFacebook", "UpdateYes" }) {
+			Host.Command("click " + name);
+			Assert.Contains("? click " + name + ": not shown", shown);
+		}
+		Assert.Equal("0/0", Kit.Label("GalleryCounter"));
+		Assert.Equal(0f, Kit.Alpha("PhotoShareFB"));
+		Assert.Empty(shown.FindAll(s => s.StartsWith("url ")));
+		Assert.False(Engine.quit);
+	}
+
 	[Fact]
 	public void ASharedPhotoGoesOutWithItsMessage()
 	{
@@ -132,6 +150,7 @@ public class PhotoTests : IDisposable
 		Assert.True(Kit.To("step07", 1));
 		Kit.Key(KeyCode.Space);
 		Engine.Run(1);
+		Kit.MoveMouse();
 		Kit.Click("photoButton");
 		Engine.Run(1);
 		Assert.Equal(2, Kit.Lines("photo ").Count);

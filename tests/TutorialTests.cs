@@ -18,7 +18,7 @@ public class TutorialTests
 		Assert.Equal("step001", Kit.StepName);
 		Kit.Play("step06a markerBaguette markerBeaker", "step08a markerSalt markerBeaker", "step10a markerBaguette markerBeaker",
 			"step12a markerEgg markerBeaker");
-		Assert.True(Kit.Until(() => Kit.Text.GetEndStage() && Kit.Text.winButton.gameObject.activeSelf, 20));
+		Assert.True(Kit.Until(() => Kit.Text.GetEndStage() && Kit.Text.winButton.gameObject.activeSelf && Kit.Text.winButton.alpha > 0f, 20));
 		Assert.Equal(1, PlayerPrefs.GetInt("experiment-00"));
 		Assert.Equal(0, Kit.Wrong);
 		Kit.Click("winButton");
@@ -38,13 +38,13 @@ public class TutorialTests
 	public void TheDemoOpensFromTheMenuCodeAndRevealsItsCards()
 	{
 		Kit.Open(GameStatic.SceneMenu, false, output.WriteLine);
-		foreach (KeyCode k in new[] { KeyCode.Backslash, KeyCode.D, KeyCode.E, KeyCode.M, KeyCode.O }) Kit.Key(k);
+		Host.Command("type \\demo");
 		Assert.True(Kit.Until(() => Application.loadedLevelName == "demo", 3));
 		Engine.Run(1);
 		Assert.True(Kit.Begin());
 		Assert.True(Kit.Until(() => Kit.Text.GetEndStage(), 10));
 		Assert.Equal(1, PlayerPrefs.GetInt("demo"));
-		Assert.True(Kit.InOrder("> key O", "scene loading", "scene demo", "> key Return", "label markerIce.tracker: | Dry ice",
+		Assert.True(Kit.InOrder("scene loading", "scene demo", "> key Return", "label markerIce.tracker: | Dry ice",
 			"label markerSolution.tracker:", "label markerRate.tracker:", "label markerCylinder.tracker:", "label markerPliers.tracker:",
 			"label markerBalloon.tracker:", "label markerCandle.tracker:", "label markerOranz.tracker: | Methyl orange", "sequence winSequence"));
 		Assert.Empty(Kit.Lines("log: exception"));

@@ -122,6 +122,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
+        Backspace = 8,
         Return = 13,
         Escape = 27,
         Space = 32,
@@ -172,7 +173,8 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool anyKeyDown { get { return down.Count > 0 || clicked.Count > 0; } }
         public static string inputString { get { return typed; } }
-        public static void PressKey(KeyCode key) { held.Add(key); down.Add(key); }
+        // Backspace is also typed, as '\b'.
+        public static void PressKey(KeyCode key) { held.Add(key); down.Add(key); if (key == KeyCode.Backspace) typed += "\b"; }
         public static void Type(string text) { typed += text; }
         public static void ReleaseKey(KeyCode key) { held.Remove(key); }
         public static void SetMouseButton(int button, bool down)
