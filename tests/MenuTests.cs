@@ -172,11 +172,18 @@ public class MenuTests : IDisposable
 		Host.Click("Settings");
 		Host.Click("Resolution");
 		Host.Click("1600x900");
+		Host.Click("Fullscreen");
 		Host.Click("SaveSettings");
 		Engine.Run(0.5f);
 		Host.Click("ResolutionYes");
 		Engine.Run(16f);
 		Assert.Equal(1600, Screen.width);
+
+		// The next start keeps the size and full-screen mode.
+		Open(false);
+		Host.Click("Settings");
+		Host.Click("SaveSettings");
+		Assert.EndsWith("res=1600x900;fs=1\n", File.ReadAllText(Path.Combine(dir, "log.txt")));
 	}
 
 	[Fact]

@@ -82,8 +82,9 @@ public class PhotoTests : IDisposable
 	public void ASharedPhotoGoesOutWithItsMessage()
 	{
 		OpenMenu();
-		TakePhotos(1);
-		string photo = Directory.GetFiles(Photos, "*.png")[0];
+		// A PNG of the user's own (one red pixel) in the gallery folder.
+		string photo = Path.Combine(Directory.CreateDirectory(Photos).FullName, "own.png");
+		File.WriteAllBytes(photo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
 		Host.Click("Gallery");
 		Engine.Run(0.5f);
 		Host.Click("ShareFacebook");

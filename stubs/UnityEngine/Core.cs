@@ -190,19 +190,19 @@ namespace UnityEngine
         public int width { get { return w; } }
         public int height { get { return h; } }
     }
+    // The size and full-screen mode are kept between runs in PlayerPrefs, as the engine keeps them in its preferences.
     public sealed class Screen
     {
-        static int w = 1280, h = 720;
-        static bool full;
-        internal static void Reset() { w = 1280; h = 720; full = false; }
-        public static int width { get { return w; } }
-        public static int height { get { return h; } }
-        public static bool fullScreen { get { return full; } }
+        const string W = "Screenmanager Resolution Width", H = "Screenmanager Resolution Height", F = "Screenmanager Is Fullscreen mode";
+        static int Pref(string key, int start) { return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key) : start; }
+        public static int width { get { return Pref(W, 1280); } }
+        public static int height { get { return Pref(H, 720); } }
+        public static bool fullScreen { get { return Pref(F, 0) == 1; } }
         public static Resolution[] resolutions
         {
             get { return new[] { new Resolution(1024, 768), new Resolution(1280, 720), new Resolution(1366, 768), new Resolution(1600, 900), new Resolution(1920, 1080) }; }
         }
-        public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; full = fullscreen; }
+        public static void SetResolution(int width, int height, bool fullscreen) { PlayerPrefs.SetInt(W, width); PlayerPrefs.SetInt(H, height); PlayerPrefs.SetInt(F, fullscreen ? 1 : 0); }
     }
 
     public sealed class PlayerPrefs

@@ -85,7 +85,7 @@ namespace UnityEngine
             pendingLoad = null;
             pendingOp = null;
             quit = false;
-            Time.Reset(); Input.Reset(); Application.Reset(); Screen.Reset(); PlayerPrefs.Reset(); Random.seed = 0;
+            Time.Reset(); Input.Reset(); Application.Reset(); PlayerPrefs.Reset(); Random.seed = 0;
         }
 
         static bool Live(Component c)

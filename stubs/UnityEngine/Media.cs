@@ -94,20 +94,24 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         Color[] px;
+        byte[] loaded;
         public Texture2D(int width, int height) { Resize(width, height); }
         void Resize(int width, int height) { w = width; h = height; px = new Color[w * h]; }
-        public void SetPixel(int x, int y, Color color) { px[y * w + x] = color; }
+        public void SetPixel(int x, int y, Color color) { px[y * w + x] = color; loaded = null; }
         public void Apply() { }
+        // Keeps the loaded PNG (its pixels are not decoded): EncodeToPNG gives it back until a pixel is set.
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
             Resize(BE(data, 16), BE(data, 20));
+            loaded = data;
             return true;
         }
         static int BE(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
         static void PutBE(byte[] b, int i, uint v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
         public byte[] EncodeToPNG()
         {
+            if (loaded != null) return loaded;
             MemoryStream raw = new MemoryStream(), z = new MemoryStream(), png = new MemoryStream();
             for (int y = h - 1; y >= 0; y--)
             {
