@@ -80,6 +80,30 @@ public class ServiceTests
 		} finally { Engine.Output = Console.WriteLine; }
 	}
 
+	// The servers' stand-in (stubs/Server), as a user starts it before the player: the code is refused, the log lines are kept.
+	[Fact]
+	public void TheServersStandInRefusesTheCodeAndTakesTheLog()
+	{
+		List<string> shown = new List<string>();
+		string dir = Kit.Fresh(), folder = Path.Combine(dir, "server");
+		int port = Kit.FreePort();
+		using (IDisposable server = StandInServer.Start(folder, port))
+		try {
+			GameStatic.activationURL = "http://127.0.0.1:" + port + "/activate";
+			GameStatic.logURL = "http://127.0.0.1:" + port + "/log";
+			Menu menu = OpenMenu(false, shown);
+			Host.Click("ActivationCode");
+			Host.Type("ABCDE12345XY");
+			Host.Key(KeyCode.Return);
+			Assert.True(Until(() => !menu.isActivationBlock()));
+			Assert.Equal(menu.texts["Activation_Wrong_Serial"], menu.activationErrorLabel.text);
+			Assert.False(GameStatic.fullGame);
+			Assert.True(Until(() => !File.Exists(Path.Combine(dir, "log.txt"))));
+			Assert.Contains("|mode|standard|", File.ReadAllText(Path.Combine(folder, "log.txt")));
+			Assert.NotEmpty(GameStatic.uniqueLogID);
+		} finally { Engine.Output = Console.WriteLine; }
+	}
+
 	// J24: the automatic check of an activated copy shows the update text; yes opens the download link and quits.
 	[Fact]
 	public void AnUpdateTextFromTheServerShowsInThePopup()
