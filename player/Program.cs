@@ -54,12 +54,14 @@ public static class Host
 			case "click": Click(w[1]); return 0f;
 			case "drag": Drag(w[1], w[2]); return 0f;
 			case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
+			case "cards": Cards(w); return 0f;
+			case "unplug": WebCamTexture.Unplug(); return 0f;
 			}
 		} catch (Exception e) {
 			Engine.Show("? " + line + ": " + e.Message);
 			return 0f;
 		}
-		Engine.Show("? " + line + ": key NAME | type TEXT | click NAME | drag NAME NAME | wait SECONDS");
+		Engine.Show("? " + line + ": key NAME | type TEXT | click NAME | drag NAME NAME | wait SECONDS | cards [ID X Y ...] | unplug");
 		return 0f;
 	}
 
@@ -75,6 +77,14 @@ public static class Host
 	{
 		Input.Type(text);
 		Engine.Frame();
+	}
+
+	// The cards before the camera until the next such line: "cards ID X Y ..." (X, Y in its 640x480 frame); none without them.
+	static void Cards(string[] w)
+	{
+		(int, int, int)[] cards = new (int, int, int)[w.Length / 3];
+		for (int i = 0; i < cards.Length; i++) cards[i] = (int.Parse(w[3 * i + 1]), int.Parse(w[3 * i + 2]), int.Parse(w[3 * i + 3]));
+		WebCamTexture.ShowCards(cards);
 	}
 
 	static GameObject Find(string name)

@@ -5,12 +5,25 @@ public static partial class Scenes
 {
 	static void RegisterTutorial()
 	{
-		table[GameStatic.SceneTutorial] = () => Lab<Exp00>();
+		table[GameStatic.SceneTutorial] = Tutorial00;
 		table["tutorial"] = () => Lab<Tutorial>();
 		table[GameStatic.SceneDemo] = () => Lab<ExpDemo>();
 		table["experiment-test"] = () => Lab<ExpTest>();
 		table["experiment-layout"] = Layout;
 		table["experiment-events"] = Events;
+	}
+
+	// In camera mode step01 and step01d wait for their sequences to call the lesson back, and step04 shows and hides the
+	// camera prompt (a label and two card pictures). The salt sequence outlasts step09's line, which waits for its end.
+	static void Tutorial00()
+	{
+		Exp00 e = Lab<Exp00>();
+		Send(e.sequence0aIntroStart, 0.9f, e, "next");
+		Send(e.sequence1IsCard, 0.9f, e, "next");
+		e.wL = Obj("wL", typeof(UILabel));
+		e.label4 = Obj("label4", typeof(UITexture));
+		e.label8 = Obj("label8", typeof(UITexture));
+		e.Sequence4BeakerSalt.Duration = 5f;
 	}
 
 	// Two flask cards for the layout check to claim.

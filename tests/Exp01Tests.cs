@@ -47,7 +47,7 @@ public class Exp01Tests
 		Assert.Equal(10, GameStatic.score["experiment-01"]);
 		Assert.Equal(1f, Kit.Find<UISprite>("pointsRing").fillAmount);
 		Assert.Equal(0, Kit.Wrong);
-		Assert.True(Kit.InOrder("scene experiment-01", "label hypothesis:", "label experimentTitleLabel: EXPERIMENT 01",
+		Assert.True(Kit.InOrder("scene experiment-01", "label hypothesis:", "label experimentTitleLabel: METHYL ORANGE",
 			"audio Voice: experiment-01_step-01", "label textLabel: Hello!", "sequence sequenceExit",
 			"label textLabel: Here is a stand", "label standMarker.tracker: | Test tube stand", "label HClMarker.tracker:",
 			"label textLabel: Drag the methyl orange", "> drag OranzMarker standMarker", "sequence oranzStand",

@@ -38,7 +38,7 @@ public class MenuTests : IDisposable
 	{
 		GameStatic.registerPointsSteam(7, "experiment-02", true);
 		Open(true);
-		Assert.Contains("label e02: Experiment 02", shown);
+		Assert.Contains("label e02: Phenolphthalein", shown);
 		Assert.Contains("label c1: Chapter 1", shown);
 		Assert.Contains("label NowLabel: 7", shown);
 		Assert.Contains("label TotalLabel: /10", shown);

@@ -16,8 +16,11 @@ public class TutorialTests
 		Assert.True(Kit.Until(() => Application.loadedLevelName == "experiment-00", 3));
 		Engine.Run(0.5f);
 		Assert.Equal("step001", Kit.StepName);
-		Kit.Play("step06a markerBaguette markerBeaker", "step08a markerSalt markerBeaker", "step10a markerBaguette markerBeaker",
-			"step12a markerEgg markerBeaker");
+		Kit.Play("step06a markerBaguette markerBeaker", "step08a markerSalt markerBeaker");
+		// step09 waits for the salt sequence, which outlasts its line.
+		Assert.True(Kit.To("step09") && Kit.Until(() => !Kit.Voice, 3));
+		Assert.Equal("step09", Kit.StepName);
+		Kit.Play("step10a markerBaguette markerBeaker", "step12a markerEgg markerBeaker");
 		Assert.True(Kit.Until(() => Kit.Text.GetEndStage() && Kit.Text.winButton.gameObject.activeSelf, 20));
 		Assert.Equal(1, PlayerPrefs.GetInt("experiment-00"));
 		Assert.Equal(0, Kit.Wrong);
