@@ -45,9 +45,10 @@ public static class Host
 	// Runs one typed line; returns the seconds to wait before the next one.
 	public static float Command(string line)
 	{
-		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		string text = line.Trim();
+		string[] w = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return 0f;
-		string rest = line.Trim().Substring(Math.Min(line.Trim().Length, w[0].Length + 1));
+		string rest = text.Substring(Math.Min(text.Length, w[0].Length + 1));
 		try {
 			switch (w[0]) {
 			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); return 0f;
