@@ -65,7 +65,7 @@ public class PhotoTests : IDisposable
 		Assert.Equal("1/2", Kit.Label("GalleryCounter"));
 		Assert.Contains("|gallery|start|2", Log);
 
-		// The folder opens in the file browser the code names (explorer.exe); here it is not found and the code lets it be.
+		// The folder opens in the file browser the code names (explorer.exe): the stand-in copied beside the binaries prints it.
 		Host.Click("OpenFolder");
 		Assert.Contains("|gallery|folder|", Log);
 		Host.Key(KeyCode.Escape);
