@@ -44,7 +44,7 @@ public class AvatarCtrl : MonoBehaviour
 		if(!animator)																		//jezeli nie bedzie sie aktywny, teon skrypt sam go znajdzie
 		{
 			animator		= GetComponent<Animator>();										
-			maxRandom		= animator.GetInteger(maxRandomName);
+			if(animator) maxRandom		= animator.GetInteger(maxRandomName);
 		}
 		
 		if(animator) maxRandom		= animator.GetInteger(maxRandomName);					//znajdowanie maxow (maxRandomName) do random
@@ -54,6 +54,7 @@ public class AvatarCtrl : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
+		if(!animator) return;
 		
 		// A Profesor value of 0 counts as unset. The inspector value is pushed, and the warning
 		// fires if it is still 0 after that.
