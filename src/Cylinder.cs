@@ -89,12 +89,12 @@ public class Cylinder : MonoBehaviour
             while (t < time)
             {
                 liquid.renderer.material.SetColor("_Color", Color.Lerp(liquid.renderer.material.GetColor("_Color"), c, t));
-                fa.colorizeMesh(Color.Lerp(fa.getColor(), c, t));
+                if(fa != null) fa.colorizeMesh(Color.Lerp(fa.getColor(), c, t));
 		
                 t += Time.deltaTime;
                 yield return null;
             }
-        fa.colorizeMesh(c);
+        if(fa != null) fa.colorizeMesh(c);
         liquid.renderer.material.SetColor("_Color", c);
         // Clears the busy flag set by filling, so fillLiquidTo followed by updateColor ends busy
         // only once colouring finishes.
