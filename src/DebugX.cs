@@ -26,6 +26,14 @@ public class DebugX : MonoBehaviour
 		Debug.DrawLine(q[1], q[2], col);
 		Debug.DrawLine(q[2], q[3], col);
 		Debug.DrawLine(q[3], q[0], col);
+		Debug.DrawLine(q[4], q[5], col);
+		Debug.DrawLine(q[5], q[6], col);
+		Debug.DrawLine(q[6], q[7], col);
+		Debug.DrawLine(q[7], q[4], col);
+		Debug.DrawLine(q[0], q[4], col);
+		Debug.DrawLine(q[1], q[5], col);
+		Debug.DrawLine(q[2], q[6], col);
+		Debug.DrawLine(q[3], q[7], col);
 	}
 
 	public static void DrawRect(Rect rect, Color col)
