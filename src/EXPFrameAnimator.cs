@@ -108,9 +108,9 @@ public class EXPFrameAnimator : USEventBase
 			if (frame == -1)
 				return;
 
-			// Renderers are only switched when the chosen frame is hidden, so a frame that stays
-			// current causes no work.
-			if (!d[frame].enabled)
+			// Renderers are only switched when the chosen frame is hidden or another frame shows,
+			// so a frame that stays current causes no work.
+			if (!d[frame].enabled || othersEnabled(d, frame))
 			{
 				foreach (Renderer r in d.Values)
 					r.enabled = false;
@@ -125,8 +125,7 @@ public class EXPFrameAnimator : USEventBase
 		foreach (Dictionary<int, Renderer> d in usedFrames)
 		{
 			int frame = 0;
-			// maxLevel can hold fewer entries than usedFrames when a group had no name with an
-			// underscore, so the index is checked first.
+			// maxLevel holds one entry per group, and the index is checked first.
 			if (maxLevel.Count > usedFrames.IndexOf(d))
 			{
 				frame = Mathf.RoundToInt(maxLevel[usedFrames.IndexOf(d)]);
@@ -197,17 +196,26 @@ public class EXPFrameAnimator : USEventBase
 			int frame = int.Parse(parts[parts.Length - 1]);
 
 			frame = frame + startOffset;
-			// maxLevel is taken from the last sorted entry, which is the highest number only when
-			// every suffix is numeric.
-			if (i == l.Count - 1)
-			{
-				maxLevel.Add(frame);
-			}
 
 			d.Add(frame, l[i]);
 		}
 
+		// maxLevel gets one entry per map: its highest key, or 0 for an empty map.
+		int highest = d.Count > 0 ? int.MinValue : 0;
+		foreach (int key in d.Keys)
+			if (key > highest)
+				highest = key;
+		maxLevel.Add(highest);
+
 		return d;
+	}
+
+	private bool othersEnabled(Dictionary<int, Renderer> d, int frame)
+	{
+		foreach (KeyValuePair<int, Renderer> p in d)
+			if (p.Key != frame && p.Value.enabled)
+				return true;
+		return false;
 	}
 
 	/// <summary>
