@@ -226,6 +226,8 @@ public class EXPLegacyAnimator : USEventBase
 
         // Plays, samples at time 0 and stops, leaving the object in the clip's first pose.
         animation.Play(animationClip.name);
+        if (state == null)
+            state = animation[animationClip.name];
         state.time = 0;
         animation.Sample();
         animation.Stop();
