@@ -33,6 +33,7 @@ public class EXPMarkerConnect : USEventBase
 
 	public override void StopEvent()
 	{
+		StopAllCoroutines();
 		UndoEvent();
 	}
 
