@@ -118,6 +118,7 @@ public class EXPMoveAnimator : USEventBase
 		// Start pose is stored locally against the original parent, so it can be restored after
 		// reparenting.
 		startParent = moveObject.parent;
+		lastStep = -1;
 
 		// Equal time per leg, e.g. 3 s over 2 targets plus the return leg gives 1 s each.
 		stepTime = Duration / (targets.Count + (returnToStartPosition ? 1 : 0));
@@ -142,7 +143,7 @@ public class EXPMoveAnimator : USEventBase
 			{
 				lastStep = currentStep;
 				//EXP Марки подцепляются в модель :::
-				for (Transform tr = targets[currentStep].parent; tr != targets[currentStep].root; tr = tr.parent)
+				for (Transform tr = targets[currentStep].parent; tr != null && tr != targets[currentStep].root; tr = tr.parent)
 				{
 					if (tr.GetComponent<Marker>())
 					{
@@ -236,7 +237,7 @@ public class EXPMoveAnimator : USEventBase
 		{
 			UndoEvent();
 		}
-		else
+		else if (targets.Count > 0)
 		{
 			// Without a return the object stays on the last target, with that target's parent and
 			// local pose.
