@@ -71,7 +71,7 @@ public class EXPSetNewMaterial : USEventBase
         foreach (Renderer item in toObjectList)
         {
             // A destroyed entry in the list compares equal to null in Unity and is skipped.
-            if (item.GetComponent<Renderer>() != null)
+            if (item != null)
                 item.renderer.material = newMaterial;
         }
 
