@@ -38,8 +38,10 @@ public class Exp06 : Experiment
 	{
 		base.initialization();
 
+    addStep(initWaitForCards);
+
     // The professor intro (step01 to step01b) is queued only when this flag is set; otherwise the
-    // lesson starts at step02.
+    // lesson goes from the card wait to step02.
     if (GameStatic.skipIntroProfessor)
     {
 
@@ -138,15 +140,15 @@ public class Exp06 : Experiment
 
   #region Trackers
   /// <summary>
-  /// Hides all three trackers at index 0. The trackers are never assigned in this class, so they
-  /// must be set elsewhere before this last step runs.
+  /// Hides all three trackers at index 0. The trackers are never assigned in this class, so any
+  /// that are unset are skipped.
   /// </summary>
   private void hideTrackers()
   {
 
-    trackerTubka.hideTracker(0);
-      trackerZelazko.hideTracker(0);
-      trackerChemik.hideTracker(0);
+    if (trackerTubka != null) trackerTubka.hideTracker(0);
+      if (trackerZelazko != null) trackerZelazko.hideTracker(0);
+      if (trackerChemik != null) trackerChemik.hideTracker(0);
    
   }
   #endregion
