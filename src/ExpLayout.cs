@@ -32,14 +32,14 @@ public class ExpLayout : Experiment {
                 Flask flask1 = marker1.GetComponent(typeof(Flask)) as Flask;
                 if (flask1 != null) flask1.chemicalType = Chemicals.HCl;
             }
-            marker1.hideObjects();
+            if (marker1 != null) marker1.hideObjects();
 
             marker2 = bg.registerFreeMarkerOnFreeId(InstrumentType.KOLBA);
             if (marker2 != null) {
                 Flask flask2 = marker2.GetComponent(typeof(Flask)) as Flask;
                 if (flask2 != null) flask2.chemicalType = Chemicals.NaOH;
             }
-            marker2.hideObjects();
+            if (marker2 != null) marker2.hideObjects();
             NextStep();
         }
 
