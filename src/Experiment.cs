@@ -228,7 +228,7 @@ public class Experiment : MonoBehaviour
         if (permissionUnlock)
         {
             allowPhoto = true;
-            if (GameStatic.useStartScreen)
+            if (GameStatic.useStartScreen && sc != null)
             {
                 sc.HideImmediate();
             }
@@ -263,7 +263,7 @@ public class Experiment : MonoBehaviour
         else
         {
             allowPhoto = true;
-            if (GameStatic.useStartScreen)
+            if (GameStatic.useStartScreen && sc != null)
             {
                 sc.HideImmediate();
             }
@@ -295,7 +295,7 @@ public class Experiment : MonoBehaviour
 
         // Escape either quits to menu or pauses, but not while a start or end screen is up or
         // after the level has ended, where blockEsc is set until EndBlockEsc.
-        if (Input.GetKeyDown(KeyCode.Escape) && !showStartScreen && !sc.isVisible && !blockEsc) // quit
+        if (Input.GetKeyDown(KeyCode.Escape) && !showStartScreen && (sc == null || !sc.isVisible) && !blockEsc) // quit
         {
             if (inputGetKeyDown)
                 return;
