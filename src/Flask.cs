@@ -276,6 +276,7 @@ public class Flask : MonoBehaviour
 
         objectParent.localPosition = startLocalPosition;
         tmpCylinder = null;
+        fastAnim = false;
 
         busy = false;
     }
