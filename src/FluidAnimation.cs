@@ -174,7 +174,7 @@ public class FluidAnimation : MonoBehaviour
                     if (ren.enabled)
                         previous = ren;
                 }
-                if (previous == null)
+                if (previous == null || previous.enabled)
                     end = true;
             }
             yield return null;
