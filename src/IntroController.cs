@@ -86,8 +86,7 @@ public class IntroController : MonoBehaviour
 		if(GameStatic.language == Lang.PL)
 		{
 			yield return null;
-			// With productSign "C" the chapter 2 film plays instead of the logo, and audioPL is
-			// never started, so OnGUI leaves for the menu on its first pass.
+			// With productSign "C" the chapter 2 film and its audio play instead of the logo.
 			if( GameStatic.productSign != "C" )
 			{
 				logoPL.Play ();
@@ -99,6 +98,7 @@ public class IntroController : MonoBehaviour
 			else
 			{
 				mt_ch2.Play();
+				audioPL_ch2.Play();
 				StartCoroutine(GiveAchievement(audioPL.clip.length - 1f));
 			}
 		}
@@ -129,15 +129,17 @@ public class IntroController : MonoBehaviour
 
 		if(GameStatic.language == Lang.PL)
 		{
-			// The chapter film takes priority over the logo when both report playing.
-			if(mt_ch01.isPlaying)
+			// The chapter films take priority over the logo when both report playing.
+			if(mt_ch2.isPlaying)
+				GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), mt_ch2, ScaleMode.ScaleToFit);
+			else if(mt_ch01.isPlaying)
 				GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), mt_ch01, ScaleMode.ScaleToFit);
 			else if(logoPL.isPlaying)
 				GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), logoPL, ScaleMode.ScaleToFit);
 
 			// The end of the language's audio track, not of the films, decides when to leave for
 			// the menu.
-			if(!audioPL.isPlaying)
+			if(!audioPL.isPlaying && !audioPL_ch2.isPlaying)
 			{
 				lockUpdate = true;
 				StatisticsManager.SaveAction("start", string.Empty, (Time.realtimeSinceStartup - timeFromStart).ToString() );
