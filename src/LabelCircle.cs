@@ -74,6 +74,10 @@ public class LabelCircle : MonoBehaviour
 				circleLabel[i].GetComponent<UILabel>().fontSize = model.gameObject.GetComponent<UILabel>().fontSize;
 			}
 			
+			//czyszczenie liter poza nowa dlugoscia tekstu
+			for(int i = circleLabel.Length; pivotText.FindChild( "letter_" + i.ToString() ) != null; i++)
+				pivotText.FindChild( "letter_" + i.ToString() ).GetComponent<UILabel>().text = string.Empty;
+
 			zdanie = GetComponent<UILabel>().text;
 //------------------------------------------------------
 //ustawienie odleglosci pomiedzy literami w zaleznosci od promienia
