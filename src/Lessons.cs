@@ -168,7 +168,8 @@ public class Lessons : MonoBehaviour
                 marker.showObjects();
             }
 
-            timeline.SetActive(true);
+            if (timeline != null)
+                timeline.SetActive(true);
             
             pickSequence.Play();
             block = true;
