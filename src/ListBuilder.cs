@@ -381,7 +381,8 @@ public class ListBuilder : MonoBehaviour
 			NGUITools.PlaySound(clipEnter, GameStatic.sfxVolume);
 			if(cursorInList)
 			{
-				selectedEnter(selectedButton);
+				if(selectedButton != -1)
+					selectedEnter(selectedButton);
 			}else
 			{
 				// The menu indices 0 to 4 depend on the order of items in listButtonMenu.
@@ -410,9 +411,9 @@ public class ListBuilder : MonoBehaviour
 		}
 
 		//if parameters highlighting
-		if (Input.GetKeyDown (KeyCode.Space) && menu.isPopup == false && cursorInList)
+		if (Input.GetKeyDown (KeyCode.Space) && menu.isPopup == false && cursorInList && selectedButton != -1)
 		{
-			// With selectedButton still at -1, before any item is picked, this indexing throws.
+			// Runs only once an item has been picked, so selectedButton is a valid index here.
 			string clickObjectName = listExpButtonTransform[selectedButton].name.ToString ();
 
 			GameObject numberObject = GameObject.Find(clickObjectName + "_param_yes");

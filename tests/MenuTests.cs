@@ -42,7 +42,8 @@ public class MenuTests : IDisposable
 		Assert.Contains("label c1: Chapter 1", shown);
 		Assert.Contains("label NowLabel: 7", shown);
 		Assert.Contains("label TotalLabel: /10", shown);
-		Type(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+		// Return and Space before any row is picked do nothing.
+		Type(KeyCode.Return, KeyCode.Space, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
 		Assert.Contains("sequence hideSeq", shown);
 		Engine.Run(2f);
 		Assert.Equal("experiment-02", Application.loadedLevelName);
