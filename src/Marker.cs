@@ -45,6 +45,7 @@ public class Marker : MonoBehaviour {
 	private GameObject glowDuplicate = null;
 	private GameObject duplicat = null;
 	private Dictionary<Renderer, Color> startMaterials = new Dictionary<Renderer, Color>();
+	private int glowVersion = 0;
 	private Transform obj;
 
 	public bool picked, hover, uped;
@@ -224,7 +225,9 @@ public class Marker : MonoBehaviour {
 				break;
 		}
 		// String-based stops only affect coroutines started by name; glowing/unGlowing/blinking
-		// are started by IEnumerator here, so blinking is stopped through canBlink.
+		// are started by IEnumerator here, so glowing and unGlowing are stopped through glowVersion
+		// and blinking through canBlink.
+		glowVersion++;
 		StopCoroutine("glowing");
 		StopCoroutine("unGlowing");
 		StopCoroutine("blinking");
@@ -239,6 +242,7 @@ public class Marker : MonoBehaviour {
 	}
 
 	private IEnumerator glowing(Color glowColor, float glowTime, bool once) {
+		int version = glowVersion;
 		makeGlow(glowColor);
 
 		if (glowDuplicate != null) {
@@ -247,6 +251,7 @@ public class Marker : MonoBehaviour {
 				usedMaterial.color = Color.Lerp(usedMaterial.color, glowColor, t / glowTime);
 				t += Time.deltaTime;
 				yield return null;
+				if (version != glowVersion) yield break;
 			}
 			usedMaterial.color = glowColor;
 
@@ -259,6 +264,7 @@ public class Marker : MonoBehaviour {
 	}
 
 	private IEnumerator unGlowing(float glowTime) {
+		int version = glowVersion;
 		if (glowDuplicate != null) {
 			Color alpha = new Color(usedMaterial.color.r, usedMaterial.color.g, usedMaterial.color.b, 0f);
 			float t = 0f;
@@ -266,6 +272,7 @@ public class Marker : MonoBehaviour {
 				usedMaterial.color = Color.Lerp(usedMaterial.color, alpha, t / glowTime);
 				t += Time.deltaTime;
 				yield return null;
+				if (version != glowVersion) yield break;
 			}
 			usedMaterial.color = alpha;
 
