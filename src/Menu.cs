@@ -1344,8 +1344,8 @@ public class Menu : MonoBehaviour
         }
 
         // This applies the music slider every frame, so volume changes are heard before saving.
-        // The check passes when either object exists, so both must be assigned.
-        if (music != null || musicSource != null)
+        // The check passes only when both objects are assigned.
+        if (music != null && musicSource != null)
         {
             musicSource.volume = music.value;
         }
