@@ -68,7 +68,7 @@ public class MenuProfessor : MonoBehaviour {
 	}
 	
 	public void ShowWindow(){
-				
+		StopAllCoroutines();
 		windowIsVisible = true;
 		
 		animation.clip = showWindow;
