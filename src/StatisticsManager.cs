@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class StatisticsManager 
 {
 	static public MonoBehaviour dummy;
+	static private bool logSending = false;
 	
     static public List<string> prevError = new List<string>();
 	static public void SaveAction( string category, string action, string param )
@@ -29,9 +30,11 @@ public class StatisticsManager
 			GameObject gameObject = new GameObject();
 			Object.DontDestroyOnLoad( gameObject );
 			dummy = gameObject.AddComponent<MonoBehaviour>();
+			logSending = false;
 		}
 
-		dummy.StartCoroutine(SendLog());
+		if(!logSending)
+			dummy.StartCoroutine(SendLog());
 	}
 
 	public static IEnumerator SendLog()
@@ -51,7 +54,8 @@ public class StatisticsManager
 		// Version tag: first letter of the platform in upper case, product sign, language,
 		// version, then the build marker.
 		form.AddField("v", GameStatic.productPlatform.ToString()[0].ToString().ToUpper() + GameStatic.productSign  + GameStatic.language.ToString() + GameStatic.productVersion + versionMarker);
-		form.AddField("l", System.IO.File.ReadAllText(Application.persistentDataPath + "/log.txt"));
+		string sentLog = System.IO.File.ReadAllText(Application.persistentDataPath + "/log.txt");
+		form.AddField("l", sentLog);
 		if(GameStatic.fullGame && PlayerPrefs.HasKey("gameID")){
 			
 			string reg = GameStatic.Decrypt(PlayerPrefs.GetString("gameID"));
@@ -67,8 +71,10 @@ public class StatisticsManager
 			form.AddField("u", GameStatic.uniqueLogID);
 		}
 		
+		logSending = true;
 		WWW request = new WWW(GameStatic.logURL, form );
 		yield return request;
+		logSending = false;
 		
 		if(string.IsNullOrEmpty(request.error)) 
 		{
@@ -78,8 +84,15 @@ public class StatisticsManager
 				GameStatic.uniqueLogID=request.text;
 				PlayerPrefs.SetString("uniqueLogID",request.text); 
 			}
-			// file sent, delete it
-			System.IO.File.Delete(Application.persistentDataPath + "/log.txt");
+			// sent part of the file removed, lines added meanwhile are sent next
+			string current = System.IO.File.ReadAllText(Application.persistentDataPath + "/log.txt");
+			if(current.Length > sentLog.Length)
+			{
+				System.IO.File.WriteAllText(Application.persistentDataPath + "/log.txt", current.Substring(sentLog.Length));
+				dummy.StartCoroutine(SendLog());
+			}
+			else
+				System.IO.File.Delete(Application.persistentDataPath + "/log.txt");
 		}
 	}
 	

@@ -214,6 +214,15 @@ public class ServiceTests
 			Assert.Equal("id42", GameStatic.uniqueLogID);
 			Assert.Equal("id42", PlayerPrefs.GetString("uniqueLogID"));
 
+			// Two actions in a row: each line reaches the server once.
+			StatisticsManager.SaveAction("gallery", "a", "");
+			StatisticsManager.SaveAction("gallery", "b", "");
+			Assert.True(Until(() => !File.Exists(log) && s.requests.Count == 2));
+			string both = string.Concat(s.requests);
+			Assert.Equal(2, both.Split("|gallery|a|").Length);
+			Assert.Contains("|gallery|b|", both);
+			s.requests.Clear();
+
 			s.Text("/error", "");
 			Application.RegisterLogCallback(StatisticsManager.HandleLog);
 			Engine.Output = line => { };
