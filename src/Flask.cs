@@ -92,12 +92,12 @@ public class Flask : MonoBehaviour
         float steeper = 0;
         while (steeper < time)
         {
-            fa.colorizeMesh(Color.Lerp(fa.getColor(), c, steeper));
+            if (fa != null) fa.colorizeMesh(Color.Lerp(fa.getColor(), c, steeper));
             steeper += Time.deltaTime;
             yield return null;
         }
         
-        fa.colorizeMesh(c);
+        if (fa != null) fa.colorizeMesh(c);
 
         busy = false;
     }
