@@ -35,7 +35,7 @@ public class Exp : Experiment {
         // intro is skipped; the comparison lengths are 10 and 9.
         foreach (string s in events) {
             if (s.Length > 10) {
-                if (s.Substring(0, 10) == "event-prof" &&  GameStatic.skipIntroProfessor) {addStep(Step);}
+                if (s.Substring(0, 10) == "event-prof" &&  GameStatic.playIntroProfessor) {addStep(Step);}
                 if (s.Substring(0, 9) == "event-exp") {addStep(Step);}
             }
         }       

@@ -28,9 +28,9 @@ public class Exp01 : Experiment
         base.initialization();
 		addStep(waitFor5Markers);
         
-        // The professor intro steps are added only when skipIntroProfessor is true, despite the
-        // flag's name; otherwise the lesson starts straight at step02.
-        if (GameStatic.skipIntroProfessor){
+        // The professor intro steps are added only when playIntroProfessor is true;
+        // otherwise the lesson starts straight at step02.
+        if (GameStatic.playIntroProfessor){
 		    addStep(step01);
             addStep(stop);
 		    addStep(step01a);

@@ -28,8 +28,8 @@ public class Exp02 : Experiment
         addStep(waitFor5Markers);
 
 
-        // As in Exp01, the intro steps are added only when skipIntroProfessor is true.
-        if (GameStatic.skipIntroProfessor)
+        // As in Exp01, the intro steps are added only when playIntroProfessor is true.
+        if (GameStatic.playIntroProfessor)
         {
 
             addStep(step01);

@@ -25,14 +25,14 @@ public class Exp02b : Experiment
     string customAnimation = "CustomAnimation";
 
     /// <summary>
-    /// As in the other experiments, the intro steps are added only when skipIntroProfessor is true.
+    /// As in the other experiments, the intro steps are added only when playIntroProfessor is true.
     /// </summary>
     protected override void initialization()
     {
         base.initialization();
         addStep(waitForMarkers);
 
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

@@ -19,7 +19,7 @@ public class Exp03 : Experiment
 
     /// <summary>
     /// Step order is the lesson order. The professor intro steps are added only when
-    /// skipIntroProfessor is true, and step02 runs either way.
+    /// playIntroProfessor is true, and step02 runs either way.
     /// </summary>
     protected override void initialization()
     {
@@ -27,7 +27,7 @@ public class Exp03 : Experiment
 
         addStep(waitForMarkers);
 
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             // stop never calls NextStep, so the lesson pauses here until something outside these

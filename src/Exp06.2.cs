@@ -42,7 +42,7 @@ public class Exp06 : Experiment
 
     // The professor intro (step01 to step01b) is queued only when this flag is set; otherwise the
     // lesson goes from the card wait to step02.
-    if (GameStatic.skipIntroProfessor)
+    if (GameStatic.playIntroProfessor)
     {
 
       addStep(step01);

@@ -51,7 +51,7 @@ public class Exp06 : Experiment
 
         addStep(waitForMarkers);     
 
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

@@ -25,10 +25,10 @@ public class Exp07 : Experiment
     base.initialization();
 
 
-    // step01 is always queued here, while the rest of the intro depends on skipIntroProfessor.
+    // step01 is always queued here, while the rest of the intro depends on playIntroProfessor.
     addStep(step01);
 
-    if (GameStatic.skipIntroProfessor)
+    if (GameStatic.playIntroProfessor)
     {
 
       addStep(step01a);

@@ -35,8 +35,8 @@ public class Exp07: Experiment
 
         addStep(waitForMarkers);
 
-        // The professor intro steps are added only when GameStatic.skipIntroProfessor is true.
-        if (GameStatic.skipIntroProfessor)
+        // The professor intro steps are added only when GameStatic.playIntroProfessor is true.
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

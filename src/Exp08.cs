@@ -35,7 +35,7 @@ public class Exp08 : Experiment
     addStep(waitForMarkers);
 
 
-    if (GameStatic.skipIntroProfessor)
+    if (GameStatic.playIntroProfessor)
     {
 
       addStep(step01);

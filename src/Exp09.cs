@@ -35,7 +35,7 @@ public class Exp09 : Experiment
     // The card check always runs first, before the optional professor intro.
     addStep(waitForMarkers);
 
-    if (GameStatic.skipIntroProfessor)
+    if (GameStatic.playIntroProfessor)
     {
 
       addStep(step01);

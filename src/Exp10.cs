@@ -28,7 +28,7 @@ public class Exp10 : Experiment
 
     addStep(waitForMarkers);
 
-    if (GameStatic.skipIntroProfessor)
+    if (GameStatic.playIntroProfessor)
     {
 
       addStep(step01);

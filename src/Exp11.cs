@@ -40,7 +40,7 @@ public class Exp11 : Experiment {
         addStep(waitForMarkers);
         // The professor intro steps are queued only when this flag is true; with it false the
         // lesson goes straight from marker detection to step02.
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(step01);
             addStep(stop);
             addStep(step01a);

@@ -30,7 +30,7 @@ public class Exp12 : Experiment {
     override protected void initialization () {
         base.initialization();
         addStep(waitForMarkers);
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(step01);
             addStep(stop);
             addStep(step01a);

@@ -55,7 +55,7 @@ public class Exp13 : Experiment
         addStep(new Action(waitForMarkers));
         // The four professor-intro steps are queued only when this flag is true; otherwise the
         // lesson goes straight from card detection to step02.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new Action(step01));
             addStep(new Action(stop));

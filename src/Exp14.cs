@@ -48,7 +48,7 @@ public class Exp14 : Experiment
         base.initialization();
         markerProfessor.changeBadColor(new Color(0f, 0f, 0f, 0f));
         addStep(new Action(waitForMarkers));
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new Action(step01));
             addStep(new Action(stop));

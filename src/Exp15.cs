@@ -51,7 +51,7 @@ public class Exp15 : Experiment
         // The steps are queued in this order; inserting one means checking which NextStepOn helper
         // each neighbour relies on.
         addStep(new Action(waitForMarkers));
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new Action(step01));
             addStep(new Action(stop));

@@ -21,14 +21,14 @@ public class Exp16 : Experiment {
 
 	/// <summary>
 	/// Builds the step list in the order the lesson runs; the professor intro steps are added only
-	/// when GameStatic.skipIntroProfessor is set.
+	/// when GameStatic.playIntroProfessor is set.
 	/// </summary>
 	protected override void initialization () {
 		base.initialization ();
 
 		addStep (waitForMarkers);
 
-		if (GameStatic.skipIntroProfessor) {
+		if (GameStatic.playIntroProfessor) {
 			addStep (step01 ); // Profesor pojawia się w jednym miejscu i przemawia
 			addStep (stop);
 			addStep (step01a );

@@ -61,7 +61,7 @@ public class Exp17 : Experiment {
 		base.initialization ();
 		
 		addStep (waitForMarkers);
-		if (GameStatic.skipIntroProfessor) {
+		if (GameStatic.playIntroProfessor) {
 			addStep (step01 ); // Profesor pojawia się w jednym miejscu i przemawia
 			addStep (stop);
 			addStep (step01a );

@@ -22,13 +22,13 @@ public class Exp18 : Experiment {
 	
 	/// <summary>
 	/// Builds the step list; the five professor intro steps are added only when
-	/// GameStatic.skipIntroProfessor is set.
+	/// GameStatic.playIntroProfessor is set.
 	/// </summary>
 	protected override void initialization () {
 		base.initialization ();
 
 		addStep (waitForMarkers);
-		if (GameStatic.skipIntroProfessor) {
+		if (GameStatic.playIntroProfessor) {
 			addStep (step01 ); // Profesor pojawia się w jednym miejscu i przemawia
 			addStep (stop);
 			addStep (step01a ); // O co chodzi,..

@@ -39,9 +39,9 @@ public class Exp19 : Experiment
         base.initialization();
 
         addStep(waitForMarkers);
-        // The professor intro steps are added only when skipIntroProfessor is true, so without it
+        // The professor intro steps are added only when playIntroProfessor is true, so without it
         // the run goes straight from marker detection to step02.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             // stop never calls NextStep, so the sequence holds here until something outside this

@@ -30,9 +30,9 @@ public class Exp20 : Experiment
         base.initialization();
 
         addStep(waitForMarkers);
-        // Same gating as Exp19: the professor intro runs only when skipIntroProfessor is true, and
+        // Same gating as Exp19: the professor intro runs only when playIntroProfessor is true, and
         // stop holds the sequence until it is advanced from outside.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

@@ -38,7 +38,7 @@ public class Exp21 : Experiment
         addStep(new System.Action(waitForMarkers));
 
         // The professor intro steps are added only when this flag is true.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new System.Action(step01));
             addStep(new System.Action(stop));

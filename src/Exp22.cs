@@ -33,9 +33,9 @@ public class Exp22 : Experiment
         base.initialization ();
 
         addStep (waitForMarkers);
-        // The presenter intro steps are added only when GameStatic.skipIntroProfessor is true,
-        // despite the name. Without them the run goes straight from waitForMarkers to step02.
-        if (GameStatic.skipIntroProfessor)
+        // The presenter intro steps are added only when GameStatic.playIntroProfessor is true.
+        // Without them the run goes straight from waitForMarkers to step02.
+        if (GameStatic.playIntroProfessor)
         {
             addStep (step01);
             addStep (stop);

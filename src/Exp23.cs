@@ -46,7 +46,7 @@ public class Exp23 : Experiment
         base.initialization ();
         addStep (waitForMarkers);
         // The presenter intro steps are added only when this flag is true, as in Exp22.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep (step01);
             addStep (stop);

@@ -45,14 +45,14 @@ public class Exp24 : Experiment
 	private List<Marker[]> syringeStandConnections = new List<Marker[]>();
 
 	/// <summary>
-	/// The professor intro steps are added only when GameStatic.skipIntroProfessor is true. When it
+	/// The professor intro steps are added only when GameStatic.playIntroProfessor is true. When it
 	/// is false the lesson begins straight at step02.
 	/// </summary>
 	protected override void initialization()
 	{
 		base.initialization();
 		addStep(waitForMarkers);
-		if (GameStatic.skipIntroProfessor)
+		if (GameStatic.playIntroProfessor)
 		{
 			addStep(step01);
 			// stop never calls NextStep, so the sequence stays here until something outside these

@@ -29,7 +29,7 @@ public class Exp25 : Experiment    // SCIENCE
 		// This first step also registers the cards, so it has to stay ahead of every step that
 		// shows or connects them.
 		addStep(waitForMarkers);
-		if (GameStatic.skipIntroProfessor)
+		if (GameStatic.playIntroProfessor)
 		{
 		addStep(step01);
 		addStep(stop);

@@ -35,7 +35,7 @@ public class Exp26 : Experiment    // SCIENCE
 		// This first step also registers the cards, so it has to stay ahead of every step that
 		// shows or connects them.
 		addStep(waitForMarkers);
-		if (GameStatic.skipIntroProfessor)
+		if (GameStatic.playIntroProfessor)
 		{
 		addStep(step01);
 		addStep(stop);

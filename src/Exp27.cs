@@ -55,7 +55,7 @@ public class Exp27 : Experiment    // SCIENCE
 		// shows or connects them.
 		addStep(waitForMarkers);
 
-		if (GameStatic.skipIntroProfessor)
+		if (GameStatic.playIntroProfessor)
 		{			
 		addStep(step01);
 		addStep(stop);

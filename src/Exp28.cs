@@ -44,8 +44,8 @@ public class Exp28 : Experiment
 
         addStep(waitForMarkers);
 
-        // The professor intro steps are only added when skipIntroProfessor is set.
-        if (GameStatic.skipIntroProfessor)
+        // The professor intro steps are only added when playIntroProfessor is set.
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             // stop never calls NextStep, so progress past it must come from outside this class.

@@ -51,7 +51,7 @@ public class Exp29 : Experiment {
         // The professor's walk-in, voice and exit are added only when this flag is set. The stop
         // step never calls NextStep, so when these steps are added the sequence halts at stop
         // unless something outside this class moves it on.
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(step01);
             addStep(stop);
             addStep(step01a);

@@ -52,7 +52,7 @@ public class Exp30 : Experiment {
 
         // The professor intro steps are added only when this flag is set, so step02 is the first
         // step after waitForMarkers whenever it is false.
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(step01);
             addStep(stop);
             addStep(step01a);

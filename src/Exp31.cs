@@ -30,7 +30,7 @@ public class Exp31 : Experiment {
         // CUSTOMIZADO:
         addStep(waitForMarkers);
 
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(step01);
             addStep(stop);
             addStep(step01a);

@@ -104,7 +104,7 @@ public class Exp31T : Experiment
 		addStep(new Action(waitForMarkers));
 		// The professor intro steps are added only when this flag is set; otherwise the lesson
 		// goes straight from the marker wait to step02.
-		if (GameStatic.skipIntroProfessor)
+		if (GameStatic.playIntroProfessor)
 		{
 			addStep(new Action(step01));
 			addStep(new Action(stop));

@@ -44,7 +44,7 @@ public class Exp32 : Experiment
 	{
 		base.initialization();
 		addStep(new Action(waitForMarkers));
-		if (GameStatic.skipIntroProfessor)
+		if (GameStatic.playIntroProfessor)
 		{
 			addStep(new Action(step01));
 			addStep(new Action(stop));

@@ -29,9 +29,9 @@ public class Exp36 : Experiment
 			// waitForMarkers is always the first step, so nothing below runs before enough cards
 			// are in view.
 			addStep (waitForMarkers);
-			// The professor intro steps are added only when GameStatic.skipIntroProfessor is true;
+			// The professor intro steps are added only when GameStatic.playIntroProfessor is true;
 			// otherwise the lesson goes straight to step02.
-			if (GameStatic.skipIntroProfessor) {
+			if (GameStatic.playIntroProfessor) {
 					addStep (step01);
 					addStep (stop);
 					addStep (step01a);

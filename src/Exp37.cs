@@ -40,8 +40,8 @@ public class Exp37 : Experiment
 		base.initialization ();
 
 		addStep (waitForMarkers);
-		// The professor intro steps are added only when GameStatic.skipIntroProfessor is true.
-		if (GameStatic.skipIntroProfessor) {
+		// The professor intro steps are added only when GameStatic.playIntroProfessor is true.
+		if (GameStatic.playIntroProfessor) {
 			addStep (step01);
 			addStep (stop);
 			addStep (step01a);

@@ -30,9 +30,8 @@ public class Exp38 : Experiment {
         // removing one changes which step follows which.
         addStep(waitForMarkers);
 
-        // The professor introduction steps are added only when skipIntroProfessor is true, despite
-        // the flag's name.
-        if (GameStatic.skipIntroProfessor)
+        // The professor introduction steps are added only when playIntroProfessor is true.
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

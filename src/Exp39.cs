@@ -45,8 +45,8 @@ public class Exp39 : Experiment
         base.initialization();
 
         addStep(waitForMarkers);
-        // The professor steps are added only when skipIntroProfessor is true.
-        if (GameStatic.skipIntroProfessor)
+        // The professor steps are added only when playIntroProfessor is true.
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

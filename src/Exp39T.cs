@@ -66,7 +66,7 @@ public class Exp39T : Experiment
         // Steps run in the order added, and the step index counts into this list. step10 rewinds
         // by a fixed 14, so adding or removing steps changes where a reset lands.
         addStep(new System.Action(waitForMarkers));
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(new System.Action(step01));
             addStep(new System.Action(stop));
             addStep(new System.Action(step01a));

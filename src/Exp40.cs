@@ -26,9 +26,9 @@ public class Exp40 : Experiment
 		base.initialization ();
 
 		// Steps run in the order added. The five intro steps are inserted only when
-		// skipIntroProfessor is set.
+		// playIntroProfessor is set.
 		addStep (new System.Action (waitForMarkers));
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new System.Action(step01));
             addStep(new System.Action(stop));

@@ -48,7 +48,7 @@ public class Exp41 : Experiment {
         addStep(waitForMarkers);
         // The professor intro steps are added only when this flag is true; otherwise the lesson
         // goes straight from card detection to step02.
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(step01);
             addStep(stop);
             addStep(step01a);

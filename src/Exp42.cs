@@ -29,7 +29,7 @@ public class Exp42 : Experiment {
         base.initialization();
         addStep(waitForMarkers);
         // The professor intro steps are only added when this flag is true.
-        if (GameStatic.skipIntroProfessor) {
+        if (GameStatic.playIntroProfessor) {
             addStep(step01);
             addStep(stop);
             addStep(step01a);

@@ -30,9 +30,9 @@ public class Exp43 : Experiment
 		base.initialization();
 
 		// Steps run in the order they are added, so the list order is the lesson order; the
-		// professor intro steps are added only when GameStatic.skipIntroProfessor is set.
+		// professor intro steps are added only when GameStatic.playIntroProfessor is set.
 		addStep(waitForMarkers);
-		if (GameStatic.skipIntroProfessor) {
+		if (GameStatic.playIntroProfessor) {
 			addStep(step01);
 			// This step never calls NextStep, so once reached the lesson stays here unless
 			// something outside this class moves it on.

@@ -23,9 +23,9 @@ public class Exp44 : Experiment {
 		
 		addStep(waitForMarkers);
 
-		// The intro is added only when GameStatic.skipIntroProfessor is set; otherwise the lesson
+		// The intro is added only when GameStatic.playIntroProfessor is set; otherwise the lesson
 		// starts at step02 straight after the markers.
-		if (GameStatic.skipIntroProfessor) {
+		if (GameStatic.playIntroProfessor) {
 			addStep(step01);
 			addStep(stop);
 			addStep(step01a);

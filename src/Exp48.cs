@@ -35,7 +35,7 @@ public class Exp48: Experiment
 
         // The professor intro steps are added only when this flag is set; otherwise the lesson
         // goes straight from card detection to step02.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new System.Action(step01));
             // stop never calls NextStep itself, so something outside this list has to advance past

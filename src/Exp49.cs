@@ -29,8 +29,8 @@ public class Exp49: Experiment
     {
         base.initialization();
         addStep(new System.Action(waitForMarkers));
-        // The intro steps are included only when skipIntroProfessor is set.
-        if (GameStatic.skipIntroProfessor)
+        // The intro steps are included only when playIntroProfessor is set.
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new System.Action(step01));
             addStep(new System.Action(stop));

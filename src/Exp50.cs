@@ -23,8 +23,8 @@ public class Exp50: Experiment
     {
         base.initialization();
         addStep(new System.Action(waitForMarkers));
-        // The professor intro steps are added only when skipIntroProfessor is set.
-        if (GameStatic.skipIntroProfessor)
+        // The professor intro steps are added only when playIntroProfessor is set.
+        if (GameStatic.playIntroProfessor)
         {
             addStep(new System.Action(step01));
             addStep(new System.Action(stop));

@@ -726,8 +726,8 @@ public class Menu : MonoBehaviour
         str += "scr=" + boardsStart.value.ToString() + ";";
         GameStatic.showModeOnStartup = (showModeSwitch.value == 1);
 
-        // skipIntroProfessor is the inverse of teacher mode and is set from the same slider.
-        GameStatic.skipIntroProfessor = (teacher.value != 1);
+        // playIntroProfessor is the inverse of teacher mode and is set from the same slider.
+        GameStatic.playIntroProfessor = (teacher.value != 1);
 
         GameStatic.voiceVolume = lektor.value;
         str += "sl=" + GameStatic.voiceVolume.ToString() + ";";
@@ -1069,16 +1069,16 @@ public class Menu : MonoBehaviour
     public void switchTeacher()
     {
         teacher.value = 1 - teacher.value;
-        // This updates skipIntroProfessor immediately. saveSettings sets it again from the same
+        // This updates playIntroProfessor immediately. saveSettings sets it again from the same
         // slider.
         if (teacher.value > 0.5)
         {
-            GameStatic.skipIntroProfessor = false;
+            GameStatic.playIntroProfessor = false;
 
         }
         else
         {
-            GameStatic.skipIntroProfessor = true;
+            GameStatic.playIntroProfessor = true;
         }
 
     }

@@ -47,7 +47,7 @@ public class Exp33 : Experiment
         addStep(waitForMarkers);
         // The professor intro steps are added only when this flag is set, so the step list and
         // step indices differ between the two modes.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

@@ -35,7 +35,7 @@ public class Exp34 : Experiment
         // Sets the professor's bad color to fully transparent.
         markerProfessor.changeBadColor(new Color(0, 0, 0, 0));
         addStep(waitForMarkers);
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);

@@ -50,7 +50,7 @@ public class Exp35 : Experiment
         addStep(waitForMarkers);
         // With the intro flag set, step01e is added later too, so the professor enters and leaves
         // only in that mode.
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01);
             addStep(stop);
@@ -59,7 +59,7 @@ public class Exp35 : Experiment
         addStep(step01b);
         addStep(step01c);
         addStep(step01d);
-        if (GameStatic.skipIntroProfessor)
+        if (GameStatic.playIntroProfessor)
         {
             addStep(step01e);
         }

@@ -108,7 +108,7 @@ public class GameStaticTests
 		Assert.Equal(2, GameStatic.score.Count);
 		Assert.Equal(16, GameStatic.totalPoints);
 		Assert.True(GameStatic.teacherMode);
-		Assert.False(GameStatic.skipIntroProfessor);
+		Assert.False(GameStatic.playIntroProfessor);
 		Assert.True(GameStatic.hasNewParts());
 		Assert.Equal(2, GameStatic.HasNewAchievement());
 
