@@ -102,7 +102,7 @@ public class EXPFrameAnimator : USEventBase
 			}
 			// Gaps in the numbering fall back to the nearest lower key that exists.
 			if (!d.ContainsKey(frame))
-				frame = searchHigherValue(d, frame);
+				frame = searchLowerValue(d, frame);
 
 			// This return also skips every later frame group for this tick.
 			if (frame == -1)
@@ -133,7 +133,7 @@ public class EXPFrameAnimator : USEventBase
 			if (animationToSync != null)
 				frame = endFrame;
 			if (!d.ContainsKey(frame))
-				frame = searchHigherValue(d, frame);
+				frame = searchLowerValue(d, frame);
 
 			if (frame == -1)
 				return;
@@ -219,10 +219,9 @@ public class EXPFrameAnimator : USEventBase
 	}
 
 	/// <summary>
-	/// Despite its name this searches downward, from frame to 0, returning -1 if no key is at or
-	/// below frame.
+	/// Searches downward, from frame to 0, returning -1 if no key is at or below frame.
 	/// </summary>
-	private int searchHigherValue(Dictionary<int, Renderer> d, int frame)
+	private int searchLowerValue(Dictionary<int, Renderer> d, int frame)
 	{
 		for (int i = frame; i >= 0; i--)
 		{
