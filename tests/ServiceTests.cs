@@ -30,7 +30,7 @@ public class ServiceTests
 		return UnityEngine.Object.FindObjectOfType<Menu>();
 	}
 
-	// J23: the code is typed, formatted and sent; the loopback server refuses it.
+	// The code is typed, formatted and sent; the loopback server refuses it.
 	[Fact]
 	public void ARefusedCodeShowsTheRefusalAndUnblocksTheButton()
 	{
@@ -104,7 +104,7 @@ public class ServiceTests
 		} finally { Engine.Output = Console.WriteLine; }
 	}
 
-	// J24: the automatic check of an activated copy shows the update text; yes opens the download link and quits.
+	// The automatic check of an activated copy shows the update text; yes opens the download link and quits.
 	[Fact]
 	public void AnUpdateTextFromTheServerShowsInThePopup()
 	{
@@ -155,7 +155,7 @@ public class ServiceTests
 		} finally { Engine.Output = Console.WriteLine; }
 	}
 
-	// J25: the patcher, through the update client.
+	// The patcher, through the update client.
 	[Fact]
 	public void UpdateLogicFindsAVersionAndInstallsThePatch()
 	{
@@ -192,7 +192,7 @@ public class ServiceTests
 		}
 	}
 
-	// J32: actions and errors are posted with the version tag; the log id is kept; sent files are cleared.
+	// Actions and errors are posted with the version tag; the log id is kept; sent files are cleared.
 	[Fact]
 	public void LoggedActionsAndErrorsReachTheServer()
 	{
