@@ -53,7 +53,7 @@ public class LabelCircle : MonoBehaviour
 					// Reuses a child left from an earlier rebuild or edit-mode run, so rebuilding
 					// does not pile up duplicate letters.
 					if(pivotText.FindChild( "letter_" + i.ToString() ) != null)
-						circleLabel[i] = ((Transform)pivotText.transform.FindChild( "letter_" + i.ToString() )).gameObject;
+						circleLabel[i] = pivotText.transform.FindChild( "letter_" + i.ToString() ).gameObject;
 					else
 					{
 						circleLabel[i] = Instantiate(model) as GameObject;

@@ -183,7 +183,7 @@ public class Marker : MonoBehaviour {
 		// On reactivation the transparent copy left by reset() is cleaned up.
 		if (!act) {
 			if (duplicat != null) {
-				((InactiveAnimation)(duplicat.GetComponent(typeof(InactiveAnimation)) as InactiveAnimation)).clean();
+				(duplicat.GetComponent(typeof(InactiveAnimation)) as InactiveAnimation).clean();
 			}
 		}
 		act = true;
