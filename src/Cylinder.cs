@@ -96,8 +96,7 @@ public class Cylinder : MonoBehaviour
             }
         if(fa != null) fa.colorizeMesh(c);
         liquid.renderer.material.SetColor("_Color", c);
-        // Clears the busy flag set by filling, so fillLiquidTo followed by updateColor ends busy
-        // only once colouring finishes.
+        // Clears the busy flag, as the end of filling does.
         busy = false;
     }
 
@@ -152,6 +151,7 @@ public class Cylinder : MonoBehaviour
             else liquid.renderer.enabled = true;
         }
 
+        busy = false;
         yield return null;
     }
 

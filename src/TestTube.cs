@@ -129,6 +129,7 @@ public class TestTube : MonoBehaviour
                 liquid.renderer.enabled = true;
         }
         
+        busy = false;
         yield return null;
     }
 
