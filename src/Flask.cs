@@ -116,8 +116,8 @@ public class Flask : MonoBehaviour
     }
     
     /// <summary>
-    /// The custom rotation flags are set before the move starts and are never cleared, so later
-    /// plain moves keep using this rotation.
+    /// The custom rotation flags are set before the move starts and cleared when it ends, so later
+    /// plain moves use the normal pour angle.
     /// </summary>
     public void moveToTarget(Transform target, Vector3 rotation)
     {
@@ -277,6 +277,7 @@ public class Flask : MonoBehaviour
         objectParent.localPosition = startLocalPosition;
         tmpCylinder = null;
         fastAnim = false;
+        makeCustomRotation = false;
 
         busy = false;
     }
