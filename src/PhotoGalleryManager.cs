@@ -250,8 +250,9 @@ public class PhotoGalleryManager : MonoBehaviour {
         }
 
         public void loadToUITexture() {
-            // A new texture is made for every load; only the latest is kept in textureObject for
-            // sharing and destroying.
+            // A new texture is made for every load and the previous one is destroyed; only the
+            // latest is kept in textureObject for sharing.
+            DestroyImmediate(textureObject);
             textureObject = new Texture2D(1024, imageMaxHeight);
 			if(!File.Exists(path)) {
                 // A deleted file triggers a full reload, which loads the newest image instead.

@@ -57,8 +57,11 @@ public class PhotoTests : IDisposable
 		UITexture image = GameObject.Find("GalleryImage").GetComponent<UITexture>();
 		Assert.Equal(1f, image.alpha);
 		Assert.Equal(Screen.width, image.mainTexture.width);
+		Texture before = image.mainTexture;
 		Host.Key(KeyCode.RightArrow);
 		Assert.Equal("1/2", Kit.Label("GalleryCounter"));
+		// Paging destroys the texture of the photo shown before.
+		Assert.True(before == null);
 		Host.Key(KeyCode.LeftArrow);
 		Assert.Equal("2/2", Kit.Label("GalleryCounter"));
 		Host.Click("PrevImage");
