@@ -15,11 +15,13 @@ public class ColorBlindnessEffect : ImageEffectBase {
 	}
 
 	/// <summary>
-	/// When this is off nothing is copied to destination.
+	/// When this is off the source is copied to destination unchanged.
 	/// </summary>
 	void OnRenderImage (RenderTexture source, RenderTexture destination) {
 		if (Onn) {
 			ImageEffects.BlitWithMaterial(material, source, destination);
+		} else {
+			Graphics.Blit(source, destination);
 		}
 	}
 }

@@ -144,6 +144,10 @@ namespace UnityEngine
         }
     }
     public class RenderTexture : Texture { }
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+    }
     public sealed class MovieTexture : Texture
     {
         GameClock c = new GameClock();
