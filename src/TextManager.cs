@@ -259,9 +259,8 @@ public class TextManager : MonoBehaviour {
 						text.checkPoints = new float[checkPointsTab.Length];
 						for(int i = 0; i < checkPointsTab.Length; i++) {
 							string[] wordSecond = checkPointsTab[i].Trim().Split("&"[0]);
-							// float.Parse uses the current culture, so a decimal separator that
-							// differs from the file's would throw or misread.
-							text.checkPoints[i] = float.Parse(wordSecond[0]);
+							// Read with the invariant culture, whatever the system's decimal separator.
+							text.checkPoints[i] = float.Parse(wordSecond[0], System.Globalization.CultureInfo.InvariantCulture);
 						}
 					}
 				}
@@ -1598,7 +1597,7 @@ public class TextManager : MonoBehaviour {
         } else {
             Debug.LogWarning("IEnumerator playAnswers (..)      qc == null) ");
         }
-        if (lekcja != null) {
+        if (lekcja != null && qc != null) {
            StartCoroutine(lekcja.checkAnswers());
         }
     }
