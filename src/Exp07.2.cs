@@ -188,8 +188,12 @@ public class Exp07 : Experiment
       markerBugs.hideObjects();
       bg.unregisterMarker(markerBugs);
     }
-      // This is outside the IsFirst guard, so the voice is requested on every call of the step.
-      textManager.playVoice("experiment-07_step-05");
+      // Plays once, after the step-04 voice has ended.
+      if (!hasFired && !textManager.voiceAudioSource.isPlaying && !textManager.GetIsPaused())
+      {
+        hasFired = true;
+        textManager.playVoice("experiment-07_step-05");
+      }
 
     if (isConnected(markerTongs, markerSpatula))
     {
